@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SimpleAI.Navigation
+{
+    public interface IHeightmap
+    {
+        float SampleHeight(Vector3 position);
+    }
+}

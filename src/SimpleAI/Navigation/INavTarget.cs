@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace SimpleAI.Navigation
+{
+    public interface INavTarget
+    {
+        Vector3 GetNavTargetPosition();
+    }
+}
