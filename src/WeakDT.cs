@@ -1,4 +1,5 @@
 using UnityEngine;
+using ccU3DEngine;
 
 /// <summary>
 /// 弱引导数据类
