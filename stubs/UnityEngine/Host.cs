@@ -1,0 +1,173 @@
+// Stand-in for UnityEngine (the Unity host): the player's side that a program or a test drives — the scene
+// table, the frame loop, a reset, and the console commands that stand in for touches on the screen.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        // scene table: LoadLevel(name) destroys what is not DontDestroyOnLoad, then creates these objects (a path
+        // "Root/Child" makes the child under the root), adds the components in order, fills serialized references,
+        // and then runs Awake/OnEnable on the new objects
+        public static void RegisterScene(string sceneName, params SceneObject[] objects) { Engine.s_scenes[sceneName] = objects; }
+
+        // one frame: Time, Start, Update, coroutines, Invoke, LateUpdate, destroys (then a LoadLevel asked for)
+        public static void Step(float deltaTime) { Engine.Step(deltaTime); }
+
+        // destroy every object, time 0, clear pending work (keeps the scene table)
+        public static void Reset() { Engine.Reset(); }
+
+        // console: "click <path>", "call <Component> <method> [args]", "input <path> <text>", "show [path]"
+        public static string Command(string line)
+        {
+            line = (line ?? "").Trim();
+            int sp = line.IndexOf(' ');
+            string verb = sp < 0 ? line : line.Substring(0, sp);
+            string rest = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+            bool saved = Engine.s_inFrame;
+            Engine.s_inFrame = true;
+            try
+            {
+                switch (verb)
+                {
+                    case "click": return Click(rest);
+                    case "call": return CallMethod(rest);
+                    case "input": return Input(rest);
+                    case "show": return Show(rest);
+                    default: return "commands: click <path> | call <Component> <method> [args] | input <path> <text> | show [path]";
+                }
+            }
+            finally
+            {
+                Engine.s_inFrame = saved;
+                if (!saved) Engine.LoadPendingLevel();
+            }
+        }
+
+        // what NGUI's camera does on a tap: OnPress(true), OnPress(false), OnClick
+        static string Click(string path)
+        {
+            GameObject go = Engine.FindPath(path);
+            if ((object)go == null) return "no active object " + path;
+            go.SendMessage("OnPress", true);
+            go.SendMessage("OnPress", false);
+            go.SendMessage("OnClick");
+            return "clicked " + path;
+        }
+
+        // "input <path> <text>": the longest leading part that names an active object is the path
+        static string Input(string rest)
+        {
+            string[] words = rest.Split(' ');
+            for (int n = words.Length; n >= 1; n--)
+            {
+                GameObject go = Engine.FindPath(string.Join(" ", words, 0, n));
+                if ((object)go == null) continue;
+                string text = string.Join(" ", words, n, words.Length - n);
+                foreach (Component c in go.m_components.ToArray())
+                    if (c.HostInput(text)) return "input " + go.name + " = " + text;
+                return "no input field at " + go.name;
+            }
+            return "no active object " + rest;
+        }
+
+        // the first active instance of the component named, its public method, the args converted
+        static string CallMethod(string rest)
+        {
+            string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length < 2) return "call <Component> <method> [args]";
+            Component target = null;
+            foreach (GameObject go in Engine.Objects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.m_components)
+                    if (!c.m_destroyed && (c.GetType().Name == words[0] || c.GetType().FullName == words[0])) { target = c; break; }
+                if (target != null) break;
+            }
+            if (target == null) return "no active " + words[0];
+            int argc = words.Length - 2;
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (m.Name != words[1]) continue;
+                ParameterInfo[] ps = m.GetParameters();
+                int required = 0;
+                foreach (ParameterInfo p in ps) if (!p.IsOptional) required++;
+                bool joinLast = ps.Length > 0 && argc > ps.Length && ps[ps.Length - 1].ParameterType == typeof(string);
+                if (argc < required || (argc > ps.Length && !joinLast)) continue;
+                object[] args = new object[ps.Length];
+                try
+                {
+                    for (int i = 0; i < ps.Length; i++)
+                    {
+                        if (i >= argc) { args[i] = ps[i].DefaultValue; continue; }
+                        string text = joinLast && i == ps.Length - 1 ? string.Join(" ", words, 2 + i, argc - i) : words[2 + i];
+                        args[i] = Convert(text, ps[i].ParameterType);
+                    }
+                }
+                catch (FormatException) { continue; }
+                try
+                {
+                    object result = m.Invoke(target, args);
+                    return result == null ? "ok" : result.ToString();
+                }
+                catch (TargetInvocationException e) { return "error: " + (e.InnerException ?? e); }
+            }
+            return "no public method " + words[1] + " with " + argc + " args on " + words[0];
+        }
+
+        static object Convert(string text, Type t)
+        {
+            if (t == typeof(string)) return text;
+            if (t == typeof(bool)) return text == "1" ? true : text == "0" ? false : bool.Parse(text);
+            if (t.IsEnum) return Enum.Parse(t, text, true);
+            return System.Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
+        }
+
+        // the active objects as an indented tree, with the text each shows
+        static string Show(string path)
+        {
+            StringBuilder sb = new StringBuilder();
+            if (path.Length > 0)
+            {
+                GameObject go = Engine.FindPath(path);
+                if ((object)go == null) return "no active object " + path;
+                Write(go, 0, sb);
+            }
+            else
+                foreach (GameObject go in Engine.Objects())
+                    if (go.transform.m_parent == null && go.activeSelf) Write(go, 0, sb);
+            return sb.ToString().TrimEnd('\n');
+        }
+
+        static void Write(GameObject go, int depth, StringBuilder sb)
+        {
+            sb.Append(' ', depth * 2).Append(go.name);
+            foreach (Component c in go.m_components)
+            {
+                string text = c.m_destroyed ? null : c.HostText();
+                if (text != null) sb.Append("  \"").Append(text.Replace("\n", "\\n")).Append('"');
+            }
+            sb.Append('\n');
+            foreach (Transform child in go.transform.m_children)
+                if (child.m_go.activeSelf) Write(child.m_go, depth + 1, sb);
+        }
+    }
+
+    // one object of a registered scene: its path and the components Unity would find on it
+    public class SceneObject
+    {
+        internal readonly string m_path;
+        internal readonly Type[] m_components;
+        public string tag;      // e.g. "MainCamera" for Camera.main
+
+        public SceneObject(string path, params Type[] components)
+        {
+            m_path = path;
+            m_components = components;
+        }
+    }
+}
