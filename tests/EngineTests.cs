@@ -1,0 +1,173 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using ccU3DEngine;
+using Mono.Data.Sqlite;
+using Xunit;
+
+public class EngineTests
+{
+    static PackHead Head(int iPackType)
+    {
+        PackHead h = new PackHead();
+        h.iPackType = iPackType;
+        return h;
+    }
+
+    [Fact]
+    public void RouterHandsStructAndCountedListBodiesToTheirHandlers()
+    {
+        ccSocketMessagePool pool = new ccSocketMessagePool();
+        List<object> aOne = new List<object>();
+        List<object> aList = new List<object>();
+        pool.f_AddListener(SocketCommand.PING.ToString(), new basicNode1(), o => aOne.Add(o), null, 0);
+        pool.f_AddListener(SocketCommand.CMsg_GTC_tollgateData.ToString(), new basicNode2(), o => aList.Add(o), null, 1);
+
+        CreateSocketBuf b = new CreateSocketBuf();
+        b.f_Add(1234);
+        pool.f_Router(Head(SocketCommand.PING), b.f_GetBuf(), 0);
+        Assert.Equal(1234, ((basicNode1)aOne[0]).value1);
+
+        b = new CreateSocketBuf();
+        b.f_Add(2);
+        b.f_Add(new basicNode2 { value1 = 1, value2 = 2, value3 = 3 });
+        b.f_Add(new basicNode2 { value1 = 4, value2 = 5, value3 = 6 });
+        pool.f_Router(Head(SocketCommand.CMsg_GTC_tollgateData), b.f_GetBuf(), 0);
+        Assert.Equal(2, aList.Count);
+        Assert.Equal(6, ((basicNode2)aList[1]).value3);
+
+        b = new CreateSocketBuf();
+        b.f_Add(0);
+        pool.f_Router(Head(SocketCommand.CMsg_GTC_tollgateData), b.f_GetBuf(), 0);
+        Assert.Equal(3, aList.Count);
+        Assert.Null(aList[2]);
+    }
+
+    [Fact]
+    public void RouterHandsInt2BodyAsDataCountAndList()
+    {
+        ccSocketMessagePool pool = new ccSocketMessagePool();
+        int iData1 = 0, iNum = 0;
+        ArrayList aData = null;
+        pool.f_AddListener_Int2(SocketCommand.CTG_DropResult.ToString(), new basicNode2(), (a, n, l) => { iData1 = a; iNum = n; aData = l; }, null);
+
+        CreateSocketBuf b = new CreateSocketBuf();
+        b.f_Add((int)eMsgOperateType.OT_DrawRandonNpc);
+        b.f_Add(2);
+        b.f_Add(new basicNode2 { value1 = 1, value2 = 1001, value3 = 50 });
+        b.f_Add(new basicNode2 { value1 = 3, value2 = 2002, value3 = 1 });
+        pool.f_Router(Head(SocketCommand.CTG_DropResult), b.f_GetBuf(), 0);
+
+        Assert.Equal((int)eMsgOperateType.OT_DrawRandonNpc, iData1);
+        Assert.Equal(2, iNum);
+        Assert.Equal(2002, ((basicNode2)aData[1]).value2);
+    }
+
+    [Fact]
+    public void SoketCarriesPacketsBothWaysAndHandsRepliesOverWhenPumped()
+    {
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        int iPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+        NetMsgHead stGot = new NetMsgHead();
+        basicNode stGotBody = new basicNode();
+        Thread server = new Thread(() =>
+        {
+            using (TcpClient c = listener.AcceptTcpClient())
+            {
+                byte[] body;
+                ccSoket.f_ReadPack(c.GetStream(), out stGot, out body);
+                stGotBody = (basicNode)ccSocketMessagePool.f_BytesToStruct(typeof(basicNode), body, 0);
+                PackHead h = Head(SocketCommand.PING);
+                CreateSocketBuf b = new CreateSocketBuf();
+                b.f_Add(777);
+                byte[] pack = ccSoket.f_CreatePack(ref h, b.f_GetBuf());
+                c.GetStream().Write(pack, 0, pack.Length);
+                c.GetStream().ReadByte();   // 等客户端关闭
+            }
+        });
+        server.Start();
+
+        ccSoket soket = new ccSoket();
+        ccSocketMessagePool pool = new ccSocketMessagePool();
+        int iPing = 0;
+        pool.f_AddListener(SocketCommand.PING.ToString(), new basicNode1(), o => iPing = ((basicNode1)o).value1, null, 0);
+        object oConnect = null;
+        Assert.True(soket.Connect("127.0.0.1", iPort, (r, h, bytes, n, w) => pool.f_Router(h, bytes, 0), false, o => oConnect = o, 2000));
+        Assert.Equal(true, oConnect);
+
+        NetMsgHead head = new NetMsgHead();
+        head.byHostCmd = SocketCommand.MSG_CGameMsg;
+        head.byVar = 8;
+        head.wAssistantCmd = SocketCommand.CTG_SaleItem;
+        soket.f_SendBuf(ref head, new basicNode { value1 = 5, value2 = 6 });
+
+        for (int i = 0; i < 200 && iPing == 0; i++)
+        {
+            Thread.Sleep(10);
+            soket.f_TestSocket();
+        }
+        soket.Close();
+        server.Join();
+        listener.Stop();
+
+        Assert.Equal(777, iPing);
+        Assert.Equal(SocketCommand.CTG_SaleItem, stGot.wAssistantCmd);
+        Assert.Equal(8, stGot.wLen);
+        Assert.Equal(6, stGotBody.value2);
+    }
+
+    [Fact]
+    public void ZipToolsRoundTripsATableText()
+    {
+        string strTable = "Id@,Name@,Num1#QW1001@,魔王@,3|1002@,小鬼@,5";
+        Assert.Equal(strTable, ZipTools.Uncompress(ZipTools.Compress(strTable)));
+    }
+
+    [Fact]
+    public void MathSplitsTableFieldsAsTheLoadersDo()
+    {
+        Assert.Equal(new int[] { 1, 2, 3 }, ccMath.f_String2ArrayInt("1;2;3"));
+        Assert.Equal(new int[] { 10, 20 }, "10#20".f_String2ArrayInt("#"));
+        Assert.Equal(new float[] { 0.5f, 2f }, ccMath.f_String2ArrayFloat("0.5;2"));
+        Assert.Equal(new string[] { "name", "title", "msg" }, ccMath.f_String2ArrayString("name#title#msg", "#"));
+        Assert.Equal(new string[] { "a#b#c", "obj" }, "a#b#c#99#obj".f_String2ArrayString("#99#"));
+        Assert.Equal(0, ccMath.atoi(""));
+        Assert.Equal(175, ccMath.CalcByCalcParenthesesExpression("(3*100+50)/2"));
+    }
+
+    [Fact]
+    public void SqlToolsSavedGoodsAndStatesComeBackThroughTheLoaders()
+    {
+        UnityEngine.Application.dataPath = Path.Combine(Path.GetTempPath(), "engine-tests-" + System.Guid.NewGuid().ToString("N"));
+        GloData.glo_strSQLLink = UnityEngine.Application.dataPath + "/ccHdlr/finaldevil.db";
+        ccSQLTools sql = ccSQLTools.GetInstance();
+
+        sql.f_GetNewGood(1001, 5);
+        sql.f_GetNewGood(1001, 9);
+        sql.f_EatGoods(1001, 5, 2);
+        sql.f_GoodsIsSet(1001, 77);
+        sql.f_GetNewState(1, 3001, 1);
+        sql.f_SetStateComplete(3001);
+
+        List<string> aGoods = new List<string>();
+        sql.f_LoadGoodsPool(r =>
+        {
+            aGoods.Add(r.GetInt32(r.GetOrdinal("iId")) + ":" + r.GetInt32(r.GetOrdinal("iHaveNum")) + ":" + r.GetInt32(r.GetOrdinal("iIsSet")));
+            return true;
+        });
+        List<string> aState = new List<string>();
+        sql.f_LoadStatePool(r =>
+        {
+            aState.Add(r.GetInt32(r.GetOrdinal("StateId")) + ":" + r.GetInt32(r.GetOrdinal("iComplete")) + ":" + r.GetInt32(r.GetOrdinal("iRace")));
+            return true;
+        });
+
+        Assert.Equal(new string[] { "1001:2:77", "1001:9:0" }, aGoods);
+        Assert.Equal(new string[] { "3001:2:1" }, aState);
+        Assert.True(File.Exists(GloData.glo_strSQLLink));
+    }
+}
