@@ -121,6 +121,24 @@ public class EngineTests
     }
 
     [Fact]
+    public void MessagePoolCallsListenersUntilRemovedOrTheirOwnerIsDestroyed()
+    {
+        ccMessagePool pool = new ccMessagePool();
+        UnityEngine.GameObject owner = new UnityEngine.GameObject("owner");
+        int a = 0, b = 0;
+        ccCallback ha = o => a += (int)o;
+        pool.f_AddListener(MessageDef.PAUSEGAME, ha);
+        pool.f_AddListener(MessageDef.PAUSEGAME, o => b += (int)o, owner);
+        pool.f_Broadcast(MessageDef.PAUSEGAME, 2);
+        UnityEngine.Object.DestroyImmediate(owner);
+        pool.f_Broadcast(MessageDef.PAUSEGAME, 3);
+        pool.f_RemoveListener(MessageDef.PAUSEGAME, ha);
+        pool.f_Broadcast(MessageDef.PAUSEGAME, 4);
+        Assert.Equal(5, a);
+        Assert.Equal(2, b);
+    }
+
+    [Fact]
     public void ZipToolsRoundTripsATableText()
     {
         string strTable = "Id@,Name@,Num1#QW1001@,魔王@,3|1002@,小鬼@,5";

@@ -32,12 +32,13 @@ namespace ccU3DEngine
             m_aListener.Remove(strMsg);
         }
 
+        // 去掉该回调 (回调本身已含它的对象, pParent 不再比较)
         public void f_RemoveListener(string strMsg, ccCallback handler, UnityEngine.Object pParent = null)
         {
             List<Listener> aList;
             if (m_aListener.TryGetValue(strMsg, out aList))
             {
-                aList.RemoveAll(p => p.m_Handler == handler && (object)p.m_Parent == (object)pParent);
+                aList.RemoveAll(p => p.m_Handler == handler);
             }
         }
 

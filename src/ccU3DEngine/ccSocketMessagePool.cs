@@ -7,7 +7,8 @@ using System.Text;
 
 namespace ccU3DEngine
 {
-    // 网络消息表: 键是消息号 (PackHead.iPackType) 的十进制字符串, 值是包体的结构原型与回调.
+    // 网络消息表: 键是消息号 (PackHead.iPackType) 的十进制字符串, 值是包体的结构原型与回调
+    // (登记时给了 pParent 的回调, 在 pParent 被销毁后被移除).
     // 包体格式:
     //   f_AddListener iHaveNum 0   [结构]                              -> handler(结构)
     //   f_AddListener iHaveNum 1   [int32 个数][个数 x 结构]            -> 每个结构 handler(结构) 一次; 个数为 0 时 handler(null) 一次
@@ -23,6 +24,7 @@ namespace ccU3DEngine
             public SockBaseDT m_Prototype;
             public Delegate m_Handler;
             public UnityEngine.Object m_Parent;
+            public bool m_bHaveParent;
         }
 
         Dictionary<string, List<Listener>> m_aListener = new Dictionary<string, List<Listener>>();
@@ -61,7 +63,7 @@ namespace ccU3DEngine
             {
                 return;
             }
-            aList.Add(new Listener { m_Kind = tKind, m_Prototype = tSockBaseDT, m_Handler = handler, m_Parent = pParent });
+            aList.Add(new Listener { m_Kind = tKind, m_Prototype = tSockBaseDT, m_Handler = handler, m_Parent = pParent, m_bHaveParent = (object)pParent != null });
         }
 
         public void f_RemoveListener(string strKey, ccCallback handler, UnityEngine.Object pParent)
@@ -69,7 +71,7 @@ namespace ccU3DEngine
             List<Listener> aList;
             if (m_aListener.TryGetValue(strKey, out aList))
             {
-                aList.RemoveAll(p => p.m_Handler.Equals(handler) && p.m_Parent == pParent);
+                aList.RemoveAll(p => p.m_Handler.Equals(handler));
             }
         }
 
@@ -86,6 +88,7 @@ namespace ccU3DEngine
             {
                 return -1;
             }
+            aList.RemoveAll(p => p.m_bHaveParent && p.m_Parent == null);
             int iEnd = iPos;
             foreach (Listener tListener in aList.ToArray())
             {
