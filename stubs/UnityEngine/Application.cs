@@ -24,8 +24,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        internal static float s_time, s_deltaTime;
-        public static float time { get { return s_time; } }
+        internal static double s_time;      // kept in double so that stepped frames add up exactly enough
+        internal static float s_deltaTime;
+        public static float time { get { return (float)s_time; } }
+        // work due at t is done in the first frame whose time reaches t
+        internal static bool Reached(double t) { return s_time + 1e-6 >= t; }
         public static float deltaTime { get { return s_deltaTime; } }
     }
 
@@ -37,7 +40,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
+        public static void Log(object message) { Console.WriteLine(message ?? "Null"); }
         public static void LogWarning(object message) { Console.WriteLine("[Warning] " + message); }
         public static void LogError(object message) { Console.WriteLine("[Error] " + message); }
         internal static void LogException(Exception e, string where) { Console.WriteLine("[Exception] " + where + ": " + e); }

@@ -19,10 +19,10 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<InvokeCall> s_invokes = new List<InvokeCall>();
-        static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<KeyValuePair<Object, double>> s_destroys = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
 
-        class InvokeCall { public MonoBehaviour owner; public string name; public float time, repeat; }
+        class InvokeCall { public MonoBehaviour owner; public string name; public double time; public float repeat; }
 
         // ---- objects ----
         internal static void Register(GameObject go) { s_objects.Add(go); }
@@ -221,7 +221,7 @@ namespace UnityEngine
             foreach (InvokeCall call in s_invokes.ToArray())
             {
                 if (call.owner.m_destroyed) { s_invokes.Remove(call); continue; }
-                if (Time.s_time < call.time) continue;
+                if (!Time.Reached(call.time)) continue;
                 if (call.repeat > 0) call.time += call.repeat;
                 else s_invokes.Remove(call);
                 Call(call.owner, call.name, null, false);
@@ -264,7 +264,7 @@ namespace UnityEngine
                 if (co.m_owner.m_destroyed) co.m_done = true;
                 if (co.m_done) continue;
                 if (co.m_waitFor != null) { if (!co.m_waitFor.m_done) continue; }
-                else if (co.m_timed) { if (Time.s_time < co.m_waitUntil) continue; }
+                else if (co.m_timed) { if (!Time.Reached(co.m_waitUntil)) continue; }
                 else if (co.m_waitFrame >= s_frame) continue;
                 Advance(co);
             }
@@ -281,13 +281,13 @@ namespace UnityEngine
         internal static void DestroyLater(Object obj, float t)
         {
             if (Object.IsNull(obj)) return;
-            s_destroys.Add(new KeyValuePair<Object, float>(obj, Time.s_time + t));
+            s_destroys.Add(new KeyValuePair<Object, double>(obj, Time.s_time + t));
         }
 
         static void RunDestroys()
         {
-            foreach (KeyValuePair<Object, float> d in s_destroys.ToArray())
-                if (d.Value <= Time.s_time)
+            foreach (KeyValuePair<Object, double> d in s_destroys.ToArray())
+                if (Time.Reached(d.Value))
                 {
                     s_destroys.Remove(d);
                     DestroyNow(d.Key);

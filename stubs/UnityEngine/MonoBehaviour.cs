@@ -43,7 +43,7 @@ namespace UnityEngine
         internal IEnumerator m_routine;
         internal string m_name;
         internal bool m_done, m_timed;
-        internal float m_waitUntil;
+        internal double m_waitUntil;
         internal int m_waitFrame;
         internal Coroutine m_waitFor;
     }

@@ -84,14 +84,23 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
+        // the serialized fields of a type and its bases; in the stand-ins (this assembly) the state kept behind a
+        // public auto-property counts too, as the real engine and libraries serialize that state
         static IEnumerable<FieldInfo> Fields(Type type, bool gameOnly)
         {
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
                 if (gameOnly && !IsGameType(t)) continue;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f)) yield return f;
+                    if (Serialized(f) || (!IsGameType(t) && PublicAutoProperty(t, f))) yield return f;
             }
+        }
+
+        static bool PublicAutoProperty(Type t, FieldInfo f)
+        {
+            if (!f.Name.StartsWith("<") || !f.Name.EndsWith(">k__BackingField")) return false;
+            PropertyInfo p = t.GetProperty(f.Name.Substring(1, f.Name.IndexOf('>') - 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            return p != null;
         }
 
         // Each serialized GameObject/Component field (or array/List of them) of a game script that is still null
@@ -131,11 +140,16 @@ namespace UnityEngine
             }
         }
 
-        // how many children "name[0]", "name[1]"... the object already has
+        // one more than the highest index of the children "name[i]" the object already has
         static int Named(Component c, string name)
         {
             int n = 0;
-            while (c.transform.Find(name + "[" + n + "]") != null) n++;
+            foreach (Transform t in c.transform.m_children)
+            {
+                string s = t.m_go.name;
+                if (s.StartsWith(name + "[") && s.EndsWith("]") && int.TryParse(s.Substring(name.Length + 1, s.Length - name.Length - 2), out int i))
+                    n = Math.Max(n, i + 1);
+            }
             return n;
         }
 
