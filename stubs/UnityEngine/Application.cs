@@ -26,6 +26,8 @@ namespace UnityEngine
     {
         internal static double s_time;      // kept in double so that stepped frames add up exactly enough
         internal static float s_deltaTime;
+        internal static double s_fixedTime;
+        internal const float FixedStep = 0.02f;
         public static float time { get { return (float)s_time; } }
         // work due at t is done in the first frame whose time reaches t
         internal static bool Reached(double t) { return s_time + 1e-6 >= t; }

@@ -112,7 +112,7 @@ namespace UnityEngine
             if (!mb.m_go.activeInHierarchy) StopCoroutines(mb, null);
         }
 
-        // one frame: Start, Update, coroutines, Invoke, LateUpdate, then the destroys that are due
+        // one frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, then the destroys that are due
         internal static void Step(float deltaTime)
         {
             bool saved = s_inFrame;
@@ -133,6 +133,15 @@ namespace UnityEngine
                             started = true;
                             Call(mb, "Start", null, false);
                         }
+                }
+                // FixedUpdate on a fixed 0.02 s clock, as many times as the frame's time covers
+                while (Time.Reached(Time.s_fixedTime + Time.FixedStep))
+                {
+                    Time.s_fixedTime += Time.FixedStep;
+                    Time.s_deltaTime = Time.FixedStep;
+                    foreach (MonoBehaviour mb in Behaviours())
+                        if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "FixedUpdate", null, false);
+                    Time.s_deltaTime = deltaTime;
                 }
                 foreach (MonoBehaviour mb in Behaviours())
                     if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "Update", null, false);
@@ -355,6 +364,7 @@ namespace UnityEngine
             s_loading = false;
             s_frame = 0;
             Time.s_time = 0;
+            Time.s_fixedTime = 0;
             Time.s_deltaTime = 0;
             Application.s_loadedLevelName = "";
             Resources.s_cache.Clear();

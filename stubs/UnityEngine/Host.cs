@@ -15,7 +15,7 @@ namespace UnityEngine
         // and then runs Awake/OnEnable on the new objects
         public static void RegisterScene(string sceneName, params SceneObject[] objects) { Engine.s_scenes[sceneName] = objects; }
 
-        // one frame: Time, Start, Update, coroutines, Invoke, LateUpdate, destroys (then a LoadLevel asked for)
+        // one frame: Time, Start, FixedUpdate (0.02 s steps), Update, coroutines, Invoke, LateUpdate, destroys (then a LoadLevel asked for)
         public static void Step(float deltaTime) { Engine.Step(deltaTime); }
 
         // destroy every object, time 0, clear pending work (keeps the scene table)

@@ -52,7 +52,11 @@ namespace UnityEngine
                 foreach (Component c in added) Fill(c, 0);
             }
             finally { s_loading = false; }
-            foreach (GameObject root in roots) Refresh(root);
+            bool saved = s_inFrame;
+            s_inFrame = true;   // a LoadLevel from an Awake waits until this scene is up
+            try { foreach (GameObject root in roots) Refresh(root); }
+            finally { s_inFrame = saved; }
+            if (!s_inFrame) LoadPendingLevel();
         }
 
         static GameObject MakePath(string path, Dictionary<string, GameObject> made, List<GameObject> roots)
