@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (the Unity host): the player's inner loop — the list of scene objects, the lifecycle
-// messages (Awake, OnEnable, OnDisable, Start, Update, LateUpdate, OnDestroy) found by reflection, Invoke,
+// messages (Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnDestroy) found by reflection, Invoke,
 // coroutines, Destroy at the end of the frame, and lookups over the scene.
 using System;
 using System.Collections;
