@@ -53,6 +53,7 @@ namespace UnityEngine
         {
             GameObject go = Engine.FindPath(path);
             if ((object)go == null) return "no active object " + path;
+            global::UICamera.selectedObject = go;   // NGUI's camera selects what is pressed
             go.SendMessage("OnPress", true);
             go.SendMessage("OnPress", false);
             go.SendMessage("OnClick");
