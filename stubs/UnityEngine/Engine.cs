@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (the Unity host): the player's inner loop — the list of scene objects, the lifecycle
-// messages (Awake, OnEnable, OnDisable, Start, Update, LateUpdate, OnDestroy) found by reflection, Invoke,
+// messages (Awake, OnEnable, OnDisable, Start, FixedUpdate, Update, LateUpdate, OnDestroy) found by reflection, Invoke,
 // coroutines, Destroy at the end of the frame, and lookups over the scene.
 using System;
 using System.Collections;
@@ -19,10 +19,10 @@ namespace UnityEngine
         static readonly List<GameObject> s_objects = new List<GameObject>();
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<InvokeCall> s_invokes = new List<InvokeCall>();
-        static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
+        static readonly List<KeyValuePair<Object, double>> s_destroys = new List<KeyValuePair<Object, double>>();
         static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
 
-        class InvokeCall { public MonoBehaviour owner; public string name; public float time, repeat; }
+        class InvokeCall { public MonoBehaviour owner; public string name; public double time; public float repeat; }
 
         // ---- objects ----
         internal static void Register(GameObject go) { s_objects.Add(go); }
@@ -112,7 +112,7 @@ namespace UnityEngine
             if (!mb.m_go.activeInHierarchy) StopCoroutines(mb, null);
         }
 
-        // one frame: Start, Update, coroutines, Invoke, LateUpdate, then the destroys that are due
+        // one frame: Start, FixedUpdate, Update, coroutines, Invoke, LateUpdate, then the destroys that are due
         internal static void Step(float deltaTime)
         {
             bool saved = s_inFrame;
@@ -133,6 +133,15 @@ namespace UnityEngine
                             started = true;
                             Call(mb, "Start", null, false);
                         }
+                }
+                // FixedUpdate on a fixed 0.02 s clock, as many times as the frame's time covers
+                while (Time.Reached(Time.s_fixedTime + Time.FixedStep))
+                {
+                    Time.s_fixedTime += Time.FixedStep;
+                    Time.s_deltaTime = Time.FixedStep;
+                    foreach (MonoBehaviour mb in Behaviours())
+                        if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "FixedUpdate", null, false);
+                    Time.s_deltaTime = deltaTime;
                 }
                 foreach (MonoBehaviour mb in Behaviours())
                     if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "Update", null, false);
@@ -221,7 +230,7 @@ namespace UnityEngine
             foreach (InvokeCall call in s_invokes.ToArray())
             {
                 if (call.owner.m_destroyed) { s_invokes.Remove(call); continue; }
-                if (Time.s_time < call.time) continue;
+                if (!Time.Reached(call.time)) continue;
                 if (call.repeat > 0) call.time += call.repeat;
                 else s_invokes.Remove(call);
                 Call(call.owner, call.name, null, false);
@@ -264,7 +273,7 @@ namespace UnityEngine
                 if (co.m_owner.m_destroyed) co.m_done = true;
                 if (co.m_done) continue;
                 if (co.m_waitFor != null) { if (!co.m_waitFor.m_done) continue; }
-                else if (co.m_timed) { if (Time.s_time < co.m_waitUntil) continue; }
+                else if (co.m_timed) { if (!Time.Reached(co.m_waitUntil)) continue; }
                 else if (co.m_waitFrame >= s_frame) continue;
                 Advance(co);
             }
@@ -281,13 +290,13 @@ namespace UnityEngine
         internal static void DestroyLater(Object obj, float t)
         {
             if (Object.IsNull(obj)) return;
-            s_destroys.Add(new KeyValuePair<Object, float>(obj, Time.s_time + t));
+            s_destroys.Add(new KeyValuePair<Object, double>(obj, Time.s_time + t));
         }
 
         static void RunDestroys()
         {
-            foreach (KeyValuePair<Object, float> d in s_destroys.ToArray())
-                if (d.Value <= Time.s_time)
+            foreach (KeyValuePair<Object, double> d in s_destroys.ToArray())
+                if (Time.Reached(d.Value))
                 {
                     s_destroys.Remove(d);
                     DestroyNow(d.Key);
@@ -355,6 +364,7 @@ namespace UnityEngine
             s_loading = false;
             s_frame = 0;
             Time.s_time = 0;
+            Time.s_fixedTime = 0;
             Time.s_deltaTime = 0;
             Application.s_loadedLevelName = "";
             Resources.s_cache.Clear();
