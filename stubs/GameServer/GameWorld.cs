@@ -1,0 +1,674 @@
+// 替身: 游戏服务器的帐号与请求处理 (不是重写的服务器, 只让客户端代码能跑).
+// 每个回答都由请求和 data/sc 的脚本表算出; 包体格式是 Game 库 ccSocketMessagePool 所读的格式.
+using System;
+using System.Collections.Generic;
+using ccU3DEngine;
+
+namespace StandInServer
+{
+    // 一个要发给客户端的包
+    public class Packet
+    {
+        public int m_iCmd;
+        public byte[] m_aBody;
+
+        public Packet(int iCmd, byte[] aBody)
+        {
+            m_iCmd = iCmd;
+            m_aBody = aBody;
+        }
+    }
+
+    public class GameWorld
+    {
+        public const int MAP_BUILD = 1;     // MapSC.iType: 放建筑的位置 (strData1 第一个数是 BuildSC Id)
+        public const int GIFT_DROP = 1;     // 新帐号得到的 DropOutSC 奖励
+        public const int FORMATION_NUM = 3; // 每个帐号的阵型数
+
+        public readonly ScTables m_Sc;
+        public readonly object m_Lock = new object();
+        readonly Dictionary<string, Account> m_aAccount = new Dictionary<string, Account>();
+        int m_iNextUserId = 10001;
+        int m_iNextKey = 1;
+        readonly Random m_Random = new Random();
+
+        public GameWorld(ScTables tSc)
+        {
+            m_Sc = tSc;
+        }
+
+        public static int f_Now()
+        {
+            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        }
+
+        public Account f_GetAccount(string strName)
+        {
+            Account tAccount;
+            m_aAccount.TryGetValue(strName, out tAccount);
+            return tAccount;
+        }
+
+        public Account f_GetAccount(int iUserId)
+        {
+            foreach (Account tAccount in m_aAccount.Values)
+            {
+                if (tAccount.m_iUserId == iUserId)
+                {
+                    return tAccount;
+                }
+            }
+            return null;
+        }
+
+        #region 帐号
+        public int f_CreateAccount(string strName, string strPwd)
+        {
+            if (m_aAccount.ContainsKey(strName))
+            {
+                return (int)eMsgOperateResult.OR_Error_AccountRepetition;
+            }
+            Account tAccount = new Account();
+            tAccount.m_strName = strName;
+            tAccount.m_strPwd = strPwd;
+            tAccount.m_iUserId = m_iNextUserId++;
+            NewRole(tAccount);
+            m_aAccount.Add(strName, tAccount);
+            return (int)eMsgOperateResult.OR_Succeed;
+        }
+
+        public int f_Login(string strName, string strPwd, out Account tAccount)
+        {
+            tAccount = f_GetAccount(strName);
+            if (tAccount == null)
+            {
+                return (int)eMsgOperateResult.OR_Error_NoAccount;
+            }
+            if (tAccount.m_strPwd != strPwd)
+            {
+                tAccount = null;
+                return (int)eMsgOperateResult.OR_Error_Password;
+            }
+            return (int)eMsgOperateResult.OR_Succeed;
+        }
+
+        // 新角色: 等级 1 的 PlayerLvSC, 主城 (StateSC 中 Race 0 的关卡) 的 MapSC 建筑和建筑带的怪物, 新手礼包 DropOutSC, 阵型, 开放的关卡
+        void NewRole(Account a)
+        {
+            ScTable tLv = m_Sc["PlayerLvSC"];
+            string[] aLv = tLv.f_Get(1);
+            a.m_strRoleName = a.m_strName;
+            a.m_iLv = 1;
+            a.m_iEnergy = tLv.f_Int(aLv, "EnargyPoint");
+            a.m_iCarryNum = tLv.f_Int(aLv, "CarryPoint");
+            a.m_iReviveNum = tLv.f_Int(aLv, "Relive");
+            a.m_iItemBagLimit = tLv.f_Int(aLv, "ItemBagLimit");
+            a.m_iBuildLimit = tLv.f_Int(aLv, "BuildLimit");
+            a.m_iStudyStep = -99;   // NoobSC 没有引导步骤: 新手引导已完成
+            a.m_iSignIndex = int.Parse(m_Sc["SignInSC"].m_aRows[0][0]);
+            a.m_strChatCheck = m_Random.Next(1000000, 9999999).ToString();
+            a.m_iMapId = int.Parse(m_Sc["StateSC"].f_Where("Race", 0)[0][0]);
+
+            ScTable tMap = m_Sc["MapSC"];
+            ScTable tBuildSC = m_Sc["BuildSC"];
+            foreach (string[] aMap in tMap.f_Where("iStateId", a.m_iMapId))
+            {
+                if (tMap.f_Int(aMap, "iType") != MAP_BUILD)
+                {
+                    continue;
+                }
+                string[] aBuild = tBuildSC.f_Get(ccMath.f_String2ArrayInt(tMap.f_Str(aMap, "strData1"), ";")[0]);
+                sBuild tBuild = new sBuild();
+                tBuild.m_id = m_iNextKey++;
+                tBuild.m_owner_id = a.m_iUserId;
+                tBuild.m_template_id = int.Parse(aBuild[0]);
+                tBuild.m_iMapBuildId = tMap.f_Int(aMap, "iMapBuildId");
+                tBuild.m_build_lv = tBuildSC.f_Int(aBuild, "BuildLV");
+                tBuild.m_create_time = f_Now();
+                tBuild.m_last_time = tBuild.m_create_time;
+                // BuildSC.NpcID 中 "0;0;0;NpcIndex" 的怪物随建筑而来 (BuildPool.CreateFristMonster 同样读它)
+                foreach (string strNpc in tBuildSC.f_Str(aBuild, "NpcID").Split('#'))
+                {
+                    string[] aNpc = strNpc.Split(';');
+                    if (aNpc.Length == 4 && aNpc[0] == "0" && aNpc[1] == "0" && aNpc[2] == "0")
+                    {
+                        int iTemplate = m_Sc["NpcIndexSC"].f_Int(m_Sc["NpcIndexSC"].f_Get(int.Parse(aNpc[3])), "StartLvIndex");
+                        sNpc tNpc = NewNpc(a, iTemplate, 1, tBuild.m_id);
+                        if (tBuild.m_current_monster == 0)
+                        {
+                            tBuild.m_current_monster = tNpc.m_id;
+                        }
+                    }
+                }
+                a.m_aBuild.Add(tBuild);
+            }
+
+            f_GiveDrop(a, GIFT_DROP, null);
+
+            for (int i = 1; i <= FORMATION_NUM; i++)
+            {
+                sFormationDataNode tFormation = new sFormationDataNode();
+                tFormation.m_key = i;
+                tFormation.m_owner_id = a.m_iUserId;
+                if (i == 1)
+                {
+                    sNpc tHero = a.m_aNpc.Find(p => p.m_type == 2);
+                    sNpc tMonster = a.m_aNpc.Find(p => p.m_type == 1);
+                    sItem tItem = a.m_aItem.Find(p => m_Sc["GoodsSC"].f_Int(m_Sc["GoodsSC"].f_Get(p.m_template_id), "BattleUseType") > 0);
+                    tFormation.m_hero_list1 = tHero.m_id;
+                    tFormation.m_npc_list1 = tMonster.m_id;
+                    tFormation.m_item_list1 = tItem.m_template_id;
+                }
+                a.m_aFormation.Add(tFormation);
+            }
+            a.m_iFormationId = 1;
+            OpenTollgates(a, 1, null);
+        }
+
+        sNpc NewNpc(Account a, int iTemplate, int iType, int iBuildId)
+        {
+            sNpc tNpc = new sNpc();
+            tNpc.m_id = m_iNextKey++;
+            tNpc.m_owner_id = a.m_iUserId;
+            tNpc.m_template_id = iTemplate;
+            tNpc.m_type = iType;
+            tNpc.m_owner_build_id = iBuildId;
+            a.m_aNpc.Add(tNpc);
+            return tNpc;
+        }
+
+        // PlayerLvSC.AwardStateId 中从 iFromLv 到当前等级开放的关卡
+        void OpenTollgates(Account a, int iFromLv, List<Packet> aPush)
+        {
+            ScTable tLv = m_Sc["PlayerLvSC"];
+            ScTable tState = m_Sc["StateSC"];
+            for (int iLv = iFromLv; iLv <= a.m_iLv; iLv++)
+            {
+                foreach (int iStateId in ccMath.f_String2ArrayInt(tLv.f_Str(tLv.f_Get(iLv), "AwardStateId"), ";"))
+                {
+                    string[] aState = tState.f_Get(iStateId);
+                    if (aState == null || a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
+                    {
+                        continue;
+                    }
+                    sTollgate tTollgate = new sTollgate();
+                    tTollgate.m_template_id = iStateId;
+                    tTollgate.m_state = 1;
+                    tTollgate.m_map_id = tState.f_Int(aState, "Race");
+                    a.m_aTollgate.Add(tTollgate);
+                    if (aPush != null)
+                    {
+                        sTollgateDataNode tNode = new sTollgateDataNode();
+                        tNode.m_node_type = 1;
+                        tNode.m_sTollgate = tTollgate;
+                        aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(tNode)));
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region 奖励
+        // DropOutSC.StaticRewards: "种类;物品Id;数量#..." 种类 1 金币 2 钻石 5 体力 10 经验, 其余是物品. 返回 CTG_DropResult 的列表
+        public List<basicNode2> f_GiveDrop(Account a, int iDropId, List<Packet> aPush)
+        {
+            List<basicNode2> aDrop = new List<basicNode2>();
+            ScTable tDrop = m_Sc["DropOutSC"];
+            string[] aRow = tDrop.f_Get(iDropId);
+            if (aRow == null)
+            {
+                return aDrop;
+            }
+            foreach (string strReward in tDrop.f_Str(aRow, "StaticRewards").Split('#'))
+            {
+                int[] aValue = ccMath.f_String2ArrayInt(strReward, ";");
+                if (aValue.Length < 3)
+                {
+                    continue;
+                }
+                basicNode2 tNode = new basicNode2();
+                tNode.value1 = aValue[0];
+                tNode.value2 = aValue[1];
+                tNode.value3 = aValue[2];
+                aDrop.Add(tNode);
+                if (aValue[0] == 1)
+                {
+                    a.m_iMoney += aValue[2];
+                    PushRole(aPush, eChangeRoleDataType.eMoney, a.m_iMoney);
+                }
+                else if (aValue[0] == 2)
+                {
+                    a.m_iDiamond += aValue[2];
+                    PushRole(aPush, eChangeRoleDataType.eDiamond, a.m_iDiamond);
+                }
+                else if (aValue[0] == 5)
+                {
+                    a.m_iEnergy += aValue[2];
+                    PushRole(aPush, eChangeRoleDataType.eEnergy, a.m_iEnergy);
+                }
+                else if (aValue[0] == 10)
+                {
+                    f_AddRoleExp(a, aValue[2], aPush);
+                }
+                else
+                {
+                    f_GiveGoods(a, aValue[1], aValue[2], eMsgOperateType.OT_Drop, aPush);
+                }
+            }
+            return aDrop;
+        }
+
+        // 物品进背包 (同种叠在第一堆上); 英雄卡 (GoodsSC.iType 4, UseEffect "x;NpcSC Id") 变成英雄
+        public void f_GiveGoods(Account a, int iGoodsId, int iNum, eMsgOperateType tOperate, List<Packet> aPush)
+        {
+            ScTable tGoods = m_Sc["GoodsSC"];
+            string[] aGoods = tGoods.f_Get(iGoodsId);
+            if (tGoods.f_Int(aGoods, "iType") == 4)
+            {
+                int iTemplate = ccMath.f_String2ArrayInt(tGoods.f_Str(aGoods, "UseEffect"), ";")[1];
+                for (int i = 0; i < iNum; i++)
+                {
+                    PushNpc(aPush, 1, NewNpc(a, iTemplate, 2, 0));
+                }
+                return;
+            }
+            int iIndex = a.m_aItem.FindIndex(p => p.m_template_id == iGoodsId && p.m_used == 0);
+            if (iIndex >= 0)
+            {
+                sItem tItem = a.m_aItem[iIndex];
+                tItem.m_num += iNum;
+                a.m_aItem[iIndex] = tItem;
+                PushItem(aPush, 2, tItem, tOperate);
+                return;
+            }
+            sItem tNew = new sItem();
+            tNew.m_id = m_iNextKey++;
+            tNew.m_owner_id = a.m_iUserId;
+            tNew.m_template_id = iGoodsId;
+            tNew.m_num = iNum;
+            a.m_aItem.Add(tNew);
+            PushItem(aPush, 1, tNew, tOperate);
+        }
+
+        // 角色经验: 按 PlayerLvSC 的 UpLvExp/UpLvID 升级, 升级后开放新等级的关卡
+        public void f_AddRoleExp(Account a, int iExp, List<Packet> aPush)
+        {
+            ScTable tLv = m_Sc["PlayerLvSC"];
+            int iOldLv = a.m_iLv;
+            a.m_iExp += iExp;
+            while (true)
+            {
+                string[] aLv = tLv.f_Get(a.m_iLv);
+                int iNeed = tLv.f_Int(aLv, "UpLvExp");
+                int iNext = tLv.f_Int(aLv, "UpLvID");
+                if (iNext <= 0 || tLv.f_Get(iNext) == null || a.m_iExp < iNeed)
+                {
+                    break;
+                }
+                a.m_iExp -= iNeed;
+                a.m_iLv = iNext;
+            }
+            if (a.m_iLv != iOldLv)
+            {
+                PushRole(aPush, eChangeRoleDataType.eLevel, a.m_iLv);
+                OpenTollgates(a, iOldLv + 1, aPush);
+            }
+            PushRole(aPush, eChangeRoleDataType.eExp, a.m_iExp);
+        }
+        #endregion
+
+        #region 物品
+        // 用掉 (物品Key, 数量) 列表里的物品; 有一项不够就什么也不做, 返回 false
+        bool TakeItems(Account a, List<basicNode> aUse, eMsgOperateType tOperate, List<Packet> aPush)
+        {
+            Dictionary<int, int> aNeed = new Dictionary<int, int>();
+            foreach (basicNode tUse in aUse)
+            {
+                int iNum;
+                aNeed.TryGetValue(tUse.value1, out iNum);
+                aNeed[tUse.value1] = iNum + tUse.value2;
+                if (tUse.value2 <= 0)
+                {
+                    return false;
+                }
+            }
+            foreach (KeyValuePair<int, int> tNeed in aNeed)
+            {
+                if (!a.m_aItem.Exists(p => p.m_id == tNeed.Key && p.m_num >= tNeed.Value))
+                {
+                    return false;
+                }
+            }
+            foreach (basicNode tUse in aUse)
+            {
+                int iIndex = a.m_aItem.FindIndex(p => p.m_id == tUse.value1);
+                sItem tItem = a.m_aItem[iIndex];
+                tItem.m_num -= tUse.value2;
+                if (tItem.m_num == 0)
+                {
+                    a.m_aItem.RemoveAt(iIndex);
+                    PushItem(aPush, 3, tItem, tOperate);
+                }
+                else
+                {
+                    a.m_aItem[iIndex] = tItem;
+                    PushItem(aPush, 2, tItem, tOperate);
+                }
+            }
+            return true;
+        }
+        #endregion
+
+        #region 请求
+        // CTG_RequestEnterTollgate: 关卡 (StateSC 中已开放的, 或 ActivitySC) 扣 EnargyPoint 体力, 回 OT_TaskEnterTollgate
+        public void f_EnterTollgate(Account a, int iStateId, int iHelperUserId, List<Packet> aPush)
+        {
+            ScTable tState = m_Sc["StateSC"];
+            string[] aState = tState.f_Get(iStateId);
+            if (aState == null)
+            {
+                tState = m_Sc["ActivitySC"];
+                aState = tState.f_Get(iStateId);
+            }
+            else if (!a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
+            {
+                aState = null;
+            }
+            int iResult = (int)eMsgOperateResult.OR_Succeed;
+            if (aState == null)
+            {
+                iResult = (int)eMsgOperateResult.OR_Error_TollgateNoId;
+            }
+            else if (a.m_iEnergy < tState.f_Int(aState, "EnargyPoint"))
+            {
+                iResult = (int)eMsgOperateResult.OR_Error_TollgateNoEnergy;
+            }
+            else
+            {
+                a.m_iEnergy -= tState.f_Int(aState, "EnargyPoint");
+                a.m_iCurTollgate = iStateId;
+                a.m_iHelperUserId = iHelperUserId;
+                PushRole(aPush, eChangeRoleDataType.eEnergy, a.m_iEnergy);
+            }
+            PushResult(aPush, eMsgOperateType.OT_TaskEnterTollgate, iResult);
+        }
+
+        // GTC_RequestUpgradeNpc: 只收经验物品 (GloData.glo_ExpItemId), 每个算 1 点经验 (MonsterLevelUp 按所需经验数送物品数),
+        // 扣 NpcSC.iGoldCost 金币, 按 iUpLvExp/iUpLvID 升级 (同 NpcSC.f_GetNextLvDT); 失败回 OT_UpgradeNpc
+        public void f_UpgradeNpc(Account a, int iNpcId, List<basicNode> aUse, List<Packet> aPush)
+        {
+            ScTable tNpcSC = m_Sc["NpcSC"];
+            int iIndex = a.m_aNpc.FindIndex(p => p.m_id == iNpcId);
+            int iResult = (int)eMsgOperateResult.OR_Succeed;
+            string[] aNpc = iIndex < 0 ? null : tNpcSC.f_Get(a.m_aNpc[iIndex].m_template_id);
+            int iGold = aNpc == null ? 0 : tNpcSC.f_Int(aNpc, "iGoldCost");
+            if (aNpc == null)
+            {
+                iResult = (int)eMsgOperateResult.OR_Error_Npc;
+            }
+            else if (a.m_iMoney < iGold)
+            {
+                iResult = (int)eMsgOperateResult.OR_Error_Money;
+            }
+            else if (!aUse.TrueForAll(u => a.m_aItem.Exists(p => p.m_id == u.value1 && p.m_template_id == GloData.glo_ExpItemId))
+                || !TakeItems(a, aUse, eMsgOperateType.OT_UpgradeNpc, aPush))
+            {
+                iResult = (int)eMsgOperateResult.OR_Error_Item;
+            }
+            if (iResult != (int)eMsgOperateResult.OR_Succeed)
+            {
+                PushResult(aPush, eMsgOperateType.OT_UpgradeNpc, iResult);
+                return;
+            }
+            if (iGold > 0)
+            {
+                a.m_iMoney -= iGold;
+                PushRole(aPush, eChangeRoleDataType.eMoney, a.m_iMoney);
+            }
+            sNpc tNpc = a.m_aNpc[iIndex];
+            foreach (basicNode tUse in aUse)
+            {
+                tNpc.m_exp += tUse.value2;
+            }
+            while (true)
+            {
+                int iNeed = tNpcSC.f_Int(aNpc, "iUpLvExp");
+                int iNext = tNpcSC.f_Int(aNpc, "iUpLvID");
+                if (iNext == 0 || tNpc.m_exp < iNeed || tNpcSC.f_Get(iNext) == null)
+                {
+                    break;
+                }
+                tNpc.m_exp -= iNeed;
+                tNpc.m_template_id = iNext;
+                aNpc = tNpcSC.f_Get(iNext);
+            }
+            a.m_aNpc[iIndex] = tNpc;
+            PushNpc(aPush, 2, tNpc);
+        }
+
+        // GTC_RequestEvolutionNpc: 送来的物品要够 NpcSC.AdvancedStone ("物品Id;数量#..."), 模板换成 AdvancedID, 经验清零
+        public void f_EvolveNpc(Account a, int iNpcId, List<basicNode> aUse, List<Packet> aPush)
+        {
+            ScTable tNpcSC = m_Sc["NpcSC"];
+            int iIndex = a.m_aNpc.FindIndex(p => p.m_id == iNpcId);
+            string[] aNpc = iIndex < 0 ? null : tNpcSC.f_Get(a.m_aNpc[iIndex].m_template_id);
+            int iNext = aNpc == null ? 0 : tNpcSC.f_Int(aNpc, "AdvancedID");
+            int iResult = (int)eMsgOperateResult.OR_Succeed;
+            if (iNext <= 0 || tNpcSC.f_Get(iNext) == null)
+            {
+                iResult = (int)eMsgOperateResult.OR_Error_Npc;
+            }
+            else
+            {
+                foreach (string strNeed in tNpcSC.f_Str(aNpc, "AdvancedStone").Split('#'))
+                {
+                    int[] aNeed = ccMath.f_String2ArrayInt(strNeed, ";");
+                    int iSent = 0;
+                    foreach (basicNode tUse in aUse)
+                    {
+                        if (aNeed.Length == 2 && a.m_aItem.Exists(p => p.m_id == tUse.value1 && p.m_template_id == aNeed[0]))
+                        {
+                            iSent += tUse.value2;
+                        }
+                    }
+                    if (aNeed.Length == 2 && iSent < aNeed[1])
+                    {
+                        iResult = (int)eMsgOperateResult.OR_Error_Item;
+                    }
+                }
+                if (iResult == (int)eMsgOperateResult.OR_Succeed && !TakeItems(a, aUse, eMsgOperateType.OT_NpcEvolution, aPush))
+                {
+                    iResult = (int)eMsgOperateResult.OR_Error_Item;
+                }
+            }
+            if (iResult != (int)eMsgOperateResult.OR_Succeed)
+            {
+                PushResult(aPush, eMsgOperateType.OT_NpcEvolution, iResult);
+                return;
+            }
+            sNpc tNpc = a.m_aNpc[iIndex];
+            tNpc.m_template_id = iNext;
+            tNpc.m_exp = 0;
+            a.m_aNpc[iIndex] = tNpc;
+            PushNpc(aPush, 2, tNpc);
+        }
+
+        // CTG_RequestCommitPay: 只有测试标记过 (GameServer.f_MarkPaid) 的 PaySC 才算付了款: 加 GetDiamonds 钻石,
+        // VIP 经验加 Cost, VIP 等级取 UpLvPay 不超过它的最高一级 (VipLvSC); 否则回 OR_Error_PayCommitFails
+        public void f_CommitPay(Account a, int iPayId, List<Packet> aPush)
+        {
+            ScTable tPay = m_Sc["PaySC"];
+            string[] aPay = tPay.f_Get(iPayId);
+            basicNode1 tRet = new basicNode1();
+            if (aPay == null || !a.m_aPaid.Remove(iPayId))
+            {
+                tRet.value1 = (int)eMsgOperateResult.OR_Error_PayCommitFails;
+                aPush.Add(new Packet(SocketCommand.GTC_ResponseCommitPay, f_One(tRet)));
+                return;
+            }
+            a.m_iDiamond += tPay.f_Int(aPay, "GetDiamonds");
+            a.m_iVipExp += tPay.f_Int(aPay, "Cost");
+            PushRole(aPush, eChangeRoleDataType.eDiamond, a.m_iDiamond);
+            PushRole(aPush, eChangeRoleDataType.eVipExp, a.m_iVipExp);
+            ScTable tVip = m_Sc["VipLvSC"];
+            int iVipLv = a.m_iVipLv;
+            foreach (string[] aVip in tVip.m_aRows)
+            {
+                if (tVip.f_Int(aVip, "UpLvPay") <= a.m_iVipExp && tVip.f_Int(aVip, "Id") > iVipLv)
+                {
+                    iVipLv = tVip.f_Int(aVip, "Id");
+                }
+            }
+            if (iVipLv != a.m_iVipLv)
+            {
+                a.m_iVipLv = iVipLv;
+                PushRole(aPush, eChangeRoleDataType.eVipLevel, a.m_iVipLv);
+            }
+            aPush.Add(new Packet(SocketCommand.GTC_ResponseCommitPay, f_One(tRet)));
+        }
+
+        // 登陆成功后发的开局数据: 角色, 物品, 英雄/怪物, 建筑, 阵型, 关卡 (都是 node 0 的列表)
+        public List<Packet> f_LoginData(Account a)
+        {
+            List<Packet> aData = new List<Packet>();
+            CMsg_GTC_AccountLoginRelt tRole = new CMsg_GTC_AccountLoginRelt();
+            tRole.m_sMainInfo.m_nRoleGUID = a.m_iUserId;
+            tRole.m_sMainInfo.m_szRoleName = a.m_strRoleName;
+            tRole.m_sMainInfo.m_nLevel = a.m_iLv;
+            tRole.m_sMainInfo.m_nFirstNpcId = f_FirstNpcTemplate(a);
+            tRole.m_sMainInfo.m_nRoleVipLv = a.m_iVipLv;
+            tRole.m_sSubInfo.m_nRoleExp = a.m_iExp;
+            tRole.m_sSubInfo.m_nDiamond = a.m_iDiamond;
+            tRole.m_sSubInfo.m_nMoney = a.m_iMoney;
+            tRole.m_sSubInfo.m_nMapId = a.m_iMapId;
+            tRole.m_sSubInfo.m_nEnergy = a.m_iEnergy;
+            tRole.m_sSubInfo.m_nCarryNum = a.m_iCarryNum;
+            tRole.m_sSubInfo.m_nItemBagLimit = a.m_iItemBagLimit;
+            tRole.m_sSubInfo.m_nBuildLimit = a.m_iBuildLimit;
+            tRole.m_sSubInfo.m_nReviveNum = a.m_iReviveNum;
+            tRole.m_sSubInfo.m_nFormationId = a.m_iFormationId;
+            tRole.m_sSubInfo.m_strSignatur = string.Empty;
+            tRole.m_sSubInfo.m_iStudyStep = a.m_iStudyStep;
+            tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
+            tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
+            aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
+
+            List<SockBaseDT> aItem = new List<SockBaseDT>();
+            foreach (sItem t in a.m_aItem)
+            {
+                sItemNode tNode = new sItemNode();
+                tNode.m_item = t;
+                aItem.Add(tNode);
+            }
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(aItem.ToArray())));
+
+            List<SockBaseDT> aNpc = new List<SockBaseDT>();
+            foreach (sNpc t in a.m_aNpc)
+            {
+                sNpcNode tNode = new sNpcNode();
+                tNode.m_npc = t;
+                aNpc.Add(tNode);
+            }
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(aNpc.ToArray())));
+
+            List<SockBaseDT> aBuild = new List<SockBaseDT>();
+            foreach (sBuild t in a.m_aBuild)
+            {
+                BuildNode tNode = new BuildNode();
+                tNode.m_build = t;
+                aBuild.Add(tNode);
+            }
+            aData.Add(new Packet(SocketCommand.GTC_BuildData, f_List(aBuild.ToArray())));
+
+            List<SockBaseDT> aFormation = new List<SockBaseDT>();
+            foreach (sFormationDataNode t in a.m_aFormation)
+            {
+                aFormation.Add(t);
+            }
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_FormationData, f_List(aFormation.ToArray())));
+
+            List<SockBaseDT> aTollgate = new List<SockBaseDT>();
+            foreach (sTollgate t in a.m_aTollgate)
+            {
+                sTollgateDataNode tNode = new sTollgateDataNode();
+                tNode.m_sTollgate = t;
+                aTollgate.Add(tNode);
+            }
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(aTollgate.ToArray())));
+            return aData;
+        }
+
+        // 队长: 当前阵型第一个英雄的 NpcSC Id
+        int f_FirstNpcTemplate(Account a)
+        {
+            sFormationDataNode tFormation = a.m_aFormation.Find(p => p.m_key == a.m_iFormationId);
+            sNpc tNpc = a.m_aNpc.Find(p => p.m_id == tFormation.m_hero_list1);
+            return tNpc.m_template_id;
+        }
+        #endregion
+
+        #region 包体
+        public static byte[] f_One(object tData)
+        {
+            return CreateSocketBuf.f_StructToBytes(tData);
+        }
+
+        // [个数][个数 x 结构]
+        public static byte[] f_List(params SockBaseDT[] aData)
+        {
+            CreateSocketBuf cBuf = new CreateSocketBuf();
+            cBuf.f_Add(aData.Length);
+            foreach (SockBaseDT t in aData)
+            {
+                cBuf.f_Add(t);
+            }
+            return cBuf.f_GetBuf();
+        }
+
+        static void PushRole(List<Packet> aPush, eChangeRoleDataType tType, int iValue)
+        {
+            if (aPush == null)
+            {
+                return;
+            }
+            sChangeRoleData tData = new sChangeRoleData();
+            tData.m_eChangeType = tType;
+            tData.m_dwValue = iValue;
+            aPush.Add(new Packet(SocketCommand.CMsg_GTC_ChangeRoleData, f_List(tData)));
+        }
+
+        static void PushItem(List<Packet> aPush, int iNodeType, sItem tItem, eMsgOperateType tOperate)
+        {
+            if (aPush == null)
+            {
+                return;
+            }
+            sItemNode tNode = new sItemNode();
+            tNode.m_node_type = iNodeType;
+            tNode.m_item = tItem;
+            tNode.m_operate_type = tOperate;
+            aPush.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(tNode)));
+        }
+
+        static void PushNpc(List<Packet> aPush, int iNodeType, sNpc tNpc)
+        {
+            if (aPush == null)
+            {
+                return;
+            }
+            sNpcNode tNode = new sNpcNode();
+            tNode.m_node_type = iNodeType;
+            tNode.m_npc = tNpc;
+            aPush.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(tNode)));
+        }
+
+        static void PushResult(List<Packet> aPush, eMsgOperateType tCommand, int iResult)
+        {
+            stGameCommandReturn tRet = new stGameCommandReturn();
+            tRet.iCommand = (int)tCommand;
+            tRet.iData = iResult;
+            aPush.Add(new Packet(SocketCommand.CMsg_CTG_OperateResult, f_One(tRet)));
+        }
+        #endregion
+    }
+}
