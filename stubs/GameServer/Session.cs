@@ -30,15 +30,10 @@ namespace StandInServer
         {
             try
             {
-                byte[] aHead = new byte[CreateSocketBuf.f_StructToBytes(new NetMsgHead()).Length];
-                while (ReadFull(aHead))
+                NetMsgHead tHead;
+                byte[] aBody;
+                while (ccSoket.f_ReadPack(m_Stream, out tHead, out aBody))
                 {
-                    NetMsgHead tHead = (NetMsgHead)ccSocketMessagePool.f_BytesToStruct(typeof(NetMsgHead), aHead, 0);
-                    byte[] aBody = new byte[tHead.wLen];
-                    if (!ReadFull(aBody))
-                    {
-                        break;
-                    }
                     List<Packet> aOut = new List<Packet>();
                     lock (m_Server.m_World.m_Lock)
                     {
@@ -66,32 +61,15 @@ namespace StandInServer
             f_Close();
         }
 
-        bool ReadFull(byte[] aBuf)
-        {
-            int iPos = 0;
-            while (iPos < aBuf.Length)
-            {
-                int iRead = m_Stream.Read(aBuf, iPos, aBuf.Length - iPos);
-                if (iRead <= 0)
-                {
-                    return false;
-                }
-                iPos += iRead;
-            }
-            return true;
-        }
-
         public void f_Send(Packet tPacket)
         {
             PackHead tHead = new PackHead();
-            tHead.iBodyLen = tPacket.m_aBody.Length;
             tHead.iPackType = tPacket.m_iCmd;
             tHead.iRecvUserID = m_Account == null ? 0 : m_Account.m_iUserId;
-            byte[] aHead = CreateSocketBuf.f_StructToBytes(tHead);
+            byte[] aPack = ccSoket.f_CreatePack(ref tHead, tPacket.m_aBody);
             lock (m_SendLock)
             {
-                m_Stream.Write(aHead, 0, aHead.Length);
-                m_Stream.Write(tPacket.m_aBody, 0, tPacket.m_aBody.Length);
+                m_Stream.Write(aPack, 0, aPack.Length);
             }
             m_Server.f_Log((m_bChat ? "chat" : "game") + " -> " + tPacket.m_iCmd + " (" + tPacket.m_aBody.Length + ")");
         }
