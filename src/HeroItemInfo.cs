@@ -151,7 +151,7 @@ public class HeroItemInfo : MonoBehaviour
             BattleTeamDT mBattleTeamDT = StaticValue.m_BattleTeamPool.f_Get(UIValueCache.battleTeamNum);//数字表示第几队
             bool isAlready = false;//是否为已出战
             int pos = -1;
-            foreach (var tMonster in mBattleTeamDT.m_aMonsterList)
+            foreach (MonsterPoolDT tMonster in mBattleTeamDT.m_aMonsterList)
             {
                 ++pos;
                 if (tMonster == null)

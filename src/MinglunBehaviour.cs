@@ -12,7 +12,7 @@ public class MinglunBehaviour : MonoBehaviour {
         {
             if (i < TaskPoolDTList.Count)
             {
-                m_PrefCaches[i].f_Init(TaskPoolDTList[i]);
+                m_PrefCaches[i].f_Init(TaskPoolDTList[i], null);
             }
             else
             {

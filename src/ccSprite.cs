@@ -91,7 +91,7 @@ public class ccSprite : FLEventDispatcherMono
     /// 加载游戏使用的英雄图片为了保证尺寸相等你必需放弃考虑AI特性
     /// </summary>
     public void f_LoadRole(string strPngFile, int iCols, int iRows, int[] aAnimFrame, int iDieId,
-        int[] aMagicWaitRow, int[] aMagicWaitFrameNumS, int[] aMagicWaitFrameNumE)
+        int[] aMagicWaitRow = null, int[] aMagicWaitFrameNumS = null, int[] aMagicWaitFrameNumE = null)
     {
         m_aAnimFrame = aAnimFrame;
         m_strPngFile = strPngFile;
