@@ -1,0 +1,59 @@
+using UnityEngine;
+
+/// <summary>
+/// 好友详情: 查看, 加为好友, 删除好友
+/// </summary>
+public class FriendMain : MonoBehaviour
+{
+    public FriendPanel m_FriendPanel;
+    public UILabel m_NameLabel;
+    public UILabel m_LvLabel;
+    public UILabel m_SignLabel;
+    public GameObject m_BtnAdd;
+    public GameObject m_BtnDel;
+
+    FriendDT m_FriendDT;
+
+    /// <summary>
+    /// 打开详情, bIsSearch 为查找到的玩家(可加为好友), 否则为好友(可删除)
+    /// </summary>
+    public void f_OpenFriendDetail(FriendDT tFriendDT, bool bIsSearch)
+    {
+        m_FriendDT = tFriendDT;
+        gameObject.SetActive(true);
+        m_NameLabel.text = tFriendDT.strName;
+        m_LvLabel.text = "等级:" + tFriendDT.iLv;
+        m_SignLabel.text = tFriendDT.Readme;
+        bool bIsFriend = StaticValue.m_FriendPool.f_Get(tFriendDT.iUserId) != null;
+        m_BtnAdd.SetActive(bIsSearch && !bIsFriend);
+        m_BtnDel.SetActive(bIsFriend);
+    }
+
+    public void f_AddFriend()
+    {
+        GameSocket.GetInstance().f_RequestAddFriend(m_FriendDT, null, this);
+        SettingPanelMain.instance.f_ShowResult("添加好友请求已发送!", null, "确定", false);
+        f_Close();
+    }
+
+    public void f_DelFriend()
+    {
+        SettingPanelMain.instance.f_Show2Confirm("确定要删除该好友吗?", Confirm_DelFriend);
+    }
+
+    void Confirm_DelFriend(GameObject obj)
+    {
+        GameSocket.GetInstance().f_DelFriend(m_FriendDT.iUserId, Callback_DelFriend, this);
+    }
+
+    void Callback_DelFriend(object data)
+    {
+        f_Close();
+        m_FriendPanel.f_UpdateList();
+    }
+
+    public void f_Close()
+    {
+        gameObject.SetActive(false);
+    }
+}
