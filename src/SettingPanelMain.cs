@@ -169,7 +169,7 @@ public class SettingPanelMain : FLEventDispatcherMono
         oIcon.SetActive(true);
         oIcon.transform.position = startPos;
         UISprite tSprite = oIcon.GetComponent<UISprite>();
-        if (size != Vector2.zero)
+        if (size.x != 0 && size.y != 0)
         {
             tSprite.width = (int)size.x;
             tSprite.height = (int)size.y;

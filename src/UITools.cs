@@ -18,9 +18,9 @@ public class UITools
     static Color[] m_aBtnColor = { new Color(197f / 255f, 176f / 255f, 117f / 255f), Color.white, new Color(1f, 100f / 255f, 100f / 255f) };
     static Color m_LockColor = new Color(117f / 255f, 106f / 255f, 80f / 255f);
     //属性光环色: 1 火 2 水 3 木 4 光 5 暗
-    static Color[] m_aPropertyColor = { Color.white, Color.red, Color.blue, Color.green, Color.yellow, new Color(0.6f, 0.2f, 0.8f) };
+    static Color[] m_aPropertyColor = { Color.white, new Color(1f, 0.3f, 0.2f), new Color(0.2f, 0.5f, 1f), new Color(0.3f, 0.9f, 0.3f), new Color(1f, 0.9f, 0.3f), new Color(0.6f, 0.2f, 0.8f) };
     //Buff 改变精灵的颜色
-    static Color[] m_a20XColor = { Color.white, Color.red, Color.green, Color.blue, Color.yellow, Color.gray };
+    static Color[] m_a20XColor = { Color.white, new Color(1f, 0f, 0f), new Color(0f, 1f, 0f), new Color(0f, 0f, 1f), new Color(1f, 1f, 0f), Color.gray };
 
     //抽奖/购买前的英雄列表备份
     public static List<MonsterPoolDT> m_aHeroPoolBackup = new List<MonsterPoolDT>();
