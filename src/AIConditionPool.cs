@@ -303,7 +303,7 @@ public class AIConditionPool
         }
         if (_BaseAI.f_GetRoleStatic() == EM_AIStatic.GotoNextRandPath)
         {
-            if (m_hRoleControl.f_Get_MonsterPoolDT().m_State == EM_ROLE_STATE.FREE)
+            if (m_hRoleControl.f_Get_MonsterPoolDT().m_State == PlayerState.waiting)
             {
                 //自由并且没有干活
                 _BaseAI.f_Wait();

@@ -130,9 +130,9 @@ public class BattleAI {
         if (this.m_iWinConditions == 1){
             // 单机
             if (StaticValue.m_BattleDT.m_StateDT.m_iStateType == 0 || StaticValue.m_BattleDT.m_StateDT.m_iStateType == 2){
-                int tCount = StaticValue.m_BattleDT.m_DefendHeroPool.f_GetLiveNum();
+                int tCount = StaticValue.m_BattleDT.m_DefendHeroPool.f_GetLiveNum(0);
                 tCount += StaticValue.m_BattleDT.m_DefendNpcMonsterPool.f_GetLiveNum();
-                tCount += StaticValue.m_BattleDT.m_DefendBuildPool.f_GetLiveNum();
+                tCount += StaticValue.m_BattleDT.m_DefendBuildPool.f_GetLiveNum(0);
                 // 玩家输掉胜利
                 if (tCount == 0){
                     this.PostGameOverMsg(true);
@@ -140,8 +140,8 @@ public class BattleAI {
             }
             // 多机
             else if (StaticValue.m_BattleDT.m_StateDT.m_iStateType == 1){
-                int tCount = StaticValue.m_BattleDT.m_AttackHeroPool.f_GetLiveNum();
-                tCount += StaticValue.m_BattleDT.m_AttackMonsterPool.f_GetLiveNum();
+                int tCount = StaticValue.m_BattleDT.m_AttackHeroPool.f_GetLiveNum(0);
+                tCount += StaticValue.m_BattleDT.m_AttackMonsterPool.f_GetLiveNum(0);
                 // 玩家输掉胜利
                 if (tCount == 0){
                     this.PostGameOverMsg(true);
@@ -193,8 +193,8 @@ public class BattleAI {
             if (StaticValue.m_fPlayingTime > this.m_iWinData){
                 // 单机  进攻方活着 胜利
                 if (StaticValue.m_BattleDT.m_StateDT.m_iStateType == 0){
-                    int tCount = StaticValue.m_BattleDT.m_AttackHeroPool.f_GetLiveNum();
-                    tCount += StaticValue.m_BattleDT.m_AttackMonsterPool.f_GetLiveNum();
+                    int tCount = StaticValue.m_BattleDT.m_AttackHeroPool.f_GetLiveNum(StaticValue.m_PlayerDT.m_iUserId);
+                    tCount += StaticValue.m_BattleDT.m_AttackMonsterPool.f_GetLiveNum(StaticValue.m_PlayerDT.m_iUserId);
                     if (tCount > 0){
                         this.PostGameOverMsg(true);
                     } else{
@@ -203,9 +203,9 @@ public class BattleAI {
                 }
                 // 多机 防守方活着 胜利
                 else if (StaticValue.m_BattleDT.m_StateDT.m_iStateType == 1){
-                    int tCount = StaticValue.m_BattleDT.m_DefendHeroPool.f_GetLiveNum();
+                    int tCount = StaticValue.m_BattleDT.m_DefendHeroPool.f_GetLiveNum(StaticValue.m_PlayerDT.m_iUserId);
                     tCount += StaticValue.m_BattleDT.m_DefendNpcMonsterPool.f_GetLiveNum();
-                    tCount += StaticValue.m_BattleDT.m_DefendBuildPool.f_GetLiveNum();
+                    tCount += StaticValue.m_BattleDT.m_DefendBuildPool.f_GetLiveNum(StaticValue.m_PlayerDT.m_iUserId);
                     if (tCount > 0){
                         this.PostGameOverMsg(true);
                     } else{

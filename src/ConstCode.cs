@@ -4,6 +4,7 @@ public class ConstCode
 {
 
     public static int INVALID = -1;
+    public const int NUM_NULL = -99;
     public static int SUCESS = 1;
     public static int FAIL;
 

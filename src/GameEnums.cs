@@ -67,6 +67,7 @@ public enum EM_AI_TYPE
     NO = 0,
     DEFEND = 1,
     ATTACK = 2,
+    DISABLE = 3,
 }
 
 public enum EM_BATTLE_TYPE
@@ -208,6 +209,7 @@ public enum PlayerState
 {
     eroing = -1,
     waiting = 0,
+    idle = 0,
     walking = 1,
     attacking = 2,
     magicattacking = 3,

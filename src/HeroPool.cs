@@ -23,7 +23,7 @@ public class HeroPool : MonsterPool
 			monster.m_AI_Type = EM_AI_TYPE.ATTACK;
 			monster.m_Role_Type = EM_ROLE_TYPE.HERO;
 			UnityEngine.Vector3 tVector3 = StaticValue.m_CurMapMain.f_GetStartPos();
-			GameObject RoleObj = RoleTools.f_CreateRole(tVector3,tVector3,false,monster);
+			GameObject RoleObj = RoleTools.f_CreateRole(tVector3,tVector3,false,monster,null);
 			monster.m_RoleBuff.f_Reset();
 			monster.m_RoleMagic.f_ResetAllMagicCDTimeFull(RoleTools.f_GetRoleControl(monster));
 

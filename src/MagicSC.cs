@@ -5,6 +5,23 @@ using UnityEngine;
 
 [Serializable]
 public class MagicDT{
+	//要攻击的种族 iAckRoleType
+	public const int const_ActionType_Attack = 1;		//敌方
+	public const int const_ActionType_Support = 2;		//己方
+	//作用对象 aTartget 和 SpellDamage/PointDamage 的第1项 (6: 目标周围的己方,代码直接用数字)
+	public const int const_Self = 1;
+	public const int const_Self_SingleFriend = 2;
+	public const int const_Self_SingleEnemy = 3;
+	public const int const_Self_AndFriend = 4;
+	public const int const_Enemy = 5;
+	public const int const_Self_AndFriendSinge = 7;
+	public const int const_OnlyEnemySinge = 8;
+	public const int const_AnyoneSinge = 9;
+	public const int const_Enemy_WhithPos = 10;
+	public const int const_Self_AndFriend_WhithPos = 11;
+	//伤害方式 SpellDamage/PointDamage 的第2项 (0 无伤害)
+	public const int const_OpType_SpendHp = 1;
+	public const int const_OpType_AddHp = 2;
 	
 	public int Id;//ID		
 	public string strName;	//名称

@@ -310,7 +310,7 @@ public class RoleTools : MonoBehaviour
                 tRoleControl.transform.position,
                 tRoleControl.f_Get_MonsterPoolDT().m_iUserId,
                 fEffectRange,
-                ref tList, true, bGetDie, iAttackTarget);
+                ref tList, true, bGetDie, iAttackTarget, ConstCode.NUM_NULL);
 
         }
         else if (iDestType == MagicDT.const_Enemy)
@@ -319,7 +319,7 @@ public class RoleTools : MonoBehaviour
               tRoleControl.transform.position,
               tRoleControl.f_Get_MonsterPoolDT().m_iUserId,
               fEffectRange,
-              ref tList, false, bGetDie, iAttackTarget);
+              ref tList, false, bGetDie, iAttackTarget, ConstCode.NUM_NULL);
         }
         else if (iDestType == 6)
         {
@@ -450,7 +450,7 @@ public class RoleTools : MonoBehaviour
                 tRoleControl.transform.position,
                 tRoleControl.f_Get_MonsterPoolDT().m_iUserId,
                 fEffectRange,
-                ref tList, true, bGetDie, iAttackTarget);
+                ref tList, true, bGetDie, iAttackTarget, ConstCode.NUM_NULL);
 
         }
         else if (iDestType == MagicDT.const_Enemy)
@@ -459,7 +459,7 @@ public class RoleTools : MonoBehaviour
               tRoleControl.transform.position,
               tRoleControl.f_Get_MonsterPoolDT().m_iUserId,
               fEffectRange,
-              ref tList, false, bGetDie, iAttackTarget);
+              ref tList, false, bGetDie, iAttackTarget, ConstCode.NUM_NULL);
         }
         else if (iDestType == 6)
         {
@@ -552,7 +552,7 @@ public class RoleTools : MonoBehaviour
              tRoleControl.transform.position,
              tRoleControl.f_Get_MonsterPoolDT().m_iUserId,
              fEffectRange,
-             ref tList, true, bGetDie, iAttackTarget);
+             ref tList, true, bGetDie, iAttackTarget, ConstCode.NUM_NULL);
         }
         else if (iDestType == MagicDT.const_Enemy)
         {
@@ -560,7 +560,7 @@ public class RoleTools : MonoBehaviour
              tRoleControl.transform.position,
              tRoleControl.f_Get_MonsterPoolDT().m_iUserId,
              fEffectRange,
-             ref tList, false, bGetDie, iAttackTarget);
+             ref tList, false, bGetDie, iAttackTarget, ConstCode.NUM_NULL);
         }
         else
         {

@@ -1,0 +1,5 @@
+//BUFF作用方式 (BuffDT.iEffect)
+public enum EM_ToolEffect
+{
+    PutToMe = 1,
+}
