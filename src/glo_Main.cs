@@ -1,0 +1,133 @@
+using UnityEngine;
+using System.Collections;
+using ccU3DEngine;
+
+/// <summary>
+/// 全局主控 (第一个场景的根对象, 切换场景不销毁)
+/// 脚本表, 游戏消息池, UI消息池, Http加载, 新手引导对象; 每帧驱动游戏和聊天连接
+/// </summary>
+public class glo_Main : MonoBehaviour
+{
+    static glo_Main _Instance = null;
+    public static glo_Main GetInstance()
+    {
+        return _Instance;
+    }
+
+    public SC_Pool m_SC_Pool;
+    public ccMessagePool m_GameMessagePool;
+    public ccMessagePool m_UIMessagePool;
+    public HttpTools m_Http;
+    public GameObject Noob_Manager;     //挂 NoobManager 的对象
+
+    void Awake()
+    {
+        _Instance = this;
+        DontDestroyOnLoad(gameObject);
+        ReadSvrSetting();
+        m_SC_Pool = new SC_Pool();
+        m_GameMessagePool = new ccMessagePool();
+        m_UIMessagePool = new ccMessagePool();
+        m_Http = new HttpTools();
+    }
+
+    void Start()
+    {
+        LoadingPage.GetInstance().f_ShowMsg("正在加载脚本...");
+        m_Http.f_LoadSC(Callback_LoadSC);
+    }
+
+    void Update()
+    {
+        GameSocket.GetInstance().f_Update();
+        ChatSocket.GetInstance().f_Update();
+    }
+
+    void OnDestroy()
+    {
+        if (_Instance == this)
+            _Instance = null;
+    }
+
+    public void f_StartCoroutine(IEnumerator routine)
+    {
+        StartCoroutine(routine);
+    }
+
+    /// <summary>
+    /// 服务器地址设置: 环境变量 GLO_SVR_IP (游戏服 ip[:端口]) 与 GLO_HTTP_SERVER_IP (脚本服 ip[:端口])
+    /// 没有设置时用 GloData 里的地址
+    /// </summary>
+    void ReadSvrSetting()
+    {
+        string strSvr = System.Environment.GetEnvironmentVariable("GLO_SVR_IP");
+        if (!string.IsNullOrEmpty(strSvr))
+        {
+            string[] aSvr = strSvr.Split(':');
+            GloData.glo_strSvrIP = aSvr[0];
+            if (aSvr.Length > 1)
+                GloData.glo_iSvrPort = int.Parse(aSvr[1]);
+        }
+        string strHttp = System.Environment.GetEnvironmentVariable("GLO_HTTP_SERVER_IP");
+        if (!string.IsNullOrEmpty(strHttp))
+        {
+            // 脚本地址在 GloData 初始化时已由旧地址拼好, 一起换掉
+            string strOld = "http://" + GloData.glo_strHttpServerIP + "/";
+            string strNew = "http://" + strHttp + "/";
+            GloData.glo_strHttpServerIP = strHttp;
+            GloData.glo_strLoadVer = GloData.glo_strLoadVer.Replace(strOld, strNew);
+            GloData.glo_strLoadDB = GloData.glo_strLoadDB.Replace(strOld, strNew);
+            GloData.glo_strLoadAllSC = GloData.glo_strLoadAllSC.Replace(strOld, strNew);
+            GloData.glo_strLoadActivity = GloData.glo_strLoadActivity.Replace(strOld, strNew);
+            GloData.glo_strLoadShop = GloData.glo_strLoadShop.Replace(strOld, strNew);
+            GloData.glo_strLoadPushShop = GloData.glo_strLoadPushShop.Replace(strOld, strNew);
+            GloData.glo_strLoadSynthetic = GloData.glo_strLoadSynthetic.Replace(strOld, strNew);
+            GloData.glo_strRegNewPlayer = GloData.glo_strRegNewPlayer.Replace(strOld, strNew);
+        }
+    }
+
+    /// <summary>
+    /// 脚本下载完成: 解析脚本, 建立全局数据池和角色模型, 通知显示登陆
+    /// </summary>
+    void Callback_LoadSC(HttpDataDT tHttpDataDT)
+    {
+        m_SC_Pool.f_LoadSC(tHttpDataDT);
+        CreatePools();
+        CreateModelRole();
+        LoadingPage.GetInstance().f_Close();
+        m_UIMessagePool.f_Broadcast(MessageDef.LOADSCSUC, null);
+    }
+
+    void CreatePools()
+    {
+        // 在线模式: 数据以服务器为准, 不写本地数据库
+        StaticValue.m_GoodsPool = new GoodsPool();
+        StaticValue.m_BuildPool = new BuildPool(false);
+        StaticValue.m_MonsterPool = new MonsterPool(false);
+        StaticValue.m_HeroPool = new HeroPool(false);
+        StaticValue.m_NpcMonsterPool = new NpcMonsterPool(false);
+        StaticValue.m_BattleTeamPool = new BattleTeamPool(false);
+        StaticValue.m_StatePool = new StatePool();
+        StaticValue.m_TaskPool = new TaskPool();
+        StaticValue.m_FriendPool = new FriendPool();
+        StaticValue.m_LadderPool = new LadderPool();
+        StaticValue.m_MailPool = new MailPool();
+        StaticValue.m_AnnalsPool = new AnnalsPool();
+        StaticValue.m_HelpMonsterPool = new HelpMonsterPool();
+        StaticValue.m_MoviePool = new MoviePool();
+        StaticValue.m_NoobPool = new NoobPool();
+        StaticValue.m_AnimationPool = new AnimationPool();
+        StaticValue.m_BattleDT = new BattleDT();
+    }
+
+    /// <summary>
+    /// 角色的总模型: RoleControl + 碰撞体 (RoleTools 复制它)
+    /// </summary>
+    void CreateModelRole()
+    {
+        GameObject tModel = new GameObject("Model_Role");
+        tModel.AddComponent<RoleControl>();
+        tModel.AddComponent<BoxCollider>();
+        StaticValue.m_Model_Role = tModel;
+    }
+}
