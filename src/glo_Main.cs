@@ -121,13 +121,13 @@ public class glo_Main : MonoBehaviour
     }
 
     /// <summary>
-    /// 角色的总模型: RoleControl + 碰撞体 (RoleTools 复制它)
+    /// 角色的总模型: 带 RoleControl 的预制体加上碰撞体 (RoleTools 复制它)
     /// </summary>
     void CreateModelRole()
     {
-        GameObject tModel = new GameObject("Model_Role");
-        tModel.AddComponent<RoleControl>();
-        tModel.AddComponent<BoxCollider>();
-        StaticValue.m_Model_Role = tModel;
+        RoleControl tRoleControl = (RoleControl)Resources.Load("Model_Role", typeof(RoleControl));
+        if (tRoleControl.GetComponent<BoxCollider>() == null)
+            tRoleControl.gameObject.AddComponent<BoxCollider>();
+        StaticValue.m_Model_Role = tRoleControl.gameObject;
     }
 }
