@@ -58,6 +58,10 @@ namespace StandInServer
             catch (ObjectDisposedException)
             {
             }
+            catch (Exception e)
+            {
+                m_Server.f_Log("bad request: " + e.Message);
+            }
             f_Close();
         }
 
