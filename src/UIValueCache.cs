@@ -9,7 +9,7 @@ public class UIValueCache
 {
     //选择的物品(升级/召唤)
     public static List<stUseGood> aUseGood = new List<stUseGood>();
-    public static stUseGood[] itemArray = new stUseGood[4];
+    public static stUseGood[] itemArray = new stUseGood[3];
 
     //出战界面当前编辑的队伍(1-5)
     public static int battleTeamNum = 1;
