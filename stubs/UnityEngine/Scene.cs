@@ -112,6 +112,9 @@ namespace UnityEngine
         internal static void Fill(Component c, int depth)
         {
             if (depth > FillDepth || c.m_destroyed) return;
+            // Unity's serializer never leaves a string null
+            foreach (FieldInfo f in Fields(c.GetType(), false))
+                if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
             foreach (FieldInfo f in Fields(c.GetType(), true))
             {
                 if (f.IsDefined(typeof(HideInInspector), true)) continue;
