@@ -181,28 +181,34 @@ namespace StandInServer
         void OpenTollgates(Account a, int iFromLv, List<Packet> aPush)
         {
             ScTable tLv = m_Sc["PlayerLvSC"];
-            ScTable tState = m_Sc["StateSC"];
             for (int iLv = iFromLv; iLv <= a.m_iLv; iLv++)
             {
-                foreach (int iStateId in ccMath.f_String2ArrayInt(tLv.f_Str(tLv.f_Get(iLv), "AwardStateId"), ";"))
+                OpenStates(a, tLv.f_Str(tLv.f_Get(iLv), "AwardStateId"), aPush);
+            }
+        }
+
+        // 开放 "关卡Id;关卡Id" 中 StateSC 有的关卡 (m_state 1, m_map_id 是关卡的 Race)
+        void OpenStates(Account a, string strStateIds, List<Packet> aPush)
+        {
+            ScTable tState = m_Sc["StateSC"];
+            foreach (int iStateId in ccMath.f_String2ArrayInt(strStateIds, ";"))
+            {
+                string[] aState = tState.f_Get(iStateId);
+                if (aState == null || a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
                 {
-                    string[] aState = tState.f_Get(iStateId);
-                    if (aState == null || a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
-                    {
-                        continue;
-                    }
-                    sTollgate tTollgate = new sTollgate();
-                    tTollgate.m_template_id = iStateId;
-                    tTollgate.m_state = 1;
-                    tTollgate.m_map_id = tState.f_Int(aState, "Race");
-                    a.m_aTollgate.Add(tTollgate);
-                    if (aPush != null)
-                    {
-                        sTollgateDataNode tNode = new sTollgateDataNode();
-                        tNode.m_node_type = 1;
-                        tNode.m_sTollgate = tTollgate;
-                        aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(tNode)));
-                    }
+                    continue;
+                }
+                sTollgate tTollgate = new sTollgate();
+                tTollgate.m_template_id = iStateId;
+                tTollgate.m_state = 1;
+                tTollgate.m_map_id = tState.f_Int(aState, "Race");
+                a.m_aTollgate.Add(tTollgate);
+                if (aPush != null)
+                {
+                    sTollgateDataNode tNode = new sTollgateDataNode();
+                    tNode.m_node_type = 1;
+                    tNode.m_sTollgate = tTollgate;
+                    aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(tNode)));
                 }
             }
         }
@@ -391,6 +397,51 @@ namespace StandInServer
                 PushRole(aPush, eChangeRoleDataType.eEnergy, a.m_iEnergy);
             }
             PushResult(aPush, eMsgOperateType.OT_TaskEnterTollgate, iResult);
+        }
+
+        // CTG_RequestTollgateAward: 赢了进入过的关卡 (结果 1) 得 AwardEXP 角色经验和 AwardItemID 的 DropOutSC 奖励,
+        // 关卡记为完成 (m_state 2, 次数加 1), 开放 AwardStateId 的关卡; 回 CTG_DropResult OT_TollgateAward 和奖励表, 否则 OT_GiveUpTollgate
+        public void f_TollgateAward(Account a, int iStateId, int iResult, List<Packet> aPush)
+        {
+            ScTable tState = m_Sc["StateSC"];
+            string[] aState = tState.f_Get(iStateId);
+            if (aState == null)
+            {
+                tState = m_Sc["ActivitySC"];
+                aState = tState.f_Get(iStateId);
+            }
+            List<basicNode2> aDrop = new List<basicNode2>();
+            if (iResult != 1 || aState == null || a.m_iCurTollgate != iStateId)
+            {
+                a.m_iCurTollgate = 0;
+                aPush.Add(new Packet(SocketCommand.CTG_DropResult, f_Int2((int)eMsgOperateType.OT_GiveUpTollgate, aDrop)));
+                return;
+            }
+            a.m_iCurTollgate = 0;
+            int iExp = tState.f_Int(aState, "AwardEXP");
+            if (iExp > 0)
+            {
+                basicNode2 tExp = new basicNode2();
+                tExp.value1 = 10;
+                tExp.value3 = iExp;
+                aDrop.Add(tExp);
+                f_AddRoleExp(a, iExp, aPush);
+            }
+            aDrop.AddRange(f_GiveDrop(a, tState.f_Int(aState, "AwardItemID"), aPush));
+            int iIndex = a.m_aTollgate.FindIndex(p => p.m_template_id == iStateId);
+            if (iIndex >= 0)
+            {
+                sTollgate tTollgate = a.m_aTollgate[iIndex];
+                tTollgate.m_state = 2;
+                tTollgate.m_num++;
+                a.m_aTollgate[iIndex] = tTollgate;
+                sTollgateDataNode tNode = new sTollgateDataNode();
+                tNode.m_node_type = 2;
+                tNode.m_sTollgate = tTollgate;
+                aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(tNode)));
+            }
+            OpenStates(a, tState.f_Str(aState, "AwardStateId"), aPush);
+            aPush.Add(new Packet(SocketCommand.CTG_DropResult, f_Int2((int)eMsgOperateType.OT_TollgateAward, aDrop)));
         }
 
         // GTC_RequestUpgradeNpc: 只收经验物品 (GloData.glo_ExpItemId), 每个算 1 点经验 (MonsterLevelUp 按所需经验数送物品数),
@@ -619,6 +670,19 @@ namespace StandInServer
             CreateSocketBuf cBuf = new CreateSocketBuf();
             cBuf.f_Add(aData.Length);
             foreach (SockBaseDT t in aData)
+            {
+                cBuf.f_Add(t);
+            }
+            return cBuf.f_GetBuf();
+        }
+
+        // [iData1][个数][个数 x 结构]
+        public static byte[] f_Int2(int iData1, List<basicNode2> aData)
+        {
+            CreateSocketBuf cBuf = new CreateSocketBuf();
+            cBuf.f_Add(iData1);
+            cBuf.f_Add(aData.Count);
+            foreach (basicNode2 t in aData)
             {
                 cBuf.f_Add(t);
             }

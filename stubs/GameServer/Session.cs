@@ -169,6 +169,10 @@ namespace StandInServer
             {
                 tWorld.f_EnterTollgate(m_Account, Int(aBody, 0), Int(aBody, 1), aOut);
             }
+            else if (iCmd == SocketCommand.CTG_RequestTollgateAward)
+            {
+                tWorld.f_TollgateAward(m_Account, Int(aBody, 0), Int(aBody, 1), aOut);
+            }
             else if (iCmd == SocketCommand.GTC_RequestUpgradeNpc)
             {
                 tWorld.f_UpgradeNpc(m_Account, Int(aBody, 0), UseGoods(aBody), aOut);
