@@ -7,14 +7,16 @@ using System.Collections;
 public class BattleUIResultPage : MonoBehaviour
 {
     public GameObject m_waitPanel;      //等待服务器结果
-    public GameObject m_WinPanel;
-    public GameObject m_LosePanel;
     public UILabel m_AwardLabel;        //奖励
 
+    GameObject m_WinPanel;
+    GameObject m_LosePanel;
     bool m_bWin = false;
 
     void Awake()
     {
+        m_WinPanel = transform.Find("Win_Panel").gameObject;
+        m_LosePanel = transform.Find("Lose_Panel").gameObject;
         glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.BATTLEOVER, Callback_BattleOver, this);
     }
 

@@ -8,6 +8,9 @@ public class ResLoad
 {
     static Dictionary<string, Object> m_aCache = new Dictionary<string, Object>();
 
+    //序列帧图片的目录(角色、建筑、技能), 其它目录是预制体
+    static string[] m_aTexturePath = { "Role/", "Build/BuildPng/", "Magic/" };
+
     public static Object LoadRes(string strResName)
     {
         return LoadRes(strResName, false);
@@ -20,7 +23,7 @@ public class ResLoad
         {
             return tRes;
         }
-        tRes = Resources.Load(strResName);
+        tRes = Resources.Load(strResName, GetResType(strResName));
         if (tRes == null)
         {
             MessageBox.DEBUG("资源加载失败 " + strResName);
@@ -31,6 +34,18 @@ public class ResLoad
             m_aCache.Add(strResName, tRes);
         }
         return tRes;
+    }
+
+    static System.Type GetResType(string strResName)
+    {
+        foreach (string strPath in m_aTexturePath)
+        {
+            if (strResName.StartsWith(strPath))
+            {
+                return typeof(Texture2D);
+            }
+        }
+        return typeof(GameObject);
     }
 
     //释放缓存的资源(离开战斗时)

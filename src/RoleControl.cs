@@ -806,7 +806,7 @@ public class RoleControl : MonoPauseRun
         {
             return;
         }
-        m_SteeringAgentComponent.m_fMaxSpeed = RolePropertyTools.f_GetMoveSpeed(m_MonsterPoolDT);
+        m_SteeringAgentComponent.m_maxSpeed = RolePropertyTools.f_GetMoveSpeed(m_MonsterPoolDT);
         m_MonsterPoolDT.m_State = PlayerState.walking;
         m_RoleccSprite.f_PlayerState(PlayerState.walking, 0, -99);
     }

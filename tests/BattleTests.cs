@@ -1,0 +1,225 @@
+using System.IO;
+using SimpleAI.Navigation;
+using SimpleAI.Steering;
+using UnityEngine;
+using Xunit;
+
+// 战斗的规则: 角色由 RoleTools 创建, 掉血、死亡、复活、技能伤害、胜负判断都走游戏自己的类
+public class BattleTests
+{
+    const int PLAYER = 1001;
+    const int NPC = 9001;           // HP 1000, 复活时间 1 秒, 技能1 = 8001
+    const int MAGIC_AREA = 8001;    // 施法者周围 3 以内的敌人各受 100 点伤害
+
+    static string Table(params string[] aRow)
+    {
+        return "1#QW" + string.Join("|", aRow);
+    }
+
+    static string Row(params object[] aField)
+    {
+        return string.Join("@,", aField);
+    }
+
+    static GameObject Child(GameObject tParent, string strName)
+    {
+        GameObject tChild = new GameObject(strName);
+        tChild.transform.parent = tParent.transform;
+        return tChild;
+    }
+
+    // 一个空的战斗: 脚本表、地图、角色和技能球的预制体
+    static void NewBattle()
+    {
+        Host.Reset();
+        string strDir = Path.Combine(Path.GetTempPath(), "BattleTests");
+        Directory.CreateDirectory(Path.Combine(strDir, "Resources", "Magic"));
+        File.WriteAllText(Path.Combine(strDir, "Resources", "Magic", "die.png"), "");
+        Application.dataPath = strDir;
+
+        glo_Main tMain = new GameObject("glo_Main").AddComponent<glo_Main>();
+        tMain.enabled = false;      // 不下载脚本, 不连服务器
+        SC_Pool tSC = tMain.m_SC_Pool;
+        tSC.m_DieSC = new DieSC();
+        tSC.m_EffectSC = new EffectSC();
+        tSC.m_EffectSC.f_LoadSCForData(Table(Row(3001, "死亡", "die", 2, "1;2", 200, 1, 0, 255)));
+        tSC.m_PropertySC = new PropertySC();
+        tSC.m_PropertySC.f_LoadSCForData(Table(Row(1, "火", 1, 1, 1, 1, 1, 1, 1)));
+        tSC.m_MagicPngSC = new MagicPngSC();
+        tSC.m_BuffSC = new BuffSC();
+        tSC.m_MagicSC = new MagicSC();
+        tSC.m_MagicSC.f_LoadSCForData(Table(Row(MAGIC_AREA, "火球", "", "0", "0", "0", "0", "0", 1, 0, 0, 0, 1, 5, 3, 1,
+            MagicDT.const_Enemy + ";" + MagicDT.const_OpType_SpendHp + ";100", "", 0, "0", 0, "0",
+            MagicDT.const_ActionType_Attack, 1, 0, 0)));
+        tSC.m_NpcSC = new NpcSC();
+        tSC.m_NpcSC.f_LoadSCForData(Table(Row(NPC, 1, "小妖", "", "", 0, 0, 0, 10, 4, 4, "2;2;2;2", 0, 0, 1, 1, 1, 1, 10,
+            1000, 0, 10, 1, 5, 0, MAGIC_AREA + ";0;0", "0;0;0", "0;0;0", "0;0;0", 0, 1, 0, 0, "", 1, "", 0, 0, "", 3001,
+            "0", "80;0", "", "", "", "", 0, 0, 0, "", "")));
+
+        StaticValue.m_PlayerDT.m_iUserId = PLAYER;
+        StaticValue.m_iRelive = 0;
+        StaticValue.m_BattleDT = new BattleDT();
+        StaticValue.m_AnimationPool = new AnimationPool();
+        new GameObject("CustomPanel");
+
+        GameObject tMap = new GameObject("Map");
+        foreach (string strName in new string[] { "Build", "StartPos", "EndPos", "TestPos", "YPos" })
+        {
+            Child(tMap, strName);
+        }
+        tMap.AddComponent<MeshRenderer>();
+        StaticValue.m_CurMapMain = tMap.AddComponent<MapMain>();
+        StaticValue.m_CurMapMain.f_SetMapType(EM_MAPTYPE.BATTLEMAP);
+
+        // 预制体: Resources 的占位预制体上搭好各部分, 它的血条模板 m_HPClone 已填好
+        GameObject tRole = ((RoleControl)Resources.Load("Model_Role", typeof(RoleControl))).gameObject;
+        GameObject tRoleSprite = Child(tRole, "Role");
+        tRoleSprite.AddComponent<SpriteRenderer>();
+        tRoleSprite.AddComponent<ccSprite>();
+        Child(tRole, "Rang").AddComponent<ShowRang>();
+        tRole.AddComponent<BoxCollider>();
+        tRole.AddComponent<BeAttack>().m_Role = tRoleSprite;
+        tRole.AddComponent<NavigationAgentComponent>();
+        tRole.AddComponent<SteeringAgentComponent>();
+        StaticValue.m_Model_Role = tRole;
+
+        GameObject tBall = (GameObject)Resources.Load("Model_MagicBall", typeof(GameObject));
+        GameObject tBallSprite = Child(tBall, "MagicBall");
+        tBallSprite.AddComponent<SpriteRenderer>();
+        tBallSprite.AddComponent<ccSprite>();
+        tBall.AddComponent<ccLookAt>();
+        tBall.AddComponent<MagicBallMain>();
+        StaticValue.m_MagicBall = tBall;
+    }
+
+    static MonsterPoolDT Enemy(int iKeyId, Vector3 Pos, int iHaveLive = ConstCode.NUM_NULL)
+    {
+        MonsterPoolDT tEnemy = StaticValue.m_BattleDT.m_DefendHeroPool.f_CreateNpcRole(iKeyId, Pos, NPC, EM_AI_TYPE.DISABLE, false, 0, iHaveLive);
+        tEnemy.f_ChangeUserId(0);
+        return tEnemy;
+    }
+
+    static MonsterPoolDT Hero(Vector3 Pos)
+    {
+        MonsterPoolDT tHero = StaticValue.m_BattleDT.m_AttackHeroPool.f_CreateNpcRole(1, Pos, NPC, EM_AI_TYPE.DISABLE, false, 0,
+            ConstCode.NUM_NULL, EM_ROLE_TYPE.HERO);
+        tHero.f_ChangeUserId(PLAYER);
+        return tHero;
+    }
+
+    static void Steps(int iNum)
+    {
+        for (int i = 0; i < iNum; i++)
+        {
+            Host.Step(0.1f);
+        }
+    }
+
+    [Fact]
+    public void UnitLosingAllItsBloodDiesLeavesTheLiveCountAndStaysInItsPoolAsDead()
+    {
+        NewBattle();
+        MonsterPoolDT tHero = Hero(Vector3.zero);
+        MonsterPoolDT tEnemy = Enemy(10, new Vector3(1, 0, 0));
+        HeroPool tPool = StaticValue.m_BattleDT.m_DefendHeroPool;
+        Assert.Equal(1, tPool.f_GetLiveNum(0));
+
+        RoleTools.f_RoleLostBlood(RoleTools.f_GetRoleControl(tHero), RoleTools.f_GetRoleControl(tEnemy), 999);
+        Assert.Equal(1, tEnemy.m_iHp);
+        Assert.Equal(1, tPool.f_GetLiveNum(0));
+
+        RoleTools.f_RoleLostBlood(RoleTools.f_GetRoleControl(tHero), RoleTools.f_GetRoleControl(tEnemy), 5);
+        Assert.Equal(PlayerState.dieing, tEnemy.m_State);
+        Assert.Equal(0, tPool.f_GetLiveNum(0));
+
+        Steps(10);      // 死亡动画播完后消失, 但仍在池中 (剧情胜负按 Id 查它)
+        Assert.Equal(PlayerState.destroy, tEnemy.m_State);
+        Assert.False(RoleTools.f_GetRoleControl(tEnemy).f_IsShowRole());
+        Assert.True(tPool.f_CheckNpcIsDie(NPC));
+    }
+
+    [Fact]
+    public void AreaMagicHitsEachEnemyInRangeForWhatRoleToolsComputes()
+    {
+        NewBattle();
+        MonsterPoolDT tHero = Hero(Vector3.zero);
+        MonsterPoolDT tNear = Enemy(10, new Vector3(1, 0, 0));
+        MonsterPoolDT tNear2 = Enemy(11, new Vector3(0, 0, 2));
+        MonsterPoolDT tFar = Enemy(12, new Vector3(5, 0, 0));
+        MagicDT tMagicDT = tHero.m_RoleMagic.f_GetMagicDT(1);
+
+        RoleControl tHeroControl = RoleTools.f_GetRoleControl(tHero);
+        Assert.True(tHeroControl.f_MagicAttack(tNear, null, tMagicDT, tNear.m_RoleObj.transform.position));
+
+        // 100 点 x 属性克制 1 x 随机 0.95..1.05, 无防御
+        Assert.InRange(1000 - tNear.m_iHp, 95, 105);
+        Assert.InRange(1000 - tNear2.m_iHp, 95, 105);
+        Assert.Equal(1000, tFar.m_iHp);
+        Assert.Equal(1000, tHero.m_iHp);
+        Assert.False(tHeroControl.f_GetMagicPool().f_IsAttacking());
+    }
+
+    [Fact]
+    public void StackedUnitRevivesInPlaceUntilItsLivesAreUsed()
+    {
+        NewBattle();
+        MonsterPoolDT tEnemy = Enemy(10, new Vector3(1, 0, 0), 1);
+        RoleControl tEnemyControl = RoleTools.f_GetRoleControl(tEnemy);
+
+        Assert.True(tEnemyControl.f_LostBlood(2000));
+        Assert.Equal(PlayerState.waiting, tEnemy.m_State);
+        Assert.Equal(1000, tEnemy.m_iHp);
+
+        Assert.True(tEnemyControl.f_LostBlood(2000));
+        Assert.Equal(PlayerState.dieing, tEnemy.m_State);
+    }
+
+    [Fact]
+    public void PlayerHeroRevivesAtItsBirthPointAfterItsReviveTimeUsingARelive()
+    {
+        NewBattle();
+        StaticValue.m_iRelive = 1;
+        MonsterPoolDT tHero = Hero(Vector3.zero);
+        RoleControl tHeroControl = RoleTools.f_GetRoleControl(tHero);
+        tHeroControl.m_bRandPos = false;
+        tHeroControl.f_SetPos(new Vector3(4, ConstCode.MONSTER_Y, 0));
+
+        RoleTools.f_KillMonster(tHero);
+        Steps(5);
+        Assert.Equal(PlayerState.dieing, tHero.m_State);
+        Assert.Equal(0, StaticValue.m_BattleDT.m_AttackHeroPool.f_GetLiveNum(PLAYER));
+
+        Steps(6);       // 复活时间 1 秒
+        Assert.Equal(PlayerState.waiting, tHero.m_State);
+        Assert.Equal(1000, tHero.m_iHp);
+        Assert.Equal(0, StaticValue.m_iRelive);
+        Assert.Equal(0f, tHeroControl.transform.position.x);
+        Assert.True(tHeroControl.f_IsShowRole());
+    }
+
+    [Fact]
+    public void BattleIsWonWhenTheLastDefenderDies()
+    {
+        NewBattle();
+        StateDT tStateDT = new StateDT();
+        tStateDT.WinConditions = "1";
+        tStateDT.LoseConditions = "1";
+        tStateDT.TimeLimit = "900";
+        StaticValue.m_BattleDT.m_StateDT = tStateDT;
+        Hero(Vector3.zero);
+        MonsterPoolDT tEnemy = Enemy(10, new Vector3(1, 0, 0));
+
+        object oResult = null;
+        glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.BATTLEOVER, o => oResult = o);
+        BattleAI tBattleAI = new BattleAI();
+        tBattleAI.f_Start();
+        tBattleAI.f_DispData();
+
+        tBattleAI.f_Update();
+        Assert.Null(oResult);
+
+        RoleTools.f_KillMonster(tEnemy);
+        tBattleAI.f_Update();
+        Assert.Equal(true, oResult);
+    }
+}
