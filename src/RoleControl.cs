@@ -919,7 +919,7 @@ public class RoleControl : MonoPauseRun
                 return false;
             }
         }
-        m_SteeringAgentComponent.StopSteering();
+        f_StopWalk();
         return m_MagicPool.f_MagicAttack(tBeAttackMonsterPoolDT, tBeAttackBuildInfor, tMagicDT, tUsePos, 0, bForce);
     }
 

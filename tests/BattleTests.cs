@@ -8,8 +8,9 @@ using Xunit;
 public class BattleTests
 {
     const int PLAYER = 1001;
-    const int NPC = 9001;           // HP 1000, 复活时间 1 秒, 技能1 = 8001
-    const int MAGIC_AREA = 8001;    // 施法者周围 3 以内的敌人各受 100 点伤害
+    const int NPC = 9001;           // HP 1000, 视野 10, 速度 1, 复活时间 1 秒, 技能1 = 8001, 技能2 = 8002
+    const int MAGIC_ONE = 8001;     // 射程 5, 目标受 100 点伤害
+    const int MAGIC_AREA = 8002;    // 射程 3, 施法者周围 3 以内的敌人各受 100 点伤害
 
     static string Table(params string[] aRow)
     {
@@ -48,12 +49,13 @@ public class BattleTests
         tSC.m_MagicPngSC = new MagicPngSC();
         tSC.m_BuffSC = new BuffSC();
         tSC.m_MagicSC = new MagicSC();
-        tSC.m_MagicSC.f_LoadSCForData(Table(Row(MAGIC_AREA, "火球", "", "0", "0", "0", "0", "0", 1, 0, 0, 0, 1, 5, 3, 1,
-            MagicDT.const_Enemy + ";" + MagicDT.const_OpType_SpendHp + ";100", "", 0, "0", 0, "0",
-            MagicDT.const_ActionType_Attack, 1, 0, 0)));
+        string strDamage = MagicDT.const_Enemy + ";" + MagicDT.const_OpType_SpendHp + ";100";
+        tSC.m_MagicSC.f_LoadSCForData(Table(
+            Row(MAGIC_ONE, "火球", "", "0", "0", "0", "0", "0", 1, 0, 0, 0, 1, 5, 0, 1, strDamage, "", 0, "0", 0, "0", MagicDT.const_ActionType_Attack, 1, 0, 0),
+            Row(MAGIC_AREA, "火雨", "", "0", "0", "0", "0", "0", 1, 0, 0, 0, 1, 3, 3, 1, strDamage, "", 0, "0", 0, "0", MagicDT.const_ActionType_Attack, 1, 0, 0)));
         tSC.m_NpcSC = new NpcSC();
         tSC.m_NpcSC.f_LoadSCForData(Table(Row(NPC, 1, "小妖", "", "", 0, 0, 0, 10, 4, 4, "2;2;2;2", 0, 0, 1, 1, 1, 1, 10,
-            1000, 0, 10, 1, 5, 0, MAGIC_AREA + ";0;0", "0;0;0", "0;0;0", "0;0;0", 0, 1, 0, 0, "", 1, "", 0, 0, "", 3001,
+            1000, 0, 10, 1, 10, 0, MAGIC_ONE + ";0;0", MAGIC_AREA + ";0;0", "0;0;0", "0;0;0", 0, 1, 0, 0, "", 1, "", 0, 0, "", 3001,
             "0", "80;0", "", "", "", "", 0, 0, 0, "", "")));
 
         StaticValue.m_PlayerDT.m_iUserId = PLAYER;
@@ -99,9 +101,9 @@ public class BattleTests
         return tEnemy;
     }
 
-    static MonsterPoolDT Hero(Vector3 Pos)
+    static MonsterPoolDT Hero(Vector3 Pos, EM_AI_TYPE tAIType = EM_AI_TYPE.DISABLE)
     {
-        MonsterPoolDT tHero = StaticValue.m_BattleDT.m_AttackHeroPool.f_CreateNpcRole(1, Pos, NPC, EM_AI_TYPE.DISABLE, false, 0,
+        MonsterPoolDT tHero = StaticValue.m_BattleDT.m_AttackHeroPool.f_CreateNpcRole(1, Pos, NPC, tAIType, false, 0,
             ConstCode.NUM_NULL, EM_ROLE_TYPE.HERO);
         tHero.f_ChangeUserId(PLAYER);
         return tHero;
@@ -146,7 +148,7 @@ public class BattleTests
         MonsterPoolDT tNear = Enemy(10, new Vector3(1, 0, 0));
         MonsterPoolDT tNear2 = Enemy(11, new Vector3(0, 0, 2));
         MonsterPoolDT tFar = Enemy(12, new Vector3(5, 0, 0));
-        MagicDT tMagicDT = tHero.m_RoleMagic.f_GetMagicDT(1);
+        MagicDT tMagicDT = tHero.m_RoleMagic.f_GetMagicDT(2);
 
         RoleControl tHeroControl = RoleTools.f_GetRoleControl(tHero);
         Assert.True(tHeroControl.f_MagicAttack(tNear, null, tMagicDT, tNear.m_RoleObj.transform.position));
@@ -221,5 +223,23 @@ public class BattleTests
         RoleTools.f_KillMonster(tEnemy);
         tBattleAI.f_Update();
         Assert.Equal(true, oResult);
+    }
+
+    [Fact]
+    public void HeroWithAutoFightWalksToTheEnemyInViewAndKillsIt()
+    {
+        NewBattle();
+        StaticValue.m_iAutoAI = 1;
+        GameObject tGrid = new GameObject("PathGridWithObstacles");
+        tGrid.transform.position = new Vector3(-50, 0, -50);
+        StaticValue.m_CurPathGridComponent = tGrid.AddComponent<PathGridComponent>();
+        StaticValue.m_CurPathManager = new GameObject("PathManager").AddComponent<PathManagerComponent>();
+        MonsterPoolDT tHero = Hero(Vector3.zero, EM_AI_TYPE.ATTACK);
+        MonsterPoolDT tEnemy = Enemy(10, new Vector3(8, 0, 0));
+
+        Steps(30);      // 走进射程 (速度 1)
+        Assert.InRange(RoleTools.f_GetRoleControl(tHero).transform.position.x, 2.5f, 3.5f);
+        Steps(150);     // 每秒一次 100 点, 共 1000 血
+        Assert.True(RoleTools.f_CheckNpcIsDie(tEnemy));
     }
 }
