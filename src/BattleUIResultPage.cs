@@ -17,6 +17,8 @@ public class BattleUIResultPage : MonoBehaviour
     {
         m_WinPanel = transform.Find("Win_Panel").gameObject;
         m_LosePanel = transform.Find("Lose_Panel").gameObject;
+        m_WinPanel.SetActive(false);
+        m_LosePanel.SetActive(false);
         glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.BATTLEOVER, Callback_BattleOver, this);
     }
 

@@ -73,8 +73,9 @@ public class BattleTests
         StaticValue.m_CurMapMain = tMap.AddComponent<MapMain>();
         StaticValue.m_CurMapMain.f_SetMapType(EM_MAPTYPE.BATTLEMAP);
 
-        // 预制体: Resources 的占位预制体上搭好各部分, 它的血条模板 m_HPClone 已填好
-        GameObject tRole = ((RoleControl)Resources.Load("Model_Role", typeof(RoleControl))).gameObject;
+        // 预制体: 在 Resources 的占位预制体上搭好各部分; 血条模板是另一个预制体 (它的各部分已填好)
+        GameObject tRole = (GameObject)Resources.Load("Model_Role", typeof(GameObject));
+        tRole.AddComponent<RoleControl>().m_HPClone = (HealthBarManager)Resources.Load("HealthBar", typeof(HealthBarManager));
         GameObject tRoleSprite = Child(tRole, "Role");
         tRoleSprite.AddComponent<SpriteRenderer>();
         tRoleSprite.AddComponent<ccSprite>();
