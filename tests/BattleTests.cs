@@ -243,4 +243,32 @@ public class BattleTests
         Steps(150);     // 每秒一次 100 点, 共 1000 血
         Assert.True(RoleTools.f_CheckNpcIsDie(tEnemy));
     }
+
+    [Fact]
+    public void StoryShowsItsPartsInOrderThenCallsBack()
+    {
+        Host.Reset();
+        glo_Main tMain = new GameObject("glo_Main").AddComponent<glo_Main>();
+        tMain.enabled = false;
+        tMain.m_SC_Pool.m_MovieSC = new MovieSC();
+        tMain.m_SC_Pool.m_MovieSC.f_LoadSCForData(Table(Row(1, 1, 0, 0, "你好", 4, 1, "", 0, "", 0, "", 0, 7),
+            Row(2, 2, 0, 0, "出发", 4, 1, "", 0, "", 0, "", 0, 7)));
+        StaticValue.m_MoviePool = new MoviePool();
+        StaticValue.m_BattleDT = new BattleDT();
+        Host.RegisterScene("StoryTest", new SceneObject("LoadingPage", typeof(LoadingPage)),
+            new SceneObject("Main Camera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
+            new SceneObject("MovieMain", typeof(MovieMain)), new SceneObject("MovieMain/MovieMsg", typeof(UIPanel), typeof(MovieMsg)));
+        Application.LoadLevel("StoryTest");
+        Host.Step(0.1f);
+        UILabel tMsgLabel = MovieMsg.GetInstance().m_MsgLabel;
+
+        bool bEnd = false;
+        MovieMain.GetInstance().f_StartMovie("7", () => bEnd = true);
+        Assert.Equal("你好", tMsgLabel.text);
+        Steps(12);      // 每段 1 秒
+        Assert.Equal("出发", tMsgLabel.text);
+        Assert.False(bEnd);
+        Steps(12);
+        Assert.True(bEnd);
+    }
 }
