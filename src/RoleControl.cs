@@ -1,12 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ccU3DEngine;
 using SimpleAI.Navigation;
 using SimpleAI.Steering;
 
 //=====================================================================================
 //作　用:地图上的角色(英雄、怪物), 由 RoleTools.f_CreateRole 从 StaticValue.m_Model_Role 创建
-//       预制体: 根上 RoleControl、BoxCollider、BeAttack、NavigationAgentComponent、SteeringAgentComponent,
+//       预制体: 根上 RoleControl(m_HPClone 血条模板)、BoxCollider、BeAttack(m_Role = "Role")、NavigationAgentComponent、SteeringAgentComponent,
 //       子对象 "Role"(SpriteRenderer、ccSprite) 和 "Rang"(ShowRang)
 //=====================================================================================
 public class RoleControl : MonoPauseRun
