@@ -1,12 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ccU3DEngine;
 using SimpleAI.Navigation;
 using SimpleAI.Steering;
 
 //=====================================================================================
 //作　用:地图上的角色(英雄、怪物), 由 RoleTools.f_CreateRole 从 StaticValue.m_Model_Role 创建
-//       预制体: 根上 RoleControl、BoxCollider、BeAttack、NavigationAgentComponent、SteeringAgentComponent,
+//       预制体: 根上 RoleControl(m_HPClone 血条模板)、BoxCollider、BeAttack(m_Role = "Role")、NavigationAgentComponent、SteeringAgentComponent,
 //       子对象 "Role"(SpriteRenderer、ccSprite) 和 "Rang"(ShowRang)
 //=====================================================================================
 public class RoleControl : MonoPauseRun
@@ -806,7 +805,7 @@ public class RoleControl : MonoPauseRun
         {
             return;
         }
-        m_SteeringAgentComponent.m_fMaxSpeed = RolePropertyTools.f_GetMoveSpeed(m_MonsterPoolDT);
+        m_SteeringAgentComponent.m_maxSpeed = RolePropertyTools.f_GetMoveSpeed(m_MonsterPoolDT);
         m_MonsterPoolDT.m_State = PlayerState.walking;
         m_RoleccSprite.f_PlayerState(PlayerState.walking, 0, -99);
     }
@@ -919,7 +918,7 @@ public class RoleControl : MonoPauseRun
                 return false;
             }
         }
-        m_SteeringAgentComponent.StopSteering();
+        f_StopWalk();
         return m_MagicPool.f_MagicAttack(tBeAttackMonsterPoolDT, tBeAttackBuildInfor, tMagicDT, tUsePos, 0, bForce);
     }
 
