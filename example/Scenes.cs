@@ -1,4 +1,6 @@
-// 场景表: 场景里的根对象与它们身上的组件 (场景文件是引擎资源, 这里是唯一的场景内容)
+// 场景表: 场景里的根对象与它们身上的组件 (场景文件是引擎资源, 这里是唯一的场景内容).
+// 序列化引用没有写出的, 由 Unity 替身按字段名补上空白子对象.
+using SimpleAI.Navigation;
 using UnityEngine;
 
 static class Scenes
@@ -15,18 +17,30 @@ static class Scenes
             new SceneObject("LoadingPage", typeof(LoadingPage)),
             new SceneObject("LoginPanel", typeof(LoginPanel)));
 
-        // 主场景: 基地地图与界面
+        // 主场景 "MianScene": 基地地图 (GameMain) 与界面 (SettingPanelMain 和它的各个面板)
         Host.RegisterScene("MianScene",
+            new SceneObject("Main Camera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
             new SceneObject("UI Root (2D)"),
-            new SceneObject("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)),
+            new SceneObject("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)) { tag = "UICamera" },
             new SceneObject("CustomPanel", typeof(UIPanel)),
             new SceneObject("GameMain", typeof(GameMain)),
             new SceneObject("SettingPanelMain", typeof(SettingPanelMain)),
             new SceneObject("SettingPanelMain/C"));
 
-        // 战斗场景
+        // 战斗场景: 战斗主控, 战斗界面 (Child/BattleUIMain), 剧情, 技能栏
         Host.RegisterScene("BattleScene",
+            new SceneObject("Main Camera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
             new SceneObject("UI Root (2D)"),
-            new SceneObject("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)));
+            new SceneObject("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)) { tag = "UICamera" },
+            new SceneObject("CustomPanel", typeof(UIPanel)),
+            new SceneObject("Child/BattleUIMain", typeof(BattleUIMain)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_1", typeof(ItemBehaviour)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_2", typeof(ItemBehaviour)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_3", typeof(ItemBehaviour)),
+            new SceneObject("MovieMain", typeof(MovieMain)),
+            new SceneObject("MovieMain/MovieMsg", typeof(UIPanel), typeof(MovieMsg)),
+            new SceneObject("SkillMain", typeof(SkillMain)),
+            new SceneObject("BattleMain", typeof(BattleMain)),
+            new SceneObject("BattleMain/m_PathManager", typeof(PathManagerComponent)));
     }
 }

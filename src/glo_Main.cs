@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using ccU3DEngine;
+using SimpleAI.Navigation;
+using SimpleAI.Steering;
 
 /// <summary>
 /// 全局主控 (第一个场景的根对象, 切换场景不销毁)
@@ -87,13 +89,13 @@ public class glo_Main : MonoBehaviour
     }
 
     /// <summary>
-    /// 脚本下载完成: 解析脚本, 建立全局数据池和角色模型, 通知显示登陆
+    /// 脚本下载完成: 解析脚本, 建立全局数据池和预制体, 通知显示登陆
     /// </summary>
     void Callback_LoadSC(HttpDataDT tHttpDataDT)
     {
         m_SC_Pool.f_LoadSC(tHttpDataDT);
         CreatePools();
-        CreateModelRole();
+        CreateModels();
         LoadingPage.GetInstance().f_Close();
         m_UIMessagePool.f_Broadcast(MessageDef.LOADSCSUC, null);
     }
@@ -121,13 +123,42 @@ public class glo_Main : MonoBehaviour
     }
 
     /// <summary>
-    /// 角色的总模型: 带 RoleControl 的预制体加上碰撞体 (RoleTools 复制它)
+    /// 代码复制的预制体: 在 Resources 的预制体上搭好各部分
     /// </summary>
-    void CreateModelRole()
+    void CreateModels()
     {
-        RoleControl tRoleControl = (RoleControl)Resources.Load("Model_Role", typeof(RoleControl));
-        if (tRoleControl.GetComponent<BoxCollider>() == null)
-            tRoleControl.gameObject.AddComponent<BoxCollider>();
-        StaticValue.m_Model_Role = tRoleControl.gameObject;
+        // 角色的总模型 (RoleTools 复制它): RoleControl(血条模板), 碰撞体, 受击, 寻路, 转向; 子对象 Role(图) 和 Rang(范围)
+        GameObject tRole = (GameObject)Resources.Load("Model_Role", typeof(GameObject));
+        GameObject tRoleSprite = AddChild(tRole, "Role");
+        tRoleSprite.AddComponent<SpriteRenderer>();
+        tRoleSprite.AddComponent<ccSprite>();
+        AddChild(tRole, "Rang").AddComponent<ShowRang>();
+        tRole.AddComponent<RoleControl>().m_HPClone = (HealthBarManager)Resources.Load("HealthBar", typeof(HealthBarManager));
+        tRole.AddComponent<BoxCollider>();
+        tRole.AddComponent<BeAttack>().m_Role = tRoleSprite;
+        tRole.AddComponent<NavigationAgentComponent>();
+        tRole.AddComponent<SteeringAgentComponent>();
+        StaticValue.m_Model_Role = tRole;
+
+        // 技能球
+        GameObject tBall = (GameObject)Resources.Load("Model_MagicBall", typeof(GameObject));
+        GameObject tBallSprite = AddChild(tBall, "MagicBall");
+        tBallSprite.AddComponent<SpriteRenderer>();
+        tBallSprite.AddComponent<ccSprite>();
+        tBall.AddComponent<ccLookAt>();
+        tBall.AddComponent<MagicBallMain>();
+        StaticValue.m_MagicBall = tBall;
+
+        // BUF 特效与光环
+        StaticValue.m_BufEffect = ((BufEffectMain)Resources.Load("BufEffect", typeof(BufEffectMain))).gameObject;
+        StaticValue.m_Aureole = ((AureoleMain)Resources.Load("Aureole", typeof(AureoleMain))).gameObject;
+        StaticValue.m_BufEffect301 = ((AureoleMain)Resources.Load("BufEffect301", typeof(AureoleMain))).gameObject;
+    }
+
+    static GameObject AddChild(GameObject tParent, string strName)
+    {
+        GameObject tChild = new GameObject(strName);
+        tChild.transform.parent = tParent.transform;
+        return tChild;
     }
 }
