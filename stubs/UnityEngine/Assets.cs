@@ -53,7 +53,9 @@ namespace UnityEngine
             if (s_cache.TryGetValue(key, out Object found)) return found;
             string file = FindFile(path);
             Type type = systemTypeInstance ?? TypeOfFile(file);
-            Object asset = Make(path.Substring(path.LastIndexOf('/') + 1), type, file);
+            Object asset = type == typeof(GameObject) && Engine.s_prefabs.TryGetValue(path, out SceneObject[] table)
+                ? Engine.MakePrefab(path.Substring(path.LastIndexOf('/') + 1), table)
+                : Make(path.Substring(path.LastIndexOf('/') + 1), type, file);
             s_cache[key] = asset;
             return asset;
         }

@@ -15,6 +15,9 @@ namespace UnityEngine
         // and then runs Awake/OnEnable on the new objects
         public static void RegisterScene(string sceneName, params SceneObject[] objects) { Engine.s_scenes[sceneName] = objects; }
 
+        // prefab table: Resources.Load(path) of a GameObject builds this prefab (paths under its root; "" is the root)
+        public static void RegisterPrefab(string path, params SceneObject[] objects) { Engine.s_prefabs[path] = objects; }
+
         // one frame: Time, Start, FixedUpdate (0.02 s steps), Update, coroutines, Invoke, LateUpdate, destroys (then a LoadLevel asked for)
         public static void Step(float deltaTime) { Engine.Step(deltaTime); }
 

@@ -14,6 +14,7 @@ namespace UnityEngine
         internal const int FillCount = 3;   // an array or List field gets at least this many blank children
 
         internal static readonly Dictionary<string, SceneObject[]> s_scenes = new Dictionary<string, SceneObject[]>();
+        internal static readonly Dictionary<string, SceneObject[]> s_prefabs = new Dictionary<string, SceneObject[]>();
 
         // ---- scenes ----
         internal static void LoadLevel(string name)
@@ -57,6 +58,33 @@ namespace UnityEngine
             try { foreach (GameObject root in roots) Refresh(root); }
             finally { s_inFrame = saved; }
             if (!s_inFrame) LoadPendingLevel();
+        }
+
+        // a prefab from the host's table: an asset tree, its components added and its references filled
+        internal static GameObject MakePrefab(string name, SceneObject[] objects)
+        {
+            GameObject root = MakeAsset(name);
+            Dictionary<string, GameObject> made = new Dictionary<string, GameObject> { [""] = root };
+            List<Component> added = new List<Component>();
+            foreach (SceneObject so in objects)
+            {
+                GameObject go = MakeAssetPath(so.m_path, made);
+                if (so.tag != null) go.tag = so.tag;
+                foreach (Type t in so.m_components) added.Add(go.GetComponent(t) ?? AddComponent(go, t));
+            }
+            foreach (Component c in added) Fill(c, 0);
+            return root;
+        }
+
+        static GameObject MakeAssetPath(string path, Dictionary<string, GameObject> made)
+        {
+            if (made.TryGetValue(path, out GameObject go)) return go;
+            int cut = path.LastIndexOf('/');
+            go = new GameObject(path.Substring(cut + 1));
+            s_objects.Remove(go);
+            Attach(go, MakeAssetPath(cut < 0 ? "" : path.Substring(0, cut), made).transform);
+            made[path] = go;
+            return go;
         }
 
         static GameObject MakePath(string path, Dictionary<string, GameObject> made, List<GameObject> roots)
