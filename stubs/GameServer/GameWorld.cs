@@ -21,7 +21,7 @@ namespace StandInServer
 
     public class GameWorld
     {
-        public const int MAP_BUILD = 1;     // MapSC.iType: 放建筑的位置 (strData1 第一个数是 BuildSC Id)
+        public const int MAP_PLOT = 4;      // MapSC.iType (EM_MapFreePosType.BUILD_RAND): 主城的建筑位, strData1 是新玩家在这里的 BuildSC Id (0 空地)
         public const int GIFT_DROP = 1;     // 新帐号得到的 DropOutSC 奖励
         public const int FORMATION_NUM = 3; // 每个帐号的阵型数
 
@@ -92,7 +92,7 @@ namespace StandInServer
             return (int)eMsgOperateResult.OR_Succeed;
         }
 
-        // 新角色: 等级 1 的 PlayerLvSC, 主城 (StateSC 中 Race 0 的关卡) 的 MapSC 建筑和建筑带的怪物, 新手礼包 DropOutSC, 阵型, 开放的关卡
+        // 新角色: 等级 1 的 PlayerLvSC, 主城 (StateSC 中 Race 0 的关卡) MapSC 建筑位上的建筑和建筑带的怪物, 新手礼包 DropOutSC, 阵型, 开放的关卡
         void NewRole(Account a)
         {
             ScTable tLv = m_Sc["PlayerLvSC"];
@@ -113,11 +113,11 @@ namespace StandInServer
             ScTable tBuildSC = m_Sc["BuildSC"];
             foreach (string[] aMap in tMap.f_Where("iStateId", a.m_iMapId))
             {
-                if (tMap.f_Int(aMap, "iType") != MAP_BUILD)
+                string[] aBuild = tBuildSC.f_Get(ccMath.f_String2ArrayInt(tMap.f_Str(aMap, "strData1"), ";")[0]);
+                if (tMap.f_Int(aMap, "iType") != MAP_PLOT || aBuild == null)
                 {
                     continue;
                 }
-                string[] aBuild = tBuildSC.f_Get(ccMath.f_String2ArrayInt(tMap.f_Str(aMap, "strData1"), ";")[0]);
                 sBuild tBuild = new sBuild();
                 tBuild.m_id = m_iNextKey++;
                 tBuild.m_owner_id = a.m_iUserId;
