@@ -92,7 +92,7 @@ namespace StandInServer
             return (int)eMsgOperateResult.OR_Succeed;
         }
 
-        // 新角色: 等级 1 的 PlayerLvSC, 主城 (StateSC 中 Race 0 的关卡) MapSC 建筑位上的建筑和建筑带的怪物, 新手礼包 DropOutSC, 阵型, 开放的关卡
+        // 新角色: 等级 1 的 PlayerLvSC, 主城 (StateSC 中有 MapSC 记录的 Race 0 关卡) MapSC 建筑位上的建筑和建筑带的怪物, 新手礼包 DropOutSC, 阵型, 开放的关卡
         void NewRole(Account a)
         {
             ScTable tLv = m_Sc["PlayerLvSC"];
@@ -107,9 +107,8 @@ namespace StandInServer
             a.m_iStudyStep = -99;   // NoobSC 没有引导步骤: 新手引导已完成
             a.m_iSignIndex = int.Parse(m_Sc["SignInSC"].m_aRows[0][0]);
             a.m_strChatCheck = m_Random.Next(1000000, 9999999).ToString();
-            a.m_iMapId = int.Parse(m_Sc["StateSC"].f_Where("Race", 0)[0][0]);
-
             ScTable tMap = m_Sc["MapSC"];
+            a.m_iMapId = int.Parse(m_Sc["StateSC"].f_Where("Race", 0).Find(p => tMap.f_Where("iStateId", int.Parse(p[0])).Count > 0)[0]);
             ScTable tBuildSC = m_Sc["BuildSC"];
             foreach (string[] aMap in tMap.f_Where("iStateId", a.m_iMapId))
             {
