@@ -25,7 +25,6 @@ namespace StandInServer
         public int m_iSignIndex;
         public int m_iStudyStep;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
-        public int m_iHelperUserId;         // 进入关卡时带的助战玩家
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
         public List<sItem> m_aItem = new List<sItem>();
         public List<sNpc> m_aNpc = new List<sNpc>();

@@ -366,7 +366,7 @@ namespace StandInServer
 
         #region 请求
         // CTG_RequestEnterTollgate: 关卡 (StateSC 中已开放的, 或 ActivitySC) 扣 EnargyPoint 体力, 回 OT_TaskEnterTollgate
-        public void f_EnterTollgate(Account a, int iStateId, int iHelperUserId, List<Packet> aPush)
+        public void f_EnterTollgate(Account a, int iStateId, List<Packet> aPush)
         {
             ScTable tState = m_Sc["StateSC"];
             string[] aState = tState.f_Get(iStateId);
@@ -392,7 +392,6 @@ namespace StandInServer
             {
                 a.m_iEnergy -= tState.f_Int(aState, "EnargyPoint");
                 a.m_iCurTollgate = iStateId;
-                a.m_iHelperUserId = iHelperUserId;
                 PushRole(aPush, eChangeRoleDataType.eEnergy, a.m_iEnergy);
             }
             PushResult(aPush, eMsgOperateType.OT_TaskEnterTollgate, iResult);

@@ -167,7 +167,7 @@ namespace StandInServer
             }
             else if (iCmd == SocketCommand.CTG_RequestEnterTollgate)
             {
-                tWorld.f_EnterTollgate(m_Account, Int(aBody, 0), Int(aBody, 1), aOut);
+                tWorld.f_EnterTollgate(m_Account, Int(aBody, 0), aOut);
             }
             else if (iCmd == SocketCommand.CTG_RequestTollgateAward)
             {
