@@ -47,6 +47,14 @@ public class GameMain : MonoBehaviour
         StaticValue.m_CurHitHero = null;
         glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.MOVECAMERA, OnMoveCamera, this);
 
+        //建造菜单的按钮名是建筑种类
+        for (int i = 0; i < m_BuildMenu.transform.GetChildCount(); i++)
+        {
+            UIEventListener.Get(m_BuildMenu.transform.GetChild(i).gameObject).onClick = f_BtnBuild;
+        }
+        f_CloseBuildMenu();
+        CloseBuildCmd();
+
         CreateMap();
         PlayerTools.f_UpdateCurBattleTeam();
         SoundPool.GetInstance().f_PlayMusic(2);
@@ -83,7 +91,7 @@ public class GameMain : MonoBehaviour
 
     #region 主城地图
     /// <summary>
-    /// 主城(StateSC 种族0 的玩家世界)的地图, 建筑点上放玩家的建筑或空地
+    /// 主城(StateSC 种族0 的玩家世界)的地图, 每个建筑点(MapSC 的一行)上放玩家的建筑或空地
     /// </summary>
     void CreateMap()
     {
@@ -116,7 +124,7 @@ public class GameMain : MonoBehaviour
         foreach (Transform t in aBuildPos)
         {
             MapDT tMapDT = MapTools.f_GetFreePosInfor(t.name, aMapData);
-            if (tMapDT != null && tMapDT.iType == (int)EM_MapFreePosType.BUILD_RAND)
+            if (tMapDT != null)
             {
                 StaticValue.m_BuildPool.f_CreateFreePosAndBuild(t, tMapDT, StaticValue.m_PlayerDT.m_iUserId);
             }

@@ -81,12 +81,10 @@ public class MainSceneTests
         Assert.False(tPool.f_CheckIsAdmin(200));
     }
 
-    [Fact]
-    public void HomePlotsBecomeFreeBuildPositionsOrThePlayersBuildings()
+    // 建筑表 (1001 基地 OBStype 1, 2001 普通建筑), 玩家在 1 号点有基地, 2 号点有普通建筑; 建筑外形的模型
+    static void HomeBuilds(glo_Main tMain)
     {
-        glo_Main tMain = NewGloMain();
         tMain.m_SC_Pool.m_BuildSC = new BuildSC();
-        // 1001 基地 (OBStype 1), 2001 普通建筑
         tMain.m_SC_Pool.m_BuildSC.f_LoadSCForData("1#QW" + Row(1001, 29, (3, "p"), (6, "1"), (8, "500")) + "|" + Row(2001, 29, (3, "p"), (6, "4"), (8, "300")));
         StaticValue.m_PlayerDT.m_iUserId = 100;
         StaticValue.m_CurMapMain = null;
@@ -98,12 +96,18 @@ public class MainSceneTests
             new GameObject(strChild).transform.parent = StaticValue.m_Model_Build.transform;
         StaticValue.m_Model_Build.AddComponent<Build>();
         StaticValue.m_Model_Build.SetActive(false);
+    }
+
+    [Fact]
+    public void HomePlotsBecomeFreeBuildPositionsOrThePlayersBuildings()
+    {
+        HomeBuilds(NewGloMain());
 
         for (int i = 1; i <= 3; i++)
         {
             Transform tPlot = new GameObject(i.ToString()).transform;
             tPlot.position = new Vector3(i, 0, 0);
-            StaticValue.m_BuildPool.f_CreateFreePosAndBuild(tPlot, new MapDT { Id = 50 + i, iMapBuildId = i, iType = (int)EM_MapFreePosType.BUILD_RAND }, 100);
+            StaticValue.m_BuildPool.f_CreateFreePosAndBuild(tPlot, new MapDT { Id = 50 + i, iMapBuildId = i, iType = (int)EM_MapFreePosType.BUILD }, 100);
         }
 
         BuildInfor tFree = StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(3);
@@ -118,6 +122,56 @@ public class MainSceneTests
         Assert.Same(tBuild, tBuild.m_hBuild.f_GetBuildInfor());
         Assert.Equal(11, StaticValue.m_BuildPool.f_GetBaseBuild(100).m_iBuildId);
         Assert.Equal(1, StaticValue.m_BuildPool.f_GetBasicBuidNum(100));
+    }
+
+    [Fact]
+    public void TappingAHomePlotOpensTheBuildMenuAndABuildingItsCommands()
+    {
+        glo_Main tMain = NewGloMain();
+        tMain.gameObject.AddComponent<SoundPool>();
+        HomeBuilds(tMain);
+        tMain.m_SC_Pool.m_SoundSC = new SoundSC();
+        tMain.m_SC_Pool.m_StateSC = new StateSC();
+        tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(100003, 38, (5, "7"), (6, "0")));
+        tMain.m_SC_Pool.m_MapSC = new MapSC();
+        tMain.m_SC_Pool.m_MapSC.f_LoadSCForData("1#QW" + string.Join("|", new[] { 1, 2, 3 }.Select(i => Row(i, 14, (1, "100003"), (2, "1"), (3, i.ToString())))));
+        StaticValue.m_PlayerDT.m_iMainCity = 100003;
+        StaticValue.m_PlayerDT.m_strName = "魔王";
+        StaticValue.m_PlayerDT.iStudyStep = -99;
+        StaticValue.m_PlayerDT.m_iBattleTeamId = 1;
+        StaticValue.m_BattleTeamPool = new BattleTeamPool(false);
+        StaticValue.m_BattleTeamPool.f_Add(new BattleTeamDT(1));
+        StaticValue.m_BattleDT = new BattleDT();
+        StaticValue.m_NpcMonsterPool = new NpcMonsterPool(false);
+        StaticValue.m_isOpenUIPanel = false;
+        UIValueCache.m_ChalengePassId = 0;
+        // 地图预制: 建筑点与边界 (资源是占位, 这里交给 ResLoad 的缓存)
+        GameObject tMap = new GameObject("7");
+        tMap.AddComponent<MeshRenderer>();
+        foreach (string strChild in new[] { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" })
+        {
+            Transform tParent = tMap.transform;
+            foreach (string strName in strChild.Split('/'))
+                tParent = tParent.Find(strName) ?? new GameObject(strName) { transform = { parent = tParent } }.transform;
+        }
+        tMap.SetActive(false);
+        ((Dictionary<string, UnityEngine.Object>)typeof(ResLoad).GetField("m_aCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))["Map/7"] = tMap;
+        UnityEngine.Host.RegisterScene("MainSceneTests", new SceneObject("GameMain", typeof(GameMain)), new SceneObject("GameMain/m_BuildMenu/2"), new SceneObject("SettingPanelMain", typeof(SettingPanelMain)));
+        Application.LoadLevel("MainSceneTests");
+        UnityEngine.Host.Step(0.1f);
+        GameMain tGameMain = GameMain.GetInstance();
+
+        UnityEngine.Host.Command("click Map/3");
+        Assert.True(tGameMain.m_BuildMenu.activeSelf);
+        Assert.Equal("3", tGameMain.m_LastClickObj.name);
+        Assert.False(tGameMain.m_BuildCmd.activeSelf);
+
+        UnityEngine.Host.Command("click Map/2");
+        Assert.Same(StaticValue.m_BuildPool.f_GetBuildInfor(12).m_hBuild, StaticValue.m_CurHitBuild);
+        Assert.True(tGameMain.m_BuildCmd.activeSelf);
+        UnityEngine.Host.Command("call GameMain f_BtnOpenSummonMain");
+        Assert.False(tGameMain.m_BuildCmd.activeSelf);
+        Assert.True(SettingPanelMain.instance.m_SummonMain.gameObject.activeSelf);
     }
 
     // 对话框都在 SettingPanelMain 下 (场景表填出空白的子物体)
