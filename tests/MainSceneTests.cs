@@ -96,6 +96,7 @@ public class MainSceneTests
             new GameObject(strChild).transform.parent = StaticValue.m_Model_Build.transform;
         StaticValue.m_Model_Build.AddComponent<Build>();
         StaticValue.m_Model_Build.SetActive(false);
+        Object.DontDestroyOnLoad(StaticValue.m_Model_Build);
     }
 
     [Fact]
@@ -155,6 +156,7 @@ public class MainSceneTests
                 tParent = tParent.Find(strName) ?? new GameObject(strName) { transform = { parent = tParent } }.transform;
         }
         tMap.SetActive(false);
+        Object.DontDestroyOnLoad(tMap);
         ((Dictionary<string, UnityEngine.Object>)typeof(ResLoad).GetField("m_aCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))["Map/7"] = tMap;
         UnityEngine.Host.RegisterScene("MainSceneTests", new SceneObject("GameMain", typeof(GameMain)), new SceneObject("GameMain/m_BuildMenu/2"), new SceneObject("SettingPanelMain", typeof(SettingPanelMain)));
         Application.LoadLevel("MainSceneTests");
