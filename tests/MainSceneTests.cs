@@ -155,7 +155,6 @@ public class MainSceneTests
             foreach (string strName in strChild.Split('/'))
                 tParent = tParent.Find(strName) ?? new GameObject(strName) { transform = { parent = tParent } }.transform;
         }
-        tMap.SetActive(false);
         Object.DontDestroyOnLoad(tMap);
         ((Dictionary<string, UnityEngine.Object>)typeof(ResLoad).GetField("m_aCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))["Map/7"] = tMap;
         UnityEngine.Host.RegisterScene("MainSceneTests", new SceneObject("GameMain", typeof(GameMain)), new SceneObject("GameMain/m_BuildMenu/2"), new SceneObject("SettingPanelMain", typeof(SettingPanelMain)));
