@@ -94,6 +94,8 @@ public class MainSceneTests
         StaticValue.m_Model_Build = new GameObject("Model_Build");
         foreach (string strChild in new[] { "Build", "Sel", "WaitBuild", "CantBuild", "Rang" })
             new GameObject(strChild).transform.parent = StaticValue.m_Model_Build.transform;
+        StaticValue.m_Model_Build.transform.Find("Build").gameObject.AddComponent<SpriteRenderer>();
+        StaticValue.m_Model_Build.transform.Find("Build").gameObject.AddComponent<ccSprite>();
         StaticValue.m_Model_Build.AddComponent<Build>();
         StaticValue.m_Model_Build.SetActive(false);
         Object.DontDestroyOnLoad(StaticValue.m_Model_Build);
