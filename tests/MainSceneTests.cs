@@ -134,6 +134,7 @@ public class MainSceneTests
         tMain.gameObject.AddComponent<SoundPool>();
         HomeBuilds(tMain);
         tMain.m_SC_Pool.m_SoundSC = new SoundSC();
+        tMain.m_SC_Pool.m_DieSC = new DieSC();
         tMain.m_SC_Pool.m_StateSC = new StateSC();
         tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(100003, 38, (5, "7"), (6, "0")));
         tMain.m_SC_Pool.m_MapSC = new MapSC();
