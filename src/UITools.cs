@@ -56,7 +56,7 @@ public class UITools
     }
 
     /// <summary>
-    /// 功能按钮是否已解锁(解锁的关卡 1900xx 在 StatePool 中), 未解锁时按钮变灰, 可提示
+    /// 功能按钮是否已解锁(解锁的关卡 1900xx 在 StatePool 中), 未解锁时按钮变灰(仍可点), 可提示
     /// </summary>
     public static bool f_CheckButtonLock(int iButtonId, UISprite sp = null, bool bShowHint = false)
     {
@@ -67,7 +67,7 @@ public class UITools
         }
         if (sp != null)
         {
-            BtnLockOrUnlock(sp, true);
+            sp.color = Color.gray;
         }
         if (bShowHint)
         {

@@ -34,14 +34,13 @@ public class MainSceneTests
         tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(190007, 38) + "|" + Row(190013, 38));
         StaticValue.m_StatePool = new StatePool();
         UISprite tBtn = new GameObject("Btn").AddComponent<UISprite>();
-        tBtn.gameObject.AddComponent<BoxCollider>();
 
         StaticValue.m_StatePool.f_Save(190007, 1, 0, -99);
 
         Assert.True(UITools.f_CheckButtonLock(190007, tBtn));
-        Assert.True(tBtn.collider.enabled);
+        Assert.Equal(Color.white, tBtn.color);
         Assert.False(UITools.f_CheckButtonLock(190013, tBtn));
-        Assert.False(tBtn.collider.enabled);
+        Assert.Equal(Color.gray, tBtn.color);
         StaticValue.m_StatePool.f_Del(0, 190007);
         Assert.False(UITools.f_CheckButtonLock(190007));
     }
