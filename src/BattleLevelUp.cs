@@ -104,6 +104,14 @@ public class BattleLevelUp : FLEventDispatcherMono
     void Awake()
     {
         AddEventListener(UIMessageDef.UI_UPDATE_VIEW, m_BattleLevelUpView.f_MsgUpdate);
+        foreach (UISprite tSlot in m_BattleLevelUpView.m_ItemSlots)
+        {
+            UIEventListener.Get(tSlot.gameObject).onClick = f_SelectItem;
+        }
+        foreach (UISprite tUnSel in m_BattleLevelUpView.m_BtnUnSels)
+        {
+            UIEventListener.Get(tUnSel.gameObject).onClick = f_UnSelectItem;
+        }
     }
 
     void OnDestroy()
