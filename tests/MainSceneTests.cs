@@ -90,14 +90,9 @@ public class MainSceneTests
         StaticValue.m_BuildPool = new BuildPool(false);
         StaticValue.m_BuildPool.f_SaveBuildData2Pool(new sBuild { m_id = 11, m_owner_id = 100, m_template_id = 1001, m_iMapBuildId = 1 });
         StaticValue.m_BuildPool.f_SaveBuildData2Pool(new sBuild { m_id = 12, m_owner_id = 100, m_template_id = 2001, m_iMapBuildId = 2 });
-        StaticValue.m_Model_Build = new GameObject("Model_Build");
-        foreach (string strChild in new[] { "Build", "Sel", "WaitBuild", "CantBuild", "Rang" })
-            new GameObject(strChild).transform.parent = StaticValue.m_Model_Build.transform;
-        StaticValue.m_Model_Build.transform.Find("Build").gameObject.AddComponent<SpriteRenderer>();
-        StaticValue.m_Model_Build.transform.Find("Build").gameObject.AddComponent<ccSprite>();
-        StaticValue.m_Model_Build.AddComponent<Build>();
-        StaticValue.m_Model_Build.SetActive(false);
-        Object.DontDestroyOnLoad(StaticValue.m_Model_Build);
+        UnityEngine.Host.RegisterPrefab("MainSceneTests/Model_Build", new SceneObject("Build", typeof(SpriteRenderer), typeof(ccSprite)),
+            new SceneObject("Sel"), new SceneObject("WaitBuild"), new SceneObject("CantBuild"), new SceneObject("Rang"), new SceneObject("", typeof(Build)));
+        StaticValue.m_Model_Build = Resources.Load("MainSceneTests/Model_Build") as GameObject;
     }
 
     [Fact]
@@ -135,7 +130,7 @@ public class MainSceneTests
         tMain.m_SC_Pool.m_SoundSC = new SoundSC();
         tMain.m_SC_Pool.m_DieSC = new DieSC();
         tMain.m_SC_Pool.m_StateSC = new StateSC();
-        tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(100003, 38, (5, "7"), (6, "0")));
+        tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(100003, 38, (5, "90001"), (6, "0")));
         tMain.m_SC_Pool.m_MapSC = new MapSC();
         tMain.m_SC_Pool.m_MapSC.f_LoadSCForData("1#QW" + string.Join("|", new[] { 1, 2, 3 }.Select(i => Row(i, 14, (1, "100003"), (2, "1"), (3, i.ToString())))));
         StaticValue.m_PlayerDT.m_iMainCity = 100003;
@@ -148,17 +143,9 @@ public class MainSceneTests
         StaticValue.m_NpcMonsterPool = new NpcMonsterPool(false);
         StaticValue.m_isOpenUIPanel = false;
         UIValueCache.m_ChalengePassId = 0;
-        // 地图预制: 建筑点与边界 (资源是占位, 这里交给 ResLoad 的缓存)
-        GameObject tMap = new GameObject("7");
-        tMap.AddComponent<MeshRenderer>();
-        foreach (string strChild in new[] { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" })
-        {
-            Transform tParent = tMap.transform;
-            foreach (string strName in strChild.Split('/'))
-                tParent = tParent.Find(strName) ?? new GameObject(strName) { transform = { parent = tParent } }.transform;
-        }
-        Object.DontDestroyOnLoad(tMap);
-        ((Dictionary<string, UnityEngine.Object>)typeof(ResLoad).GetField("m_aCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null))["Map/7"] = tMap;
+        // 主城地图的预制: 建筑点与边界
+        UnityEngine.Host.RegisterPrefab("Map/90001", new[] { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" }
+            .Select(p => new SceneObject(p)).Append(new SceneObject("", typeof(MeshRenderer))).ToArray());
         UnityEngine.Host.RegisterScene("MainSceneTests", new SceneObject("GameMain", typeof(GameMain)), new SceneObject("GameMain/m_BuildMenu/2"), new SceneObject("SettingPanelMain", typeof(SettingPanelMain)));
         Application.LoadLevel("MainSceneTests");
         UnityEngine.Host.Step(0.1f);
