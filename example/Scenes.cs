@@ -1,5 +1,5 @@
 // 场景表: 场景里的根对象与它们身上的组件 (场景文件是引擎资源, 这里是唯一的场景内容).
-// 序列化引用没有写出的, 由 Unity 替身按字段名补上空白子对象.
+// 序列化引用没有写出的, 由 Unity 替身按字段名补上空白子对象. 代码复制的角色/建筑等预制由 glo_Main 搭出.
 using SimpleAI.Navigation;
 using UnityEngine;
 
@@ -42,5 +42,20 @@ static class Scenes
             new SceneObject("SkillMain", typeof(SkillMain)),
             new SceneObject("BattleMain", typeof(BattleMain)),
             new SceneObject("BattleMain/m_PathManager", typeof(PathManagerComponent)));
+
+        // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<编号> 与边界点; 主城 100003, 第一关 1001
+        Host.RegisterPrefab("Map/100003", Map());
+        Host.RegisterPrefab("Map/1001", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
+    }
+
+    static SceneObject[] Map(params SceneObject[] aMore)
+    {
+        string[] aPart = { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" };
+        SceneObject[] aMap = new SceneObject[aPart.Length + 1 + aMore.Length];
+        for (int i = 0; i < aPart.Length; i++)
+            aMap[i] = new SceneObject(aPart[i]);
+        aMap[aPart.Length] = new SceneObject("", typeof(MeshRenderer));
+        aMore.CopyTo(aMap, aPart.Length + 1);
+        return aMap;
     }
 }

@@ -140,6 +140,24 @@ public class glo_Main : MonoBehaviour
         tRole.AddComponent<SteeringAgentComponent>();
         StaticValue.m_Model_Role = tRole;
 
+        // 建筑的总模型 (BuildTools 复制它): Build(血条模板, 产出的魂石图标); 子对象 Build(图), Sel, WaitBuild, CantBuild, Rang
+        GameObject tBuild = (GameObject)Resources.Load("Model_Build", typeof(GameObject));
+        GameObject tBuildSprite = AddChild(tBuild, "Build");
+        tBuildSprite.AddComponent<SpriteRenderer>();
+        tBuildSprite.AddComponent<ccSprite>();
+        AddChild(tBuild, "Sel");
+        AddChild(tBuild, "WaitBuild");
+        AddChild(tBuild, "CantBuild");
+        AddChild(tBuild, "Rang");
+        UISprite tStone = (UISprite)Resources.Load("UI_GetStone", typeof(UISprite));
+        tStone.gameObject.AddComponent<UIEventTrigger>();
+        AddChild(tStone.gameObject, "Count_Label").AddComponent<UILabel>();
+        AddChild(tStone.gameObject, "Icon_Sprite").AddComponent<UISprite>();
+        Build tBuildMain = tBuild.AddComponent<Build>();
+        tBuildMain.m_HPClone = (HealthBarManager)Resources.Load("HealthBar", typeof(HealthBarManager));
+        tBuildMain.m_StoneSp = tStone;
+        StaticValue.m_Model_Build = tBuild;
+
         // 技能球
         GameObject tBall = (GameObject)Resources.Load("Model_MagicBall", typeof(GameObject));
         GameObject tBallSprite = AddChild(tBall, "MagicBall");
