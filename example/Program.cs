@@ -16,6 +16,11 @@ static class Program
     {
         Application.dataPath = Path.Combine(AppContext.BaseDirectory, "Data");
         Directory.CreateDirectory(Application.dataPath);
+        // 服务器地址的设置 (glo_Main 启动时读): 没给时指向本机的替身服务器, 运行不连 GloData 里写死的地址
+        if (Environment.GetEnvironmentVariable("GLO_SVR_IP") == null)
+            Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1");
+        if (Environment.GetEnvironmentVariable("GLO_HTTP_SERVER_IP") == null)
+            Environment.SetEnvironmentVariable("GLO_HTTP_SERVER_IP", "127.0.0.1:38080");
         if (Array.IndexOf(args, "--server") >= 0)
             new StandInServer.GameServer().Start(GloData.glo_iSvrPort, 38002, 38080);
         Scenes.f_Register();
