@@ -158,7 +158,7 @@ public class EngineTests
     }
 
     [Fact]
-    public void SqlToolsSavedGoodsAndStatesComeBackThroughTheLoaders()
+    public void SqlToolsSavedGoodsStatesAndBuildsComeBackThroughTheLoaders()
     {
         UnityEngine.Application.dataPath = Path.Combine(Path.GetTempPath(), "engine-tests-" + System.Guid.NewGuid().ToString("N"));
         GloData.glo_strSQLLink = UnityEngine.Application.dataPath + "/ccHdlr/finaldevil.db";
@@ -170,6 +170,11 @@ public class EngineTests
         sql.f_GoodsIsSet(1001, 77);
         sql.f_GetNewState(1, 3001, 1);
         sql.f_SetStateComplete(3001);
+        BuildInfor tBuild = new BuildInfor(7, EM_BUILD_TYPE.PLAYERBUILD, 2, 1);
+        tBuild.m_BuildTypeId = 2001;
+        tBuild.iHp = 300;
+        tBuild.m_vPos = new UnityEngine.Vector3(1.5f, 0, -2);
+        sql.f_SaveBuileInfor(tBuild);
 
         List<string> aGoods = new List<string>();
         sql.f_LoadGoodsPool(r =>
@@ -184,7 +189,16 @@ public class EngineTests
             return true;
         });
 
+        List<string> aBuild = new List<string>();
+        sql.f_LoadBuild(r =>
+        {
+            aBuild.Add(r.GetInt32(r.GetOrdinal("BuildId")) + ":" + r.GetInt32(r.GetOrdinal("BuildTypeId")) + ":" + r.GetInt32(r.GetOrdinal("iMapBuildId"))
+                + ":" + r.GetInt32(r.GetOrdinal("iHp")) + ":" + r.GetFloat(r.GetOrdinal("iX")) + ":" + r.GetFloat(r.GetOrdinal("iZ")));
+            return true;
+        });
+
         Assert.Equal(new string[] { "1001:2:77", "1001:9:0" }, aGoods);
+        Assert.Equal(new string[] { "7:2001:2:300:1.5:-2" }, aBuild);
         Assert.Equal(new string[] { "3001:2:1" }, aState);
         Assert.True(File.Exists(GloData.glo_strSQLLink));
     }
