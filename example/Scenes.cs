@@ -27,25 +27,45 @@ static class Scenes
             new SceneObject("SettingPanelMain", typeof(SettingPanelMain)),
             new SceneObject("SettingPanelMain/C"));
 
-        // 战斗场景: 战斗主控, 战斗界面 (Child/BattleUIMain), 剧情, 技能栏
+        // 战斗场景: 战斗主控 (摄像机, 出生点动画), 战斗界面 (剧情, 结算页, 加好友, 战斗道具), 技能栏
         Host.RegisterScene("BattleScene",
-            new SceneObject("Main Camera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
             new SceneObject("UI Root (2D)"),
             new SceneObject("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)) { tag = "UICamera" },
             new SceneObject("CustomPanel", typeof(UIPanel)),
-            new SceneObject("Child/BattleUIMain", typeof(BattleUIMain)),
-            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_1", typeof(ItemBehaviour)),
-            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_2", typeof(ItemBehaviour)),
-            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_3", typeof(ItemBehaviour)),
-            new SceneObject("MovieMain", typeof(MovieMain)),
-            new SceneObject("MovieMain/MovieMsg", typeof(UIPanel), typeof(MovieMsg)),
             new SceneObject("SkillMain", typeof(SkillMain)),
             new SceneObject("BattleMain", typeof(BattleMain)),
-            new SceneObject("BattleMain/m_PathManager", typeof(PathManagerComponent)));
+            new SceneObject("BattleMain/m_MainCamera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
+            new SceneObject("BattleMain/m_BirthPoint/BirthPoint", typeof(Animator)),
+            new SceneObject("Child/BattleUIMain", typeof(BattleUIMain)),
+            new SceneObject("Child/BattleUIMain/MovieMain", typeof(MovieMain)),
+            new SceneObject("Child/BattleUIMain/MovieMain/MovieMsg", typeof(UIPanel), typeof(MovieMsg)),
+            new SceneObject("Child/BattleUIMain/ResultPage", typeof(BattleUIResultPage)),
+            new SceneObject("Child/BattleUIMain/ResultPage/Win_Panel/ResultBtn/Btn_ReturnMain"),
+            new SceneObject("Child/BattleUIMain/ResultPage/Lose_Panel"),
+            new SceneObject("Child/BattleUIMain/HelpFriendAdd", typeof(HelpFriendAdd)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/BattleBaseInfoView", typeof(BattleBaseInfoView)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_1", typeof(ItemBehaviour)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_2", typeof(ItemBehaviour)),
+            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_3", typeof(ItemBehaviour)));
 
-        // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<编号> 与边界点; 主城 100003, 第一关 1001
+        // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<MapSC.iMapBuildId> 与边界点
+        // 主城 100003; 第一关 1001 (111001): 1 出生点, 2 敌兵, 3 敌方箭塔, 进攻路线 RandPath/RP_<StateSC.PathPoint>;
+        // 寻路网格的左下角在原点
         Host.RegisterPrefab("Map/100003", Map());
-        Host.RegisterPrefab("Map/1001", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
+        Host.RegisterPrefab("Map/1001",
+            new SceneObject("", typeof(MeshRenderer)),
+            new SceneObject("Build/1") { position = new Vector3(8, 0, 10) },
+            new SceneObject("Build/2") { position = new Vector3(16, 0, 10) },
+            new SceneObject("Build/3") { position = new Vector3(22, 0, 10) },
+            new SceneObject("StartPos") { position = new Vector3(8, 0, 10) },
+            new SceneObject("EndPos") { position = new Vector3(22, 0, 10) },
+            new SceneObject("TestPos") { position = new Vector3(15, 0, 10) },
+            new SceneObject("YPos"),
+            new SceneObject("L_B_P"),
+            new SceneObject("R_T_P") { position = new Vector3(30, 0, 20) },
+            new SceneObject("RandPath/RP_1") { position = new Vector3(16, 0, 10) },
+            new SceneObject("RandPath/RP_2") { position = new Vector3(22, 0, 10) },
+            new SceneObject("PathGridWithObstacles", typeof(PathGridComponent)));
     }
 
     static SceneObject[] Map(params SceneObject[] aMore)

@@ -353,8 +353,9 @@ public class GameMain : MonoBehaviour
                 }
             }
         }
-        StaticValue.m_BattleDT.m_iBattleFriendNpcId = 0;
-        StaticValue.m_BattleDT.m_iBattleFriendUserId = 0;
+        //没有协助英雄 (结算时不提示加好友)
+        StaticValue.m_BattleDT.m_iBattleFriendNpcId = ConstCode.NUM_NULL;
+        StaticValue.m_BattleDT.m_iBattleFriendUserId = ConstCode.NUM_NULL;
         if (m_HelpMonster != null)
         {
             StaticValue.m_HelpMonsterPool.f_Use(m_HelpMonster.m_iId, m_HelpMonster.m_iUserId);

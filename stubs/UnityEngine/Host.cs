@@ -167,6 +167,7 @@ namespace UnityEngine
         internal readonly string m_path;
         internal readonly Type[] m_components;
         public string tag;      // e.g. "MainCamera" for Camera.main
+        public Vector3? position;   // local position, as the scene file places the object
 
         public SceneObject(string path, params Type[] components)
         {

@@ -43,6 +43,7 @@ namespace UnityEngine
                 {
                     GameObject go = MakePath(so.m_path, made, roots);
                     if (so.tag != null) go.tag = so.tag;
+                    if (so.position != null) go.transform.m_localPosition = so.position.Value;
                     foreach (Type t in so.m_components)
                     {
                         Component c = go.GetComponent(t);
@@ -70,6 +71,7 @@ namespace UnityEngine
             {
                 GameObject go = MakeAssetPath(so.m_path, made);
                 if (so.tag != null) go.tag = so.tag;
+                if (so.position != null) go.transform.m_localPosition = so.position.Value;
                 foreach (Type t in so.m_components) added.Add(go.GetComponent(t) ?? AddComponent(go, t));
             }
             foreach (Component c in added) Fill(c, 0);
