@@ -3,7 +3,7 @@
 using SimpleAI.Navigation;
 using UnityEngine;
 
-static class Scenes
+static partial class Scenes
 {
     public const string FIRST_SCENE = "LoginScene";
 
@@ -18,14 +18,7 @@ static class Scenes
             new SceneObject("LoginPanel", typeof(LoginPanel)));
 
         // 主场景 "MianScene": 基地地图 (GameMain) 与界面 (SettingPanelMain 和它的各个面板)
-        Host.RegisterScene("MianScene",
-            new SceneObject("Main Camera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
-            new SceneObject("UI Root (2D)"),
-            new SceneObject("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)) { tag = "UICamera" },
-            new SceneObject("CustomPanel", typeof(UIPanel)),
-            new SceneObject("GameMain", typeof(GameMain)),
-            new SceneObject("SettingPanelMain", typeof(SettingPanelMain)),
-            new SceneObject("SettingPanelMain/C"));
+        Host.RegisterScene("MianScene", MainScene());
 
         // 战斗场景: 战斗主控, 战斗界面 (Child/BattleUIMain), 剧情, 技能栏
         Host.RegisterScene("BattleScene",
@@ -44,7 +37,7 @@ static class Scenes
             new SceneObject("BattleMain/m_PathManager", typeof(PathManagerComponent)));
 
         // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<编号> 与边界点; 主城 100003, 第一关 1001
-        Host.RegisterPrefab("Map/100003", Map());
+        Host.RegisterPrefab("Map/100003", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
         Host.RegisterPrefab("Map/1001", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
     }
 

@@ -86,6 +86,7 @@ public class GameMain : MonoBehaviour
             tMain.m_GameMessagePool.f_RemoveListener(MessageDef.MOVECAMERA, OnMoveCamera, this);
         }
         StaticValue.m_CurMapMain = null;
+        StaticValue.m_CurPathGridComponent = null;
         _Instance = null;
     }
 
@@ -114,6 +115,9 @@ public class GameMain : MonoBehaviour
         StaticValue.m_CurMapMain.f_SetMapType(EM_MAPTYPE.PLAYERMAP);
         L_B_P = m_Map.transform.FindChild("L_B_P");
         R_T_P = m_Map.transform.FindChild("R_T_P");
+
+        //寻路 (同战斗地图)
+        StaticValue.m_CurPathGridComponent = m_Map.transform.FindChild("PathGridWithObstacles").GetComponent<PathGridComponent>();
 
         Transform tBuildPos = m_Map.transform.FindChild("Build");
         List<Transform> aBuildPos = new List<Transform>();
@@ -168,6 +172,7 @@ public class GameMain : MonoBehaviour
             CloseBuildCmd();
             return;
         }
+        f_CloseBuildMenu();
         SceneTools.f_SetCurHitHero(null);
         SceneTools.f_SetCurHitBuild(tBuildInfor.m_hBuild);
     }

@@ -35,6 +35,7 @@ public class glo_Main : MonoBehaviour
 
     void Start()
     {
+        SoundPool.GetInstance().f_PlayMusic(1);     //登陆界面的音乐
         LoadingPage.GetInstance().f_ShowMsg("正在加载脚本...");
         m_Http.f_LoadSC(Callback_LoadSC);
     }

@@ -33,6 +33,8 @@ public class MainSceneTests
         tMain.m_SC_Pool.m_StateSC = new StateSC();
         tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(190007, 38) + "|" + Row(190013, 38));
         StaticValue.m_StatePool = new StatePool();
+        UIValueCache.m_lockButton_190007 = 0;
+        UIValueCache.m_lockButton_190013 = 0;
         UISprite tBtn = new GameObject("Btn").AddComponent<UISprite>();
 
         StaticValue.m_StatePool.f_Save(190007, 1, 0, -99);
@@ -145,7 +147,8 @@ public class MainSceneTests
         UIValueCache.m_ChalengePassId = 0;
         // 主城地图的预制: 建筑点与边界
         UnityEngine.Host.RegisterPrefab("Map/90001", new[] { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" }
-            .Select(p => new SceneObject(p)).Append(new SceneObject("", typeof(MeshRenderer))).ToArray());
+            .Select(p => new SceneObject(p)).Append(new SceneObject("", typeof(MeshRenderer)))
+            .Append(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))).ToArray());
         UnityEngine.Host.RegisterScene("MainSceneTests", new SceneObject("GameMain", typeof(GameMain)), new SceneObject("GameMain/m_BuildMenu/2"), new SceneObject("SettingPanelMain", typeof(SettingPanelMain)));
         Application.LoadLevel("MainSceneTests");
         UnityEngine.Host.Step(0.1f);

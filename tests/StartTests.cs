@@ -20,7 +20,7 @@ public class StartTests : IDisposable
         Environment.SetEnvironmentVariable("GLO_HTTP_SERVER_IP", "127.0.0.1:" + m_Server.m_iHttpPort);
         Application.dataPath = Path.Combine(Path.GetTempPath(), "StartTests" + Environment.ProcessId);
         Host.RegisterScene("LoginScene",
-            new SceneObject("glo_Main", typeof(glo_Main)),
+            new SceneObject("glo_Main", typeof(glo_Main), typeof(SoundPool)),
             new SceneObject("LoadingPage", typeof(LoadingPage)),
             new SceneObject("LoginPanel", typeof(LoginPanel)));
         Host.RegisterScene("MianScene");

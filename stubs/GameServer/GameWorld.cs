@@ -442,15 +442,40 @@ namespace StandInServer
             aPush.Add(new Packet(SocketCommand.CTG_DropResult, f_Int2((int)eMsgOperateType.OT_TollgateAward, aDrop)));
         }
 
-        // GTC_RequestUpgradeNpc: 只收经验物品 (GloData.glo_ExpItemId), 每个算 1 点经验 (MonsterLevelUp 按所需经验数送物品数),
-        // 扣 NpcSC.iGoldCost 金币, 按 iUpLvExp/iUpLvID 升级 (同 NpcSC.f_GetNextLvDT); 失败回 OT_UpgradeNpc
+        // GTC_RequestUpgradeNpc: 经验物品 (GloData.glo_ExpItemId) 每个算 1 点经验, 扣 NpcSC.iGoldCost 金币 (MonsterLevelUp 按所需
+        // 经验数送物品数); 英雄的升级材料 (NpcSC.LvUpGoods 的物品, BattleLevelUp) 按 GoodsSC.UseEffect 的怪物经验算 (大于 1 是点数,
+        // 否则是本级所需经验的比例, 同 BattleLevelUpView), 每个扣 GoodsSC.GoldCost; 按 iUpLvExp/iUpLvID 升级 (同 NpcSC.f_GetNextLvDT);
+        // 失败回 OT_UpgradeNpc
         public void f_UpgradeNpc(Account a, int iNpcId, List<basicNode> aUse, List<Packet> aPush)
         {
             ScTable tNpcSC = m_Sc["NpcSC"];
+            ScTable tGoodsSC = m_Sc["GoodsSC"];
             int iIndex = a.m_aNpc.FindIndex(p => p.m_id == iNpcId);
             int iResult = (int)eMsgOperateResult.OR_Succeed;
             string[] aNpc = iIndex < 0 ? null : tNpcSC.f_Get(a.m_aNpc[iIndex].m_template_id);
-            int iGold = aNpc == null ? 0 : tNpcSC.f_Int(aNpc, "iGoldCost");
+            int iGold = 0, iExp = 0;
+            bool bItemOk = aNpc != null;
+            foreach (basicNode tUse in aUse)
+            {
+                int iItem = a.m_aItem.FindIndex(p => p.m_id == tUse.value1);
+                int iTemplate = iItem < 0 || aNpc == null ? 0 : a.m_aItem[iItem].m_template_id;
+                if (iTemplate == GloData.glo_ExpItemId)
+                {
+                    iExp += tUse.value2;
+                    iGold = tNpcSC.f_Int(aNpc, "iGoldCost");
+                }
+                else if (iTemplate != 0 && Array.IndexOf(ccMath.f_String2ArrayInt(tNpcSC.f_Str(aNpc, "LvUpGoods"), "#"), iTemplate) >= 0)
+                {
+                    string[] aGood = tGoodsSC.f_Get(iTemplate);
+                    float fExp = NpcExp(tGoodsSC.f_Str(aGood, "UseEffect"));
+                    iExp += (int)(fExp > 1 ? fExp : fExp * tNpcSC.f_Int(aNpc, "iUpLvExp")) * tUse.value2;
+                    iGold += tGoodsSC.f_Int(aGood, "GoldCost") * tUse.value2;
+                }
+                else
+                {
+                    bItemOk = false;
+                }
+            }
             if (aNpc == null)
             {
                 iResult = (int)eMsgOperateResult.OR_Error_Npc;
@@ -459,8 +484,7 @@ namespace StandInServer
             {
                 iResult = (int)eMsgOperateResult.OR_Error_Money;
             }
-            else if (!aUse.TrueForAll(u => a.m_aItem.Exists(p => p.m_id == u.value1 && p.m_template_id == GloData.glo_ExpItemId))
-                || !TakeItems(a, aUse, eMsgOperateType.OT_UpgradeNpc, aPush))
+            else if (!bItemOk || !TakeItems(a, aUse, eMsgOperateType.OT_UpgradeNpc, aPush))
             {
                 iResult = (int)eMsgOperateResult.OR_Error_Item;
             }
@@ -475,10 +499,7 @@ namespace StandInServer
                 PushRole(aPush, eChangeRoleDataType.eMoney, a.m_iMoney);
             }
             sNpc tNpc = a.m_aNpc[iIndex];
-            foreach (basicNode tUse in aUse)
-            {
-                tNpc.m_exp += tUse.value2;
-            }
+            tNpc.m_exp += iExp;
             while (true)
             {
                 int iNeed = tNpcSC.f_Int(aNpc, "iUpLvExp");
@@ -493,6 +514,20 @@ namespace StandInServer
             }
             a.m_aNpc[iIndex] = tNpc;
             PushNpc(aPush, 2, tNpc);
+        }
+
+        // 物品效果 "类型;数值#..." 中怪物经验 (EM_ATTRIBUTE.NPCEXP) 的数值
+        static float NpcExp(string strUseEffect)
+        {
+            foreach (string strEffect in strUseEffect.Split('#'))
+            {
+                string[] aEffect = strEffect.Split(';');
+                if (aEffect.Length == 2 && aEffect[0] == ((int)EM_ATTRIBUTE.NPCEXP).ToString())
+                {
+                    return float.Parse(aEffect[1], System.Globalization.CultureInfo.InvariantCulture);
+                }
+            }
+            return 0;
         }
 
         // GTC_RequestEvolutionNpc: 送来的物品要够 NpcSC.AdvancedStone ("物品Id;数量#..."), 模板换成 AdvancedID, 经验清零

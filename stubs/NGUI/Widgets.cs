@@ -88,6 +88,9 @@ public class UIPanel : UIRect
         get { return mAlpha; }
         set { mAlpha = System.Math.Clamp(value, 0f, 1f); }
     }
+
+    // a panel at alpha 0 shows nothing of its widgets
+    public override bool HostHidden() { return mAlpha <= 0f; }
 }
 
 public class UIWidgetContainer : MonoBehaviour

@@ -135,6 +135,8 @@ namespace UnityEngine
         // 宿主控制台用: show 显示的文字 (null 表示没有), input 输入文字 (接受时返回 true)
         public virtual string HostText() { return null; }
         public virtual bool HostInput(string text) { return false; }
+        // show 不列出看不见的物体 (如 alpha 为 0 的 NGUI 面板) 时返回 true
+        public virtual bool HostHidden() { return false; }
     }
 
     public class Behaviour : Component

@@ -94,6 +94,7 @@ namespace UnityEngine
             }
             if (target == null) return "no active " + words[0];
             int argc = words.Length - 2;
+            string failed = null;
             foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (m.Name != words[1]) continue;
@@ -112,7 +113,7 @@ namespace UnityEngine
                         args[i] = Convert(text, ps[i].ParameterType);
                     }
                 }
-                catch (FormatException) { continue; }
+                catch (FormatException e) { failed = e.Message; continue; }
                 try
                 {
                     object result = m.Invoke(target, args);
@@ -120,18 +121,34 @@ namespace UnityEngine
                 }
                 catch (TargetInvocationException e) { return "error: " + (e.InnerException ?? e); }
             }
-            return "no public method " + words[1] + " with " + argc + " args on " + words[0];
+            return failed ?? "no public method " + words[1] + " with " + argc + " args on " + words[0];
         }
 
+        // an object parameter (as a scene button's delegate passes one) is named by its path, "path:Component"
+        // for a component of it
         static object Convert(string text, Type t)
         {
             if (t == typeof(string)) return text;
+            if (t == typeof(object) || typeof(Object).IsAssignableFrom(t))
+            {
+                int colon = text.LastIndexOf(':');
+                GameObject go = Engine.FindPath(colon < 0 ? text : text.Substring(0, colon));
+                if ((object)go == null) throw new FormatException("no active object " + text);
+                if (colon >= 0)
+                {
+                    foreach (Component c in go.m_components)
+                        if (c.GetType().Name == text.Substring(colon + 1)) return c;
+                    throw new FormatException("no " + text.Substring(colon + 1) + " on " + go.name);
+                }
+                if (typeof(Component).IsAssignableFrom(t)) return go.GetComponent(t);
+                return go;
+            }
             if (t == typeof(bool)) return text == "1" ? true : text == "0" ? false : bool.Parse(text);
             if (t.IsEnum) return Enum.Parse(t, text, true);
             return System.Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
         }
 
-        // the active objects as an indented tree, with the text each shows
+        // the active objects as an indented tree, with the text each shows (what a panel at alpha 0 holds is left out)
         static string Show(string path)
         {
             StringBuilder sb = new StringBuilder();
@@ -143,8 +160,15 @@ namespace UnityEngine
             }
             else
                 foreach (GameObject go in Engine.Objects())
-                    if (go.transform.m_parent == null && go.activeSelf) Write(go, 0, sb);
+                    if (go.transform.m_parent == null && go.activeSelf && !Hidden(go)) Write(go, 0, sb);
             return sb.ToString().TrimEnd('\n');
+        }
+
+        static bool Hidden(GameObject go)
+        {
+            foreach (Component c in go.m_components)
+                if (!c.m_destroyed && c.HostHidden()) return true;
+            return false;
         }
 
         static void Write(GameObject go, int depth, StringBuilder sb)
@@ -157,7 +181,7 @@ namespace UnityEngine
             }
             sb.Append('\n');
             foreach (Transform child in go.transform.m_children)
-                if (child.m_go.activeSelf) Write(child.m_go, depth + 1, sb);
+                if (child.m_go.activeSelf && !Hidden(child.m_go)) Write(child.m_go, depth + 1, sb);
         }
     }
 
@@ -167,6 +191,9 @@ namespace UnityEngine
         internal readonly string m_path;
         internal readonly Type[] m_components;
         public string tag;      // e.g. "MainCamera" for Camera.main
+        public bool active = true;  // the object's activeSelf as the scene saved it
+        public string[] fields; // values the scene holds for the scripts on this object: "field=value"; for an object
+                                // reference the value is the path of an object of the scene (it, or its component of the field's type)
 
         public SceneObject(string path, params Type[] components)
         {

@@ -43,6 +43,7 @@ namespace UnityEngine
                 {
                     GameObject go = MakePath(so.m_path, made, roots);
                     if (so.tag != null) go.tag = so.tag;
+                    go.m_activeSelf = so.active;
                     foreach (Type t in so.m_components)
                     {
                         Component c = go.GetComponent(t);
@@ -50,6 +51,8 @@ namespace UnityEngine
                         if (c != null) added.Add(c);
                     }
                 }
+                foreach (SceneObject so in s_scenes[name])
+                    if (so.fields != null) SetFields(made[so.m_path], so.fields, made);
                 foreach (Component c in added) Fill(c, 0);
             }
             finally { s_loading = false; }
@@ -103,6 +106,37 @@ namespace UnityEngine
             child.transform.m_parent = parent;
             parent.m_children.Add(child.transform);
         }
+
+        // the values a scene holds for an object's scripts: "field=value", an object reference given by its path
+        // (references to a component take that component of the object)
+        static void SetFields(GameObject go, string[] values, Dictionary<string, GameObject> made)
+        {
+            foreach (string v in values)
+            {
+                int eq = v.IndexOf('=');
+                string field = v.Substring(0, eq), text = v.Substring(eq + 1);
+                foreach (Component c in go.m_components)
+                    foreach (FieldInfo f in Fields(c.GetType(), false))
+                    {
+                        if (f.Name != field) continue;
+                        Type t = f.FieldType;
+                        if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                        {
+                            // an array or List of references: the paths joined by ','
+                            string[] paths = text.Split(',');
+                            Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                            Array a = Array.CreateInstance(et, paths.Length);
+                            for (int i = 0; i < paths.Length; i++) a.SetValue(Ref(made[paths[i]], et), i);
+                            f.SetValue(c, t.IsArray ? a : Activator.CreateInstance(t, a));
+                        }
+                        else if (IsRef(t)) f.SetValue(c, Ref(made[text], t));
+                        else if (t.IsEnum) f.SetValue(c, Enum.Parse(t, text));
+                        else f.SetValue(c, Convert.ChangeType(text, t, System.Globalization.CultureInfo.InvariantCulture));
+                    }
+            }
+        }
+
+        static object Ref(GameObject go, Type t) { return t == typeof(GameObject) ? go : (object)go.GetComponent(t); }
 
         // ---- serialized references ----
         internal static bool IsGameType(Type t) { return t.Assembly != typeof(Object).Assembly; }

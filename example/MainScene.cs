@@ -1,0 +1,266 @@
+// 主场景 "MianScene" 的内容: 基地地图的主控与摄像机, 界面根, SettingPanelMain 下的主界面按钮与各面板.
+// 面板在场景里先隐藏 (active = false), 由代码打开; 场景里跨物体的引用与数值写在 fields ("字段=路径或数值").
+// 按钮上的碰撞体与 NGUI 控件是 Unity 在这些物体上能找到的组件; 其余序列化字段由 Unity 替身按字段名补空白子物体.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+static partial class Scenes
+{
+    const string SPM = "SettingPanelMain";
+    const string APPOIN = SPM + "/m_UIOpenAppoinUI";
+    const string PASS = APPOIN + "/m_ChoosePassMain";
+    const string HERO_LIST = SPM + "/HeroList";
+    static readonly Type[] BUTTON = { typeof(UISprite), typeof(BoxCollider) };
+
+    static List<SceneObject> s_aScene;
+
+    static SceneObject O(string strPath, params Type[] aType)
+    {
+        SceneObject tObj = new SceneObject(strPath, aType);
+        s_aScene.Add(tObj);
+        return tObj;
+    }
+
+    // 场景里先隐藏的物体
+    static SceneObject Off(string strPath, params Type[] aType)
+    {
+        SceneObject tObj = O(strPath, aType);
+        tObj.active = false;
+        return tObj;
+    }
+
+    static void F(SceneObject tObj, params string[] aField)
+    {
+        tObj.fields = aField;
+    }
+
+    // 路径 strPath + 1..iNum (+ strTail), 以 ',' 连接 (数组字段的值)
+    static string Paths(string strPath, int iNum, string strTail = "", int iFirst = 1)
+    {
+        string[] a = new string[iNum];
+        for (int i = 0; i < iNum; i++)
+            a[i] = strPath + (iFirst + i) + strTail;
+        return string.Join(",", a);
+    }
+
+    static SceneObject[] MainScene()
+    {
+        s_aScene = new List<SceneObject>();
+
+        // 界面总控, 界面根与界面摄像机, 血条的面板
+        F(O(SPM, typeof(SettingPanelMain)), "m_UICamera=UI Root (2D)/Camera");
+        O("UI Root (2D)");
+        O("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)).tag = "UICamera";
+        O("CustomPanel", typeof(UIPanel));
+
+        // 主界面: 页签按钮 (各自的整页面板), 金币/钻石/体力 (在基地地图之前: 进主城时的刷新它们能收到)
+        O(SPM + "/C");
+        O(SPM + "/m_MainPage");
+        string[,] aTab =
+        {
+            { "Btn_World", SPM + "/WorldMain" },
+            { "Btn_Pass", PASS },
+            { "Btn_Chuzhan", SPM + "/m_ChuzhanMain" },
+            { "Btn_Hero", SPM + "/m_HeroMain" },
+            { "Btn_Choujiang", APPOIN + "/m_ChoujiangMain" },
+            { "Btn_Gonghui", SPM + "/gonghuiMain" },
+        };
+        for (int i = 0; i < aTab.GetLength(0); i++)
+            F(O(SPM + "/m_MainPage/" + aTab[i, 0], typeof(UISprite), typeof(BoxCollider), typeof(WorldUIButton)), "m_Panel=" + aTab[i, 1]);
+        F(O(SPM + "/WorldMain", typeof(UIPanel), typeof(WorldMain)), "m_UIPanel=" + SPM + "/WorldMain");
+        F(O(SPM + "/WorldMain/Coin", typeof(UILabel), typeof(CoinMsgListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Coin");
+        F(O(SPM + "/WorldMain/Diamond", typeof(UILabel), typeof(DiamondListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Diamond");
+        F(O(SPM + "/WorldMain/Energy", typeof(UILabel), typeof(EnergyMsgListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Energy");
+
+        // 基地地图: 主控, 主摄像机, 建筑命令菜单, 建造菜单 (按钮名为建筑种类), 寻路
+        O("GameMain", typeof(GameMain));
+        O("GameMain/m_MainCamera", typeof(Camera), typeof(CamFadeInOut)).tag = "MainCamera";
+        O("GameMain/m_BuildCmd");
+        O("GameMain/m_BuildMenu/2", BUTTON);
+        O("GameMain/m_BuildMenu/3", BUTTON);
+        O("PathManager", typeof(PathManagerComponent));
+
+        // 英雄列表 (英雄页与选英雄出战共用; 显隐靠面板的 alpha): 10 个列表项
+        F(O(HERO_LIST, typeof(UIPanel), typeof(UIScrollView)), "mAlpha=0");
+        F(O(HERO_LIST + "/m_HeroManager", typeof(UIGrid), typeof(HeroManager)), "m_UIPanel=" + HERO_LIST);
+        for (int i = 0; i < 10; i++)
+        {
+            Off(HERO_LIST + "/m_HeroManager/" + i, typeof(UISprite), typeof(HeroItemInfo));
+            O(HERO_LIST + "/m_HeroManager/" + i + "/m_BG", BUTTON);
+        }
+
+        // 英雄: 列表页, 升级页 (3 个材料槽), 进化页; 英雄详情 (技能格以技能序号命名)
+        F(Off(SPM + "/m_HeroMain", typeof(UIPanel), typeof(HeroMain)), "m_UIPanel=" + SPM + "/m_HeroMain", "m_HeroManager=" + HERO_LIST + "/m_HeroManager");
+        O(SPM + "/m_HeroMain/m_AllPanel[0]");
+        string strLvUp = SPM + "/m_HeroMain/m_AllPanel[1]/m_BattleLevelUpView";
+        Off(SPM + "/m_HeroMain/m_AllPanel[1]", typeof(BattleLevelUp));
+        O(strLvUp, typeof(BattleLevelUpView));
+        for (int i = 0; i < 3; i++)
+        {
+            O(strLvUp + "/m_ItemSlots[" + i + "]", BUTTON);
+            O(strLvUp + "/m_BtnUnSels[" + i + "]", BUTTON);
+        }
+        O(strLvUp + "/m_BtnEvent", BUTTON);
+        O(strLvUp + "/m_BtnOneKeySprite", BUTTON);
+        Off(SPM + "/m_HeroMain/m_AllPanel[2]", typeof(BattleEvolution));
+        O(SPM + "/m_HeroMain/m_AllPanel[2]/m_BtnEvent", BUTTON);
+        string strInfo = SPM + "/infoPanel/m_InfomationPanelView";
+        Off(SPM + "/infoPanel", typeof(InfomationPanel));
+        F(O(strInfo, typeof(InfomationPanelView)), "skill=" + Paths(strInfo + "/Skill/", 4));
+        for (int i = 1; i <= 4; i++)
+        {
+            O(strInfo + "/Skill/" + i, BUTTON);
+            O(strInfo + "/Skill/" + i + "/skillBG", typeof(UISprite));
+        }
+        O(strInfo + "/m_BtnLevelUpEvent", BUTTON);
+        O(strInfo + "/m_BtnEvolutionEvent", BUTTON);
+
+        // 出战: 3 个英雄位 (从 1 起), 12 个怪物位 (从 0 起), 3 个道具位 (从 1 起), 5 支队伍的选择圈; 选道具层
+        string strTeam = SPM + "/m_ChuzhanMain/m_BattlePanel";
+        string strTeamView = strTeam + "/m_BattlePanelView";
+        F(Off(SPM + "/m_ChuzhanMain", typeof(UIPanel), typeof(ChuzhanMain)), "m_UIPanel=" + SPM + "/m_ChuzhanMain");
+        O(strTeam, typeof(BattlePanel));
+        F(O(strTeamView, typeof(BattlePanelView)),
+            "m_HeroIcons=" + Paths(strTeamView + "/Hero", 3, "/Icon"),
+            "battleMonsterSPs=" + Paths(strTeamView + "/Monster", 12, "", 0),
+            "battleItemSPs=" + Paths(strTeamView + "/Item", 3, "/Icon"),
+            "m_SelectRound=" + Paths(strTeamView + "/Round", 5));
+        for (int i = 1; i <= 3; i++)
+        {
+            F(O(strTeamView + "/Hero" + i, typeof(UISprite), typeof(BoxCollider), typeof(BattleHeroBehaviour)), "m_HeroNumber=" + i);
+            O(strTeamView + "/Hero" + i + "/Icon", typeof(UISprite), typeof(BattleHeroPref));
+            F(O(strTeamView + "/Item" + i, typeof(UISprite), typeof(BoxCollider), typeof(BattleItemBehaviour)), "m_ItemNumber=" + i);
+            O(strTeamView + "/Item" + i + "/Icon", typeof(UISprite));
+            O(strTeamView + "/Item" + i + "/Count_Label", typeof(UILabel));
+        }
+        for (int i = 0; i < 12; i++)
+            F(O(strTeamView + "/Monster" + i, typeof(UISprite), typeof(BoxCollider), typeof(BattleMonsterPref), typeof(BattleMonsterBehaviour)), "m_iMonsterNumber=" + i);
+        for (int i = 1; i <= 5; i++)
+        {
+            F(O(strTeamView + "/Round" + i, typeof(UISprite), typeof(BoxCollider), typeof(BattleTeamSelect)), "battleTeamNum=" + i);
+            O(strTeamView + "/Round" + i + "/Label", typeof(UILabel));
+        }
+        Off(strTeam + "/m_ChuzhanSelectItemMain", typeof(ChuzhanSelectItemMain));
+
+        // 背包 (选升级材料也用它): 3 个物品格
+        Off(SPM + "/m_ItemMain", typeof(ItemMain));
+        O(SPM + "/m_ItemMain/m_ItemPanel", typeof(ItemPanel));
+        O(SPM + "/m_ItemMain/m_ItemPanel/m_ItemManager", typeof(ItemManager));
+        for (int i = 0; i < 3; i++)
+            O(SPM + "/m_ItemMain/m_ItemPanel/m_ItemManager/m_ItemSps[" + i + "]", typeof(UISprite), typeof(BoxCollider), typeof(ItemInfo));
+
+        // 选英雄/怪物出战 (用英雄列表)
+        F(Off(SPM + "/m_NPCMain", typeof(NPCMain)), "m_HeroManager=" + HERO_LIST + "/m_HeroManager");
+
+        // 召唤: 4 个怪物位 (以序号命名, 图标在位上), 4 个技能格, 2 个条件格 (数量标签); 怪物升级
+        string strSummon = SPM + "/m_SummonMain/m_UIPanel/m_SummonMonster";
+        F(Off(SPM + "/m_SummonMain", typeof(SummonMain)), "m_SummonMonster=" + strSummon);
+        O(SPM + "/m_SummonMain/m_UIPanel", typeof(UIPanel));
+        F(O(strSummon, typeof(SummonMonster)), "m_GameObjectList=" + Paths(strSummon + "/Monster/", 4, "", 0));
+        F(O(strSummon + "/m_SummonMonsterView", typeof(SummonMonsterView)),
+            "m_MonsterIconSps=" + Paths(strSummon + "/Monster/", 4, "", 0),
+            "m_SelectedSps=" + Paths(strSummon + "/Monster/", 4, "/Sel", 0),
+            "m_SkillIconSps=" + Paths(strSummon + "/m_SummonMonsterView/Skill", 4),
+            "m_ItemIconSps=" + Paths(strSummon + "/m_SummonMonsterView/Need", 2, "/Icon"),
+            "m_ItemIconBGs=" + Paths(strSummon + "/m_SummonMonsterView/Need", 2));
+        for (int i = 0; i < 4; i++)
+        {
+            O(strSummon + "/Monster/" + i, BUTTON);
+            O(strSummon + "/Monster/" + i + "/Sel", typeof(UISprite));
+            O(strSummon + "/m_SummonMonsterView/Skill" + (i + 1), BUTTON);
+        }
+        for (int i = 1; i <= 2; i++)
+        {
+            O(strSummon + "/m_SummonMonsterView/Need" + i, BUTTON);
+            O(strSummon + "/m_SummonMonsterView/Need" + i + "/Icon", typeof(UISprite));
+            O(strSummon + "/m_SummonMonsterView/Need" + i + "/Icon/Count_Label", typeof(UILabel));
+        }
+        O(strSummon + "/m_SummonMonsterView/m_BtnEvent", BUTTON);
+        O(strSummon + "/m_SummonAnim", typeof(SummonAnim));
+        O(strSummon + "/m_SummonAnim/m_ccSprite", typeof(UI2DSprite), typeof(ccSprite));
+        Off(SPM + "/m_SummonMain/m_MonsterLevelUp", typeof(MonsterLevelUp));
+        O(SPM + "/m_SummonMain/m_MonsterLevelUp/m_MonsterLevelUpView", typeof(MonsterLevelUpView));
+
+        // 建筑: 升级页, 进阶页 (3 个进阶方向以序号命名, 2 个材料格)
+        string strDev = SPM + "/m_BuildMain/m_BuildDevelop";
+        Off(SPM + "/m_BuildMain", typeof(BuildMain));
+        O(SPM + "/m_BuildMain/m_BuildLevelUp", typeof(BuildLevelUp));
+        O(SPM + "/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView", typeof(BuildLevelUpView));
+        O(SPM + "/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView/m_BtnEvent", BUTTON);
+        O(strDev, typeof(BuildDevelop));
+        F(O(strDev + "/m_BuildDevelopView", typeof(BuildDevelopView)),
+            "m_BuildLogos=" + Paths(strDev + "/m_BuildDevelopView/Build/", 3, "", 0),
+            "m_ItemIcons=" + Paths(strDev + "/m_BuildDevelopView/Need", 2, "/Icon"),
+            "m_ItemIconBGs=" + Paths(strDev + "/m_BuildDevelopView/Need", 2));
+        for (int i = 0; i < 3; i++)
+        {
+            O(strDev + "/m_BuildDevelopView/Build/" + i, typeof(UI2DSprite), typeof(BoxCollider));
+            O(strDev + "/m_BuildDevelopView/Build/" + i + "/Yes", typeof(UISprite));
+        }
+        for (int i = 1; i <= 2; i++)
+        {
+            O(strDev + "/m_BuildDevelopView/Need" + i, BUTTON);
+            O(strDev + "/m_BuildDevelopView/Need" + i + "/Icon", typeof(UISprite));
+            O(strDev + "/m_BuildDevelopView/Need" + i + "/Icon/Count_Label", typeof(UILabel));
+        }
+        O(strDev + "/m_BuildDevelopView/m_BtnEvent", BUTTON);
+        O(strDev + "/m_buildDevAnim", typeof(BuildDevelopAnim));
+
+        // 合成, 公会, 任务, 商店, 好友
+        Off(SPM + "/m_SynthesisMain", typeof(SynthesisMain));
+        O(SPM + "/m_SynthesisMain/m_SynthesisPanel", typeof(SynthesisPanel));
+        O(SPM + "/m_SynthesisMain/m_SynthesisPanel/scDetail", typeof(SynthesisDetail));
+        Off(SPM + "/gonghuiMain", typeof(GonghuiMain));
+        Off(SPM + "/minglunMain", typeof(MinglunMain));
+        O(SPM + "/minglunMain/m_MinglunPanel", typeof(MinglunBehaviour));
+        Off(SPM + "/shopMain", typeof(ShopMain));
+        O(SPM + "/shopMain/m_ShopPanel", typeof(ShopPanel));
+        Off(SPM + "/m_FriendMain", typeof(FriendMain));
+        O(SPM + "/m_FriendMain/m_FriendPanel", typeof(FriendPanel));
+
+        // 指定界面: 充值 (VIP 说明翻页在 BG 上拖), 炼金, 活力壶, 关卡页 (世界地图, 种族的关卡图: 每个种族一张, 关卡旗以关卡序号命名; 活动关卡按钮), 抽奖, 活动关卡
+        F(O(APPOIN, typeof(UIOpenAppoinUI)), "m_PassHuodong=" + PASS + "/m_RootController/World/Btn_Huodong");
+        Off(APPOIN + "/m_PayPanel", typeof(PayPanel));
+        O(APPOIN + "/m_PayPanel/BG");
+        O(APPOIN + "/m_PayPanel/m_VIPLvInfoView", typeof(VIPLvInfoView));
+        Off(APPOIN + "/m_LianjinPanel", typeof(LianjinPanel));
+        Off(APPOIN + "/m_HuolihuPanel", typeof(HuolihuPanel));
+        string strWorld = PASS + "/m_RootController/World", strPage = PASS + "/m_RootController/Page";
+        F(O(PASS, typeof(ChoosePassMain)), "m_WorldMapSwitch=" + strWorld, "m_CurPowerLabel=" + strWorld + "/Power",
+            "m_WorldBtnGRP=" + strWorld + "/Btns", "m_PassPageSwitch=" + strPage, "m_mapMarkParent=" + strPage + "/Marks",
+            "m_PutonSp=" + strPage + "/Normal", "m_KunnanSp=" + strPage + "/Hard", "m_selModeIcon=" + strPage + "/Sel");
+        Off(PASS + "/m_RootController");
+        O(strWorld, typeof(UIPanel));
+        O(strWorld + "/Power", typeof(UILabel));
+        F(O(strWorld + "/Btn_Huodong", typeof(UISprite), typeof(BoxCollider), typeof(PassHuodong)), "m_CPM=" + PASS);
+        Off(strWorld + "/Btn_Huodong/m_PassHudongPanel");
+        O(strWorld + "/Btns");
+        F(O(strPage, typeof(UIPanel)), "mAlpha=0");
+        O(strPage + "/Normal", BUTTON);
+        O(strPage + "/Hard", BUTTON);
+        O(strPage + "/Sel");
+        Off(strPage + "/Marks/1", typeof(UITexture));
+        O(strPage + "/Marks/1/1", BUTTON);
+        Off(PASS + "/m_HelpFriend", typeof(HelpFriend));
+        Off(PASS + "/m_StateDetailUI", typeof(StateDetailUI));
+        Off(APPOIN + "/m_ChoujiangMain", typeof(ChoujiangMain));
+
+        // 升级动画 (界面上播放的角色动画在 UI2DSprite 上), 界面动画, 确认框与提示框 (飘字与飞图标是模板)
+        F(O(SPM + "/m_LevelUpAnimMain", typeof(UIPanel), typeof(LevelUpAnimMain)), "mAlpha=0", "m_UIPanel=" + SPM + "/m_LevelUpAnimMain", "m_fSpeed=100");
+        O(SPM + "/m_LevelUpAnimMain/m_ccSprite", typeof(UI2DSprite), typeof(ccSprite));
+        O(SPM + "/m_UIAnimationTools", typeof(UIAnimationTools));
+        Off(SPM + "/m_ConfirmClass", typeof(ConfirmClass));
+        Off(SPM + "/m_ShowResultInfo", typeof(ShowResultInfo));
+        Off(SPM + "/m_ShowResultGo2Panel", typeof(ShowResultGo2Panel));
+        Off(SPM + "/m_ShowResultItemInfo", typeof(ShowResultItemInfo));
+        Off(SPM + "/m_ShowItemInfo", typeof(ShowItemInfo));
+        F(Off(SPM + "/m_ShowTextAnim", typeof(UILabel), typeof(ShowTextAnim)), "m_ShowLabel=" + SPM + "/m_ShowTextAnim");
+        Off(SPM + "/m_IconAnimSp", typeof(UISprite));
+        Off(SPM + "/m_ArrowGRP");
+
+        SceneObject[] aScene = s_aScene.ToArray();
+        s_aScene = null;
+        return aScene;
+    }
+}
