@@ -191,14 +191,18 @@ namespace UnityEngine
         internal readonly string m_path;
         internal readonly Type[] m_components;
         public string tag;      // e.g. "MainCamera" for Camera.main
-        public bool active = true;  // the object's activeSelf as the scene saved it
-        public string[] fields; // values the scene holds for the scripts on this object: "field=value"; for an object
-                                // reference the value is the path of an object of the scene (it, or its component of the field's type)
 
         public SceneObject(string path, params Type[] components)
         {
             m_path = path;
             m_components = components;
         }
+
+        // the object's activeSelf as the scene saved it
+        public bool active = true;
+        // values the scene holds for the scripts on this object: "field=value"; for an object reference the value is
+        // the path of an object of the scene (it, or its component of the field's type), for an array or List the
+        // paths joined by ','
+        public string[] fields;
     }
 }

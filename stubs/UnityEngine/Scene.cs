@@ -43,13 +43,13 @@ namespace UnityEngine
                 {
                     GameObject go = MakePath(so.m_path, made, roots);
                     if (so.tag != null) go.tag = so.tag;
-                    go.m_activeSelf = so.active;
                     foreach (Type t in so.m_components)
                     {
                         Component c = go.GetComponent(t);
                         if (c == null || t == typeof(Transform)) c = AddComponent(go, t);
                         if (c != null) added.Add(c);
                     }
+                    go.m_activeSelf = so.active;
                 }
                 foreach (SceneObject so in s_scenes[name])
                     if (so.fields != null) SetFields(made[so.m_path], so.fields, made);
