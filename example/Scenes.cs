@@ -29,7 +29,10 @@ static partial class Scenes
             new SceneObject("BattleMain", typeof(BattleMain)),
             new SceneObject("BattleMain/m_MainCamera", typeof(Camera), typeof(CamFadeInOut)) { tag = "MainCamera" },
             new SceneObject("BattleMain/m_BirthPoint/BirthPoint", typeof(Animator)),
-            new SceneObject("Child/BattleUIMain", typeof(BattleUIMain)),
+            new SceneObject("Child/BattleUIMain", typeof(BattleUIMain))
+            {
+                fields = new[] { "m_InFightUIGrp=Child/BattleUIMain/InFightUI_GRP", "m_PKModeHideGRP=Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP" }
+            },
             new SceneObject("Child/BattleUIMain/MovieMain", typeof(MovieMain)),
             new SceneObject("Child/BattleUIMain/MovieMain/MovieMsg", typeof(UIPanel), typeof(MovieMsg)),
             new SceneObject("Child/BattleUIMain/ResultPage", typeof(BattleUIResultPage)),

@@ -132,10 +132,11 @@ public class SceneTools
     }
 
     /// <summary>
-    /// 剩余时间 分:秒
+    /// 战斗计时 (战斗界面每帧调用): 剩余时间减去这一帧, 返回 分:秒 (到 0 时 BattleAI 判负)
     /// </summary>
     public static string f_UpdateBattleTime()
     {
+        StaticValue.m_fSurplusTime -= Time.deltaTime;
         int iTime = (int)StaticValue.m_fSurplusTime;
         if (iTime < 0)
         {

@@ -383,29 +383,30 @@ namespace UnityEngine
             return null;
         }
 
-        // "A/B/C" over active objects; the first name may be any active object, or a root when the path starts with "/"
-        internal static GameObject FindPath(string path)
+        // "A/B/C" over active objects (or over all, as a scene reference names one); the first name may be any
+        // object, or a root when the path starts with "/"
+        internal static GameObject FindPath(string path, bool inactive = false)
         {
             if (string.IsNullOrEmpty(path)) return null;
             bool fromRoot = path.StartsWith("/");
             string[] parts = path.Trim('/').Split('/');
             foreach (GameObject go in Objects())
             {
-                if (go.name != parts[0] || !go.activeInHierarchy) continue;
+                if (go.name != parts[0] || !(inactive || go.activeInHierarchy)) continue;
                 if (fromRoot && go.transform.m_parent != null) continue;
-                GameObject hit = Descend(go, parts, 1);
+                GameObject hit = Descend(go, parts, 1, inactive);
                 if ((object)hit != null) return hit;
             }
             return null;
         }
 
-        static GameObject Descend(GameObject go, string[] parts, int i)
+        static GameObject Descend(GameObject go, string[] parts, int i, bool inactive)
         {
             if (i == parts.Length) return go;
             foreach (Transform c in go.transform.m_children)
             {
-                if (c.m_go.name != parts[i] || !c.m_go.activeSelf) continue;
-                GameObject hit = Descend(c.m_go, parts, i + 1);
+                if (c.m_go.name != parts[i] || !(inactive || c.m_go.activeSelf)) continue;
+                GameObject hit = Descend(c.m_go, parts, i + 1, inactive);
                 if ((object)hit != null) return hit;
             }
             return null;

@@ -124,7 +124,7 @@ namespace UnityEngine
             return failed ?? "no public method " + words[1] + " with " + argc + " args on " + words[0];
         }
 
-        // an object parameter (as a scene button's delegate passes one) is named by its path, "path:Component"
+        // an object parameter (as a scene button's delegate passes one, active or not) is named by its path, "path:Component"
         // for a component of it
         static object Convert(string text, Type t)
         {
@@ -132,8 +132,8 @@ namespace UnityEngine
             if (t == typeof(object) || typeof(Object).IsAssignableFrom(t))
             {
                 int colon = text.LastIndexOf(':');
-                GameObject go = Engine.FindPath(colon < 0 ? text : text.Substring(0, colon));
-                if ((object)go == null) throw new FormatException("no active object " + text);
+                GameObject go = Engine.FindPath(colon < 0 ? text : text.Substring(0, colon), true);
+                if ((object)go == null) throw new FormatException("no object " + text);
                 if (colon >= 0)
                 {
                     foreach (Component c in go.m_components)
