@@ -227,6 +227,33 @@ public class BattleTests
     }
 
     [Fact]
+    public void BattleIsLostWhenItsTimeRunsOut()
+    {
+        NewBattle();
+        StateDT tStateDT = new StateDT();
+        tStateDT.WinConditions = "1";
+        tStateDT.LoseConditions = "1";
+        tStateDT.TimeLimit = "2";
+        StaticValue.m_BattleDT.m_StateDT = tStateDT;
+        Hero(Vector3.zero);
+        Enemy(10, new Vector3(5, 0, 0));
+
+        object oResult = null;
+        glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.BATTLEOVER, o => oResult = o);
+        BattleAI tBattleAI = new BattleAI();
+        tBattleAI.f_Start();
+        tBattleAI.f_DispData();
+        // 战斗界面每帧走钟 (2 秒)
+        for (int i = 1; i <= 4; i++)
+        {
+            Host.Step(0.5f);
+            SceneTools.f_UpdateBattleTime();
+            tBattleAI.f_Update();
+            Assert.Equal(i < 4 ? null : (object)false, oResult);
+        }
+    }
+
+    [Fact]
     public void HeroWithAutoFightWalksToTheEnemyInViewAndKillsIt()
     {
         NewBattle();
