@@ -127,6 +127,10 @@ namespace StandInServer
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // 线程还没开始等连接时已 Stop
+            }
         }
 
         void AcceptHttp()
@@ -144,6 +148,10 @@ namespace StandInServer
             }
             catch (ObjectDisposedException)
             {
+            }
+            catch (InvalidOperationException)
+            {
+                // 线程还没开始等连接时已 Stop
             }
         }
 
