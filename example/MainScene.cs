@@ -207,11 +207,15 @@ static partial class Scenes
         O(strDev + "/m_BuildDevelopView/m_BtnEvent", BUTTON);
         O(strDev + "/m_buildDevAnim", typeof(BuildDevelopAnim));
 
-        // 合成, 公会, 任务, 商店, 好友
+        // 合成, 公会 (列表的 10 行), 任务, 商店, 好友
         Off(SPM + "/m_SynthesisMain", typeof(SynthesisMain));
         O(SPM + "/m_SynthesisMain/m_SynthesisPanel", typeof(SynthesisPanel));
         O(SPM + "/m_SynthesisMain/m_SynthesisPanel/scDetail", typeof(SynthesisDetail));
-        Off(SPM + "/gonghuiMain", typeof(GonghuiMain));
+        F(Off(SPM + "/gonghuiMain", typeof(GonghuiMain)), "tUIScrollView=" + SPM + "/gonghuiMain/List",
+            "m_gonghuiItems=" + Paths(SPM + "/gonghuiMain/List/", 10, "", 0));
+        O(SPM + "/gonghuiMain/List", typeof(UIPanel), typeof(UIScrollView));
+        for (int i = 0; i < 10; i++)
+            Off(SPM + "/gonghuiMain/List/" + i, typeof(GonghuiPrefCache));
         Off(SPM + "/minglunMain", typeof(MinglunMain));
         O(SPM + "/minglunMain/m_MinglunPanel", typeof(MinglunBehaviour));
         Off(SPM + "/shopMain", typeof(ShopMain));
