@@ -143,11 +143,12 @@ static partial class Scenes
         }
         Off(strTeam + "/m_ChuzhanSelectItemMain", typeof(ChuzhanSelectItemMain));
 
-        // 背包 (选升级材料也用它): 3 个物品格
+        // 背包 (选升级材料也用它): 10 个物品格, 选择模式的标题栏
         Off(SPM + "/m_ItemMain", typeof(ItemMain));
-        O(SPM + "/m_ItemMain/m_ItemPanel", typeof(ItemPanel));
+        F(O(SPM + "/m_ItemMain/m_ItemPanel", typeof(ItemPanel)), "m_SelItemLabel=" + SPM + "/m_ItemMain/m_ItemPanel/Sel/Label");
+        O(SPM + "/m_ItemMain/m_ItemPanel/Sel/Label", typeof(UILabel));
         O(SPM + "/m_ItemMain/m_ItemPanel/m_ItemManager", typeof(ItemManager));
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 10; i++)
             O(SPM + "/m_ItemMain/m_ItemPanel/m_ItemManager/m_ItemSps[" + i + "]", typeof(UISprite), typeof(BoxCollider), typeof(ItemInfo));
 
         // 选英雄/怪物出战 (用英雄列表)
@@ -250,7 +251,7 @@ static partial class Scenes
         Off(PASS + "/m_StateDetailUI", typeof(StateDetailUI));
         Off(APPOIN + "/m_ChoujiangMain", typeof(ChoujiangMain));
 
-        // 升级动画 (界面上播放的角色动画在 UI2DSprite 上), 界面动画, 确认框与提示框 (飘字与飞图标是模板)
+        // 升级动画 (界面上播放的角色动画在 UI2DSprite 上), 界面动画, 确认框与提示框 (飘字与飞图标是模板), 翻页箭头与拖动区
         F(O(SPM + "/m_LevelUpAnimMain", typeof(UIPanel), typeof(LevelUpAnimMain)), "mAlpha=0", "m_UIPanel=" + SPM + "/m_LevelUpAnimMain", "m_fSpeed=100");
         O(SPM + "/m_LevelUpAnimMain/m_ccSprite", typeof(UI2DSprite), typeof(ccSprite));
         O(SPM + "/m_UIAnimationTools", typeof(UIAnimationTools));
@@ -262,6 +263,7 @@ static partial class Scenes
         F(Off(SPM + "/m_ShowTextAnim", typeof(UILabel), typeof(ShowTextAnim)), "m_ShowLabel=" + SPM + "/m_ShowTextAnim");
         Off(SPM + "/m_IconAnimSp", typeof(UISprite));
         Off(SPM + "/m_ArrowGRP");
+        Off(SPM + "/m_DragDomain", typeof(UIDragScrollView));
 
         SceneObject[] aScene = s_aScene.ToArray();
         s_aScene = null;

@@ -115,6 +115,20 @@ public class HomeTests : IDisposable
         Assert.True(StaticValue.m_isOpenUIPanel);
     }
 
+    [Fact]
+    public void TheBagListsThePlayersItems()
+    {
+        LogIn();
+
+        Run("call UIOpenAppoinUI f_Go2Bag");
+        Run("call ItemMain f_AllMode SettingPanelMain/m_ItemMain/m_UIEventTrigger");
+        Run("click SettingPanelMain/m_ItemMain/m_ItemPanel/m_ItemManager/0");
+
+        Assert.Equal(StaticValue.m_GoodsPool.f_GetList()[0].m_GoodDT.ItemName, SettingPanelMain.instance.m_ItemMain.m_ItemPanel.itemName.text);
+        Assert.NotNull(GameObject.Find("SettingPanelMain/m_ItemMain/m_ItemPanel/m_ItemManager/" + (StaticValue.m_GoodsPool.f_GetList().Count - 1)));
+        Assert.Null(GameObject.Find("SettingPanelMain/m_ItemMain/m_ItemPanel/m_ItemManager/" + StaticValue.m_GoodsPool.f_GetList().Count));
+    }
+
     // 英雄页: 点第一个英雄, 打开详情
     static void OpenFirstHero()
     {

@@ -79,20 +79,25 @@ namespace UnityEngine
             return "no active object " + rest;
         }
 
-        // the first active instance of the component named, its public method, the args converted
+        // the first active instance of the component named (else an inactive one: a scene's button may call a
+        // script on a hidden panel), its public method, the args converted
         static string CallMethod(string rest)
         {
             string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length < 2) return "call <Component> <method> [args]";
-            Component target = null;
+            Component target = null, hidden = null;
             foreach (GameObject go in Engine.Objects())
             {
-                if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.m_components)
-                    if (!c.m_destroyed && (c.GetType().Name == words[0] || c.GetType().FullName == words[0])) { target = c; break; }
+                    if (!c.m_destroyed && (c.GetType().Name == words[0] || c.GetType().FullName == words[0]))
+                    {
+                        if (!go.activeInHierarchy) { if (hidden == null) hidden = c; }
+                        else if (target == null) target = c;
+                    }
                 if (target != null) break;
             }
-            if (target == null) return "no active " + words[0];
+            target = target ?? hidden;
+            if (target == null) return "no " + words[0];
             int argc = words.Length - 2;
             string failed = null;
             foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
