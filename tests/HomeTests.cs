@@ -129,6 +129,21 @@ public class HomeTests : IDisposable
         Assert.Null(GameObject.Find("SettingPanelMain/m_ItemMain/m_ItemPanel/m_ItemManager/" + StaticValue.m_GoodsPool.f_GetList().Count));
     }
 
+    [Fact]
+    public void AMonsterPutInATeamSlotJoinsTheTeam()
+    {
+        LogIn();
+        Run("click SettingPanelMain/m_MainPage/Btn_Chuzhan");
+        Run("call BattlePanel RemoveMonsterFromBattle 0");
+        Assert.Null(StaticValue.m_BattleTeamPool.f_Get(StaticValue.m_PlayerDT.m_iBattleTeamId).m_aMonsterList[0]);
+
+        Run("click SettingPanelMain/m_ChuzhanMain/m_BattlePanel/m_BattlePanelView/Monster0");
+        Run("call HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
+
+        MonsterPoolDT tMonster = (MonsterPoolDT)StaticValue.m_BattleTeamPool.f_Get(StaticValue.m_PlayerDT.m_iBattleTeamId).m_aMonsterList[0];
+        Assert.Equal(StaticValue.m_MonsterPool.f_GetAll()[0].m_iId, tMonster.m_iId);
+    }
+
     // 英雄页: 点第一个英雄, 打开详情
     static void OpenFirstHero()
     {
