@@ -80,6 +80,23 @@ public class HomeTests : IDisposable
     }
 
     [Fact]
+    public void TheMonsterOfATappedBuildingLevelsUpWithExpStones()
+    {
+        LogIn();
+        MonsterPoolDT tMonster = StaticValue.m_MonsterPool.f_GetAll()[0];
+        int iNextId = tMonster.m_GameNpcDT.iUpLvID;
+        int iStones = StaticValue.m_GoodsPool.f_GetHaveNum(GloData.glo_ExpItemId) - tMonster.m_GameNpcDT.iUpLvExp;
+
+        Run("click Map/" + StaticValue.m_BuildPool.f_GetBuildInfor(tMonster.m_iBuildId).m_iMapBuildId);
+        Run("call GameMain f_BtnOpenSummonMain");
+        Run("call SummonMonster f_MonsterLevelUp");
+        Run("call MonsterLevelUp f_SendBattleLevelUpMessage");
+        StepUntil(() => StaticValue.m_MonsterPool.f_GetMonster(tMonster.m_iId).m_GameNpcDT.Id == iNextId);
+
+        Assert.Equal(iStones, StaticValue.m_GoodsPool.f_GetHaveNum(GloData.glo_ExpItemId));
+    }
+
+    [Fact]
     public void TheTabButtonsSwitchTheMainPanels()
     {
         LogIn();
