@@ -37,19 +37,18 @@ static partial class Scenes
             new SceneObject("BattleMain/m_PathManager", typeof(PathManagerComponent)));
 
         // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<编号> 与边界点; 主城 100003, 第一关 1001
-        Host.RegisterPrefab("Map/100003", Map());
+        Host.RegisterPrefab("Map/100003", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
         Host.RegisterPrefab("Map/1001", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
     }
 
     static SceneObject[] Map(params SceneObject[] aMore)
     {
         string[] aPart = { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" };
-        SceneObject[] aMap = new SceneObject[aPart.Length + 2 + aMore.Length];
+        SceneObject[] aMap = new SceneObject[aPart.Length + 1 + aMore.Length];
         for (int i = 0; i < aPart.Length; i++)
             aMap[i] = new SceneObject(aPart[i]);
         aMap[aPart.Length] = new SceneObject("", typeof(MeshRenderer));
-        aMap[aPart.Length + 1] = new SceneObject("PathGridWithObstacles", typeof(PathGridComponent));  // 寻路网格 (主城与战斗地图都有)
-        aMore.CopyTo(aMap, aPart.Length + 2);
+        aMore.CopyTo(aMap, aPart.Length + 1);
         return aMap;
     }
 }

@@ -14,7 +14,7 @@ public class HomeTests : IDisposable
     public HomeTests()
     {
         Host.Reset();
-        StartTests.f_NewGameSocket();
+        TestProcess.f_New();
         StaticValue.m_PlayerDT = new PlayerDT();
         m_Server.Start(0, 0, 0);
         Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1:" + m_Server.m_iGamePort);

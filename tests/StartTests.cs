@@ -14,7 +14,7 @@ public class StartTests : IDisposable
     public StartTests()
     {
         Host.Reset();
-        f_NewGameSocket();
+        TestProcess.f_New();
         StaticValue.m_PlayerDT = new PlayerDT();
         m_Server.Start(0, 0, 0);
         Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1:" + m_Server.m_iGamePort);
@@ -29,12 +29,6 @@ public class StartTests : IDisposable
         Host.Step(0.02f);
         // 脚本加载完成后登陆界面出现
         StepUntil(() => GameObject.Find("LoginPanel") != null);
-    }
-
-    // 每个测试像新启动的程序一样登陆: 新的 GameSocket (它记着上次登陆已收到的初始数据)
-    internal static void f_NewGameSocket()
-    {
-        typeof(GameSocket).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     public void Dispose()
