@@ -60,7 +60,8 @@ public class HomeTests : IDisposable
         Run("click LoginPanel/m_BtnReg");
         StepUntil(() => m_Server.m_World.f_GetAccount("alice") != null);
         if (tChange != null)
-            tChange(m_Server.m_World.f_GetAccount("alice"));
+            lock (m_Server.m_World.m_Lock)
+                tChange(m_Server.m_World.f_GetAccount("alice"));
         Run("click LoginPanel/m_BtnLogin");
         StepUntil(() => GameObject.Find("Map") != null);
         Host.Step(0.02f);
