@@ -50,6 +50,7 @@ public class FightTests : IDisposable
     {
         m_Server.Stop();
         Host.Reset();
+        Directory.Delete(Application.dataPath, true);
     }
 
     static void StepUntil(Func<bool> tDone, float fStep = 0.02f)
