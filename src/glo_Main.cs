@@ -126,7 +126,7 @@ public class glo_Main : MonoBehaviour
     /// <summary>
     /// 代码复制的预制体: 在 Resources 的预制体上搭好各部分
     /// </summary>
-    void CreateModels()
+    internal void CreateModels()
     {
         // 角色的总模型 (RoleTools 复制它): RoleControl(血条模板), 碰撞体, 受击, 寻路, 转向; 子对象 Role(图) 和 Rang(范围)
         GameObject tRole = (GameObject)Resources.Load("Model_Role", typeof(GameObject));

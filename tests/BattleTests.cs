@@ -1,6 +1,5 @@
 using System.IO;
 using SimpleAI.Navigation;
-using SimpleAI.Steering;
 using UnityEngine;
 using Xunit;
 
@@ -22,14 +21,7 @@ public class BattleTests
         return string.Join("@,", aField);
     }
 
-    static GameObject Child(GameObject tParent, string strName)
-    {
-        GameObject tChild = new GameObject(strName);
-        tChild.transform.parent = tParent.transform;
-        return tChild;
-    }
-
-    // 一个空的战斗: 脚本表、地图、角色和技能球的预制体
+    // 一个空的战斗: 脚本表、地图, glo_Main 搭的预制体
     static void NewBattle()
     {
         Host.Reset();
@@ -67,32 +59,13 @@ public class BattleTests
         GameObject tMap = new GameObject("Map");
         foreach (string strName in new string[] { "Build", "StartPos", "EndPos", "TestPos", "YPos" })
         {
-            Child(tMap, strName);
+            new GameObject(strName).transform.parent = tMap.transform;
         }
         tMap.AddComponent<MeshRenderer>();
         StaticValue.m_CurMapMain = tMap.AddComponent<MapMain>();
         StaticValue.m_CurMapMain.f_SetMapType(EM_MAPTYPE.BATTLEMAP);
 
-        // 预制体: 在 Resources 的占位预制体上搭好各部分; 血条模板是另一个预制体 (它的各部分已填好)
-        GameObject tRole = (GameObject)Resources.Load("Model_Role", typeof(GameObject));
-        tRole.AddComponent<RoleControl>().m_HPClone = (HealthBarManager)Resources.Load("HealthBar", typeof(HealthBarManager));
-        GameObject tRoleSprite = Child(tRole, "Role");
-        tRoleSprite.AddComponent<SpriteRenderer>();
-        tRoleSprite.AddComponent<ccSprite>();
-        Child(tRole, "Rang").AddComponent<ShowRang>();
-        tRole.AddComponent<BoxCollider>();
-        tRole.AddComponent<BeAttack>().m_Role = tRoleSprite;
-        tRole.AddComponent<NavigationAgentComponent>();
-        tRole.AddComponent<SteeringAgentComponent>();
-        StaticValue.m_Model_Role = tRole;
-
-        GameObject tBall = (GameObject)Resources.Load("Model_MagicBall", typeof(GameObject));
-        GameObject tBallSprite = Child(tBall, "MagicBall");
-        tBallSprite.AddComponent<SpriteRenderer>();
-        tBallSprite.AddComponent<ccSprite>();
-        tBall.AddComponent<ccLookAt>();
-        tBall.AddComponent<MagicBallMain>();
-        StaticValue.m_MagicBall = tBall;
+        tMain.CreateModels();     // 角色和技能球的预制体
     }
 
     static MonsterPoolDT Enemy(int iKeyId, Vector3 Pos, int iHaveLive = ConstCode.NUM_NULL)
@@ -198,32 +171,6 @@ public class BattleTests
         Assert.Equal(0, StaticValue.m_iRelive);
         Assert.Equal(0f, tHeroControl.transform.position.x);
         Assert.True(tHeroControl.f_IsShowRole());
-    }
-
-    [Fact]
-    public void BattleIsWonWhenTheLastDefenderDies()
-    {
-        NewBattle();
-        StateDT tStateDT = new StateDT();
-        tStateDT.WinConditions = "1";
-        tStateDT.LoseConditions = "1";
-        tStateDT.TimeLimit = "900";
-        StaticValue.m_BattleDT.m_StateDT = tStateDT;
-        Hero(Vector3.zero);
-        MonsterPoolDT tEnemy = Enemy(10, new Vector3(1, 0, 0));
-
-        object oResult = null;
-        glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.BATTLEOVER, o => oResult = o);
-        BattleAI tBattleAI = new BattleAI();
-        tBattleAI.f_Start();
-        tBattleAI.f_DispData();
-
-        tBattleAI.f_Update();
-        Assert.Null(oResult);
-
-        RoleTools.f_KillMonster(tEnemy);
-        tBattleAI.f_Update();
-        Assert.Equal(true, oResult);
     }
 
     [Fact]

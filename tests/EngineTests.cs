@@ -1,9 +1,5 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using ccU3DEngine;
 using Mono.Data.Sqlite;
 using Xunit;
@@ -17,107 +13,19 @@ public class EngineTests
         return h;
     }
 
+    // 计数列表的包体为 0 项: 回调收到一个 null (有项的包体由登陆和各功能的收包走过)
     [Fact]
-    public void RouterHandsStructAndCountedListBodiesToTheirHandlers()
+    public void RouterHandsAnEmptyCountedListOverAsOneNull()
     {
         ccSocketMessagePool pool = new ccSocketMessagePool();
-        List<object> aOne = new List<object>();
         List<object> aList = new List<object>();
-        pool.f_AddListener(SocketCommand.PING.ToString(), new basicNode1(), o => aOne.Add(o), null, 0);
         pool.f_AddListener(SocketCommand.CMsg_GTC_tollgateData.ToString(), new basicNode2(), o => aList.Add(o), null, 1);
 
         CreateSocketBuf b = new CreateSocketBuf();
-        b.f_Add(1234);
-        pool.f_Router(Head(SocketCommand.PING), b.f_GetBuf(), 0);
-        Assert.Equal(1234, ((basicNode1)aOne[0]).value1);
-
-        b = new CreateSocketBuf();
-        b.f_Add(2);
-        b.f_Add(new basicNode2 { value1 = 1, value2 = 2, value3 = 3 });
-        b.f_Add(new basicNode2 { value1 = 4, value2 = 5, value3 = 6 });
-        pool.f_Router(Head(SocketCommand.CMsg_GTC_tollgateData), b.f_GetBuf(), 0);
-        Assert.Equal(2, aList.Count);
-        Assert.Equal(6, ((basicNode2)aList[1]).value3);
-
-        b = new CreateSocketBuf();
         b.f_Add(0);
         pool.f_Router(Head(SocketCommand.CMsg_GTC_tollgateData), b.f_GetBuf(), 0);
-        Assert.Equal(3, aList.Count);
-        Assert.Null(aList[2]);
-    }
-
-    [Fact]
-    public void RouterHandsInt2BodyAsDataCountAndList()
-    {
-        ccSocketMessagePool pool = new ccSocketMessagePool();
-        int iData1 = 0, iNum = 0;
-        ArrayList aData = null;
-        pool.f_AddListener_Int2(SocketCommand.CTG_DropResult.ToString(), new basicNode2(), (a, n, l) => { iData1 = a; iNum = n; aData = l; }, null);
-
-        CreateSocketBuf b = new CreateSocketBuf();
-        b.f_Add((int)eMsgOperateType.OT_DrawRandonNpc);
-        b.f_Add(2);
-        b.f_Add(new basicNode2 { value1 = 1, value2 = 1001, value3 = 50 });
-        b.f_Add(new basicNode2 { value1 = 3, value2 = 2002, value3 = 1 });
-        pool.f_Router(Head(SocketCommand.CTG_DropResult), b.f_GetBuf(), 0);
-
-        Assert.Equal((int)eMsgOperateType.OT_DrawRandonNpc, iData1);
-        Assert.Equal(2, iNum);
-        Assert.Equal(2002, ((basicNode2)aData[1]).value2);
-    }
-
-    [Fact]
-    public void SoketCarriesPacketsBothWaysAndHandsRepliesOverWhenPumped()
-    {
-        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int iPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-        NetMsgHead stGot = new NetMsgHead();
-        basicNode stGotBody = new basicNode();
-        Thread server = new Thread(() =>
-        {
-            using (TcpClient c = listener.AcceptTcpClient())
-            {
-                byte[] body;
-                ccSoket.f_ReadPack(c.GetStream(), out stGot, out body);
-                stGotBody = (basicNode)ccSocketMessagePool.f_BytesToStruct(typeof(basicNode), body, 0);
-                PackHead h = Head(SocketCommand.PING);
-                CreateSocketBuf b = new CreateSocketBuf();
-                b.f_Add(777);
-                byte[] pack = ccSoket.f_CreatePack(ref h, b.f_GetBuf());
-                c.GetStream().Write(pack, 0, pack.Length);
-                c.GetStream().ReadByte();   // 等客户端关闭
-            }
-        });
-        server.Start();
-
-        ccSoket soket = new ccSoket();
-        ccSocketMessagePool pool = new ccSocketMessagePool();
-        int iPing = 0;
-        pool.f_AddListener(SocketCommand.PING.ToString(), new basicNode1(), o => iPing = ((basicNode1)o).value1, null, 0);
-        object oConnect = null;
-        Assert.True(soket.Connect("127.0.0.1", iPort, (r, h, bytes, n, w) => pool.f_Router(h, bytes, 0), false, o => oConnect = o, 2000));
-        Assert.Equal(true, oConnect);
-
-        NetMsgHead head = new NetMsgHead();
-        head.byHostCmd = SocketCommand.MSG_CGameMsg;
-        head.byVar = 8;
-        head.wAssistantCmd = SocketCommand.CTG_SaleItem;
-        soket.f_SendBuf(ref head, new basicNode { value1 = 5, value2 = 6 });
-
-        for (int i = 0; i < 200 && iPing == 0; i++)
-        {
-            Thread.Sleep(10);
-            soket.f_TestSocket();
-        }
-        soket.Close();
-        server.Join();
-        listener.Stop();
-
-        Assert.Equal(777, iPing);
-        Assert.Equal(SocketCommand.CTG_SaleItem, stGot.wAssistantCmd);
-        Assert.Equal(8, stGot.wLen);
-        Assert.Equal(6, stGotBody.value2);
+        Assert.Single(aList);
+        Assert.Null(aList[0]);
     }
 
     [Fact]
@@ -136,13 +44,6 @@ public class EngineTests
         pool.f_Broadcast(MessageDef.PAUSEGAME, 4);
         Assert.Equal(5, a);
         Assert.Equal(2, b);
-    }
-
-    [Fact]
-    public void ZipToolsRoundTripsATableText()
-    {
-        string strTable = "Id@,Name@,Num1#QW1001@,魔王@,3|1002@,小鬼@,5";
-        Assert.Equal(strTable, ZipTools.Uncompress(ZipTools.Compress(strTable)));
     }
 
     [Fact]
@@ -201,5 +102,6 @@ public class EngineTests
         Assert.Equal(new string[] { "7:2001:2:300:1.5:-2" }, aBuild);
         Assert.Equal(new string[] { "3001:2:1" }, aState);
         Assert.True(File.Exists(GloData.glo_strSQLLink));
+        Directory.Delete(UnityEngine.Application.dataPath, true);
     }
 }

@@ -1,97 +1,66 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Threading;
 using StandInServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // 主城: 用例子的场景表, 经登陆界面登陆替身服务器, 再像控制台一样点击和调用
 public class HomeTests : IDisposable
 {
-    readonly GameServer m_Server = new GameServer();
-
-    public HomeTests()
-    {
-        Host.Reset();
-        TestProcess.f_New();
-        StaticValue.m_PlayerDT = new PlayerDT();
-        m_Server.Start(0, 0, 0);
-        Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1:" + m_Server.m_iGamePort);
-        Environment.SetEnvironmentVariable("GLO_HTTP_SERVER_IP", "127.0.0.1:" + m_Server.m_iHttpPort);
-        Application.dataPath = Path.Combine(Path.GetTempPath(), "HomeTests" + Environment.ProcessId);
-        Scenes.f_Register();
-        Application.LoadLevel(Scenes.FIRST_SCENE);
-        Host.Step(0.02f);
-        // 脚本加载完成后登陆界面出现
-        StepUntil(() => GameObject.Find("LoginPanel") != null);
-    }
+    readonly TestGame m_Game = new TestGame();
 
     public void Dispose()
     {
-        m_Server.Stop();
-        Host.Reset();
+        m_Game.Dispose();
     }
 
-    static void StepUntil(Func<bool> tDone)
-    {
-        Stopwatch tClock = Stopwatch.StartNew();
-        while (!tDone())
-        {
-            Assert.True(tClock.Elapsed.TotalSeconds < 20, "timed out");
-            Host.Step(0.02f);
-            Thread.Sleep(10);
-        }
-    }
-
-    static void Run(string strCommand)
-    {
-        string strResult = Host.Command(strCommand);
-        Assert.DoesNotContain("error", strResult);
-        Assert.DoesNotContain("no ", strResult);
-        Host.Step(0.02f);
-    }
-
-    // 注册 (之后可改服务器上的帐号), 登陆, 等主城地图建好
-    void LogIn(Action<Account> tChange = null)
-    {
-        Run("input LoginPanel/m_NameInput alice");
-        Run("input LoginPanel/m_PwdInput pw");
-        Run("click LoginPanel/m_BtnReg");
-        StepUntil(() => m_Server.m_World.f_GetAccount("alice") != null);
-        if (tChange != null)
-            lock (m_Server.m_World.m_Lock)
-                tChange(m_Server.m_World.f_GetAccount("alice"));
-        Run("click LoginPanel/m_BtnLogin");
-        StepUntil(() => GameObject.Find("Map") != null);
-        Host.Step(0.02f);
-    }
-
+    // 主城地图: 服务器上的建筑 (1 号点的魔王城, 另给 2 号点一座史莱姆巢穴) 立在各自的建筑点上, 其余的点是空地
     [Fact]
-    public void TheBuildingsFromTheServerStandOnTheirPlotsOfTheHomeMap()
+    public void TheHomeMapPutsTheServersBuildingsOnTheirPlotsAndLeavesTheRestFree()
     {
-        LogIn();
+        // 例子的主城地图的建筑点摆开 (x = 点号), 看得出建筑与空地的位置
+        Transform tPlots = ((GameObject)Resources.Load("Map/100003", typeof(GameObject))).transform.Find("Build");
+        for (int i = 1; i <= 3; i++)
+            tPlots.Find(i.ToString()).position = new Vector3(i, 0, 0);
+        m_Game.LogIn(tChange: a => a.m_aBuild.Add(new sBuild { m_id = 900, m_owner_id = a.m_iUserId, m_template_id = 2001, m_iMapBuildId = 2, m_build_lv = 1 }));
+        int iUserId = StaticValue.m_PlayerDT.m_iUserId;
 
-        sBuild tBase = m_Server.m_World.f_GetAccount("alice").m_aBuild[0];
-        BuildInfor tBuild = StaticValue.m_BuildPool.f_GetBuildInfor(tBase.m_id);
-        Assert.Same(GameObject.Find("Map/" + tBase.m_iMapBuildId), tBuild.m_hBuildHandler);
-        Assert.Equal(tBase.m_template_id, tBuild.m_BuildDT.Id);
-        Assert.Equal(EM_BUILD_TYPE.FREEBUILSPOS, StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(2).m_iBuildType);
+        sBuild tBase = m_Game.m_Server.m_World.f_GetAccount("alice").m_aBuild[0];
+        BuildInfor tBaseInfor = StaticValue.m_BuildPool.f_GetBuildInfor(tBase.m_id);
+        Assert.Same(GameObject.Find("Map/" + tBase.m_iMapBuildId), tBaseInfor.m_hBuildHandler);
+        Assert.Equal(tBase.m_template_id, tBaseInfor.m_BuildDT.Id);
+        Assert.Same(tBaseInfor, StaticValue.m_BuildPool.f_GetBaseBuild(iUserId));
+        Assert.Equal(1, StaticValue.m_BuildPool.f_GetBasicBuidNum(iUserId));
+
+        BuildInfor tBuild = StaticValue.m_BuildPool.f_GetBuildInfor(900);
+        Assert.Same(GameObject.Find("Map/2"), tBuild.m_hBuildHandler);
+        Assert.Equal(2f, tBuild.m_vPos.x);
+        Assert.Equal("TagBuild", tBuild.m_hBuildHandler.tag);
+        Assert.Same(tBuild, tBuild.m_hBuild.f_GetBuildInfor());
+
+        BuildInfor tFree = StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(3);
+        Assert.Equal(EM_BUILD_TYPE.FREEBUILSPOS, tFree.m_iBuildType);
+        Assert.Same(GameObject.Find("Map/3"), tFree.m_hBuildHandler);
+        Assert.Equal(3f, tFree.m_vPos.x);
+        Assert.Equal("TagWaitBuild", tFree.m_hBuildHandler.tag);
+        Assert.True(tFree.m_hBuildHandler.transform.Find("WaitBuild").gameObject.activeSelf);
         Assert.Same(GameObject.Find("Map/PathGridWithObstacles").GetComponent<PathGridComponent>(), StaticValue.m_CurPathGridComponent);
     }
 
     [Fact]
     public void TheMonsterOfATappedBuildingLevelsUpWithExpStones()
     {
-        LogIn();
+        m_Game.LogIn();
         MonsterPoolDT tMonster = StaticValue.m_MonsterPool.f_GetAll()[0];
         int iNextId = tMonster.m_GameNpcDT.iUpLvID;
         int iStones = StaticValue.m_GoodsPool.f_GetHaveNum(GloData.glo_ExpItemId) - tMonster.m_GameNpcDT.iUpLvExp;
 
         Run("click Map/" + StaticValue.m_BuildPool.f_GetBuildInfor(tMonster.m_iBuildId).m_iMapBuildId);
-        Run("call GameMain f_BtnOpenSummonMain");
-        Run("call SummonMonster f_MonsterLevelUp");
-        Run("call MonsterLevelUp f_SendBattleLevelUpMessage");
+        Call("GameMain f_BtnOpenSummonMain");
+        Assert.False(GameMain.GetInstance().m_BuildCmd.activeSelf);
+        Assert.True(SettingPanelMain.instance.m_SummonMain.gameObject.activeSelf);
+        Call("SummonMonster f_MonsterLevelUp");
+        Call("MonsterLevelUp f_SendBattleLevelUpMessage");
         StepUntil(() => StaticValue.m_MonsterPool.f_GetMonster(tMonster.m_iId).m_GameNpcDT.Id == iNextId);
 
         Assert.Equal(iStones, StaticValue.m_GoodsPool.f_GetHaveNum(GloData.glo_ExpItemId));
@@ -100,7 +69,7 @@ public class HomeTests : IDisposable
     [Fact]
     public void TheTabButtonsSwitchTheMainPanels()
     {
-        LogIn();
+        m_Game.LogIn();
         WorldMain tWorld = GameObject.Find("SettingPanelMain/WorldMain").GetComponent<WorldMain>();
         Assert.True(tWorld.isOpen);
 
@@ -118,16 +87,25 @@ public class HomeTests : IDisposable
         Assert.False(SettingPanelMain.instance.m_ChuzhanMain.isOpen);
     }
 
+    // 点空地打开建造菜单; 点建筑打开它的命令, 其中 "建筑" 打开 BuildMain 上这座建筑的升级页
     [Fact]
-    public void ABuildingsCommandOpensBuildMainOnThatBuilding()
+    public void TappingAFreePlotOpensTheBuildMenuAndABuildingItsCommands()
     {
-        LogIn();
+        m_Game.LogIn();
+        GameMain tGameMain = GameMain.GetInstance();
+
+        Run("click Map/3");
+        Assert.True(tGameMain.m_BuildMenu.activeSelf);
+        Assert.Equal("3", tGameMain.m_LastClickObj.name);
+        Assert.False(tGameMain.m_BuildCmd.activeSelf);
 
         Run("click Map/1");
-        Run("call GameMain f_BtnOpenBuildMain");
-        Run("call BuildMain f_OpenBuildLevelUpPanel SettingPanelMain/m_BuildMain/m_UIOnClick");
+        Assert.Same(StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(1).m_hBuild, StaticValue.m_CurHitBuild);
+        Assert.True(tGameMain.m_BuildCmd.activeSelf);
+        Call("GameMain f_BtnOpenBuildMain");
+        Call("BuildMain f_OpenBuildLevelUpPanel SettingPanelMain/m_BuildMain/m_UIOnClick");
 
-        Assert.False(GameMain.GetInstance().m_BuildCmd.activeSelf);
+        Assert.False(tGameMain.m_BuildCmd.activeSelf);
         Assert.Equal(StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(1).m_BuildDT.strName + "  Lv 1",
             GameObject.Find("SettingPanelMain/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView/m_NameLabel").GetComponent<UILabel>().text);
         Assert.True(StaticValue.m_isOpenUIPanel);
@@ -136,10 +114,10 @@ public class HomeTests : IDisposable
     [Fact]
     public void TheBagListsThePlayersItems()
     {
-        LogIn();
+        m_Game.LogIn();
 
-        Run("call UIOpenAppoinUI f_Go2Bag");
-        Run("call ItemMain f_AllMode SettingPanelMain/m_ItemMain/m_UIEventTrigger");
+        Call("UIOpenAppoinUI f_Go2Bag");
+        Call("ItemMain f_AllMode SettingPanelMain/m_ItemMain/m_UIEventTrigger");
         Run("click SettingPanelMain/m_ItemMain/m_ItemPanel/m_ItemManager/0");
 
         Assert.Equal(StaticValue.m_GoodsPool.f_GetList()[0].m_GoodDT.ItemName, SettingPanelMain.instance.m_ItemMain.m_ItemPanel.itemName.text);
@@ -150,13 +128,13 @@ public class HomeTests : IDisposable
     [Fact]
     public void AMonsterPutInATeamSlotJoinsTheTeam()
     {
-        LogIn();
+        m_Game.LogIn();
         Run("click SettingPanelMain/m_MainPage/Btn_Chuzhan");
-        Run("call BattlePanel RemoveMonsterFromBattle 0");
+        Call("BattlePanel RemoveMonsterFromBattle 0");
         Assert.Null(StaticValue.m_BattleTeamPool.f_Get(StaticValue.m_PlayerDT.m_iBattleTeamId).m_aMonsterList[0]);
 
         Run("click SettingPanelMain/m_ChuzhanMain/m_BattlePanel/m_BattlePanelView/Monster0");
-        Run("call HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
+        Call("HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
 
         MonsterPoolDT tMonster = (MonsterPoolDT)StaticValue.m_BattleTeamPool.f_Get(StaticValue.m_PlayerDT.m_iBattleTeamId).m_aMonsterList[0];
         Assert.Equal(StaticValue.m_MonsterPool.f_GetAll()[0].m_iId, tMonster.m_iId);
@@ -166,25 +144,25 @@ public class HomeTests : IDisposable
     static void OpenFirstHero()
     {
         Run("click SettingPanelMain/m_MainPage/Btn_Hero");
-        Run("call HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
+        Call("HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
     }
 
     [Fact]
     public void AHeroLevelsUpWithTheMaterialsPutInItsSlots()
     {
-        LogIn();
+        m_Game.LogIn();
         MonsterPoolDT tHero = StaticValue.m_HeroPool.f_GetAll()[0];
         int iNextId = tHero.m_GameNpcDT.iUpLvID;
         int iMoney = StaticValue.m_PlayerDT.m_iMoneyGame;
         OpenFirstHero();
-        Run("call InfomationPanel f_Go2LevelUp");
+        Call("InfomationPanel f_Go2LevelUp");
 
         for (int i = 0; i < 2; i++)
         {
             Run("click SettingPanelMain/m_HeroMain/m_AllPanel[1]/m_BattleLevelUpView/m_ItemSlots[" + i + "]");
             Run("click SettingPanelMain/m_ItemMain/m_ItemPanel/m_ItemManager/0");
         }
-        Run("call BattleLevelUp f_SendBattleLevelUpMessage");
+        Call("BattleLevelUp f_SendBattleLevelUpMessage");
         StepUntil(() => StaticValue.m_HeroPool.f_GetMonster(tHero.m_iId).m_GameNpcDT.basicLV == 2);
 
         Assert.Equal(iNextId, StaticValue.m_HeroPool.f_GetMonster(tHero.m_iId).m_GameNpcDT.Id);
@@ -196,7 +174,7 @@ public class HomeTests : IDisposable
     public void AHeroAtItsTopLevelEvolvesWithItsStones()
     {
         // 服务器上的英雄先升到满级 (魔王 10101 → 10102)
-        LogIn(a =>
+        m_Game.LogIn(tChange: a =>
         {
             int i = a.m_aNpc.FindIndex(p => p.m_template_id == 10101);
             sNpc tNpc = a.m_aNpc[i];
@@ -205,9 +183,9 @@ public class HomeTests : IDisposable
         });
         MonsterPoolDT tHero = StaticValue.m_HeroPool.f_GetAll()[0];
         OpenFirstHero();
-        Run("call InfomationPanel f_Go2Evolution");
+        Call("InfomationPanel f_Go2Evolution");
 
-        Run("call BattleEvolution f_SendEvolutionMessage");
+        Call("BattleEvolution f_SendEvolutionMessage");
         StepUntil(() => StaticValue.m_HeroPool.f_GetMonster(tHero.m_iId).m_GameNpcDT.Id == 10201);
 
         Assert.Equal(1, StaticValue.m_GoodsPool.f_GetHaveNum(1050));

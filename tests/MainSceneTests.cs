@@ -5,7 +5,7 @@ using ccU3DEngine;
 using UnityEngine;
 using Xunit;
 
-// 主城的公用规则: 功能按钮解锁, 公会会阶, 建筑点, 对话框, 屏蔽词, 物品说明的算式
+// 主城的公用规则: 功能按钮解锁, 公会会阶, 对话框, 屏蔽词, 物品说明的算式
 public class MainSceneTests
 {
     // 脚本表的一行: 第一个字段为 Id, 其余按给出的序号填, 没给的填 "0;0" (整数读作 0, 数组读作 [0,0])
@@ -80,91 +80,6 @@ public class MainSceneTests
         tPool.On_CallBack_UnCreateUnion((int)eMsgOperateResult.OR_Succeed);
         Assert.Null(tPool.m_MyUnionDT);
         Assert.False(tPool.f_CheckIsAdmin(200));
-    }
-
-    // 建筑表 (1001 基地 OBStype 1, 2001 普通建筑), 玩家在 1 号点有基地, 2 号点有普通建筑; 建筑外形的模型
-    static void HomeBuilds(glo_Main tMain)
-    {
-        tMain.m_SC_Pool.m_BuildSC = new BuildSC();
-        tMain.m_SC_Pool.m_BuildSC.f_LoadSCForData("1#QW" + Row(1001, 29, (3, "p"), (6, "1"), (8, "500")) + "|" + Row(2001, 29, (3, "p"), (6, "4"), (8, "300")));
-        StaticValue.m_PlayerDT.m_iUserId = 100;
-        StaticValue.m_CurMapMain = null;
-        StaticValue.m_BuildPool = new BuildPool(false);
-        StaticValue.m_BuildPool.f_SaveBuildData2Pool(new sBuild { m_id = 11, m_owner_id = 100, m_template_id = 1001, m_iMapBuildId = 1 });
-        StaticValue.m_BuildPool.f_SaveBuildData2Pool(new sBuild { m_id = 12, m_owner_id = 100, m_template_id = 2001, m_iMapBuildId = 2 });
-        UnityEngine.Host.RegisterPrefab("MainSceneTests/Model_Build", new SceneObject("Build", typeof(SpriteRenderer), typeof(ccSprite)),
-            new SceneObject("Sel"), new SceneObject("WaitBuild"), new SceneObject("CantBuild"), new SceneObject("Rang"), new SceneObject("", typeof(Build)));
-        StaticValue.m_Model_Build = Resources.Load("MainSceneTests/Model_Build") as GameObject;
-    }
-
-    [Fact]
-    public void HomePlotsBecomeFreeBuildPositionsOrThePlayersBuildings()
-    {
-        HomeBuilds(NewGloMain());
-
-        for (int i = 1; i <= 3; i++)
-        {
-            Transform tPlot = new GameObject(i.ToString()).transform;
-            tPlot.position = new Vector3(i, 0, 0);
-            StaticValue.m_BuildPool.f_CreateFreePosAndBuild(tPlot, new MapDT { Id = 50 + i, iMapBuildId = i, iType = (int)EM_MapFreePosType.BUILD }, 100);
-        }
-
-        BuildInfor tFree = StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(3);
-        Assert.Equal(EM_BUILD_TYPE.FREEBUILSPOS, tFree.m_iBuildType);
-        Assert.Equal("3", tFree.m_hBuildHandler.name);
-        Assert.Equal("TagWaitBuild", tFree.m_hBuildHandler.tag);
-        Assert.True(tFree.m_hBuildHandler.transform.Find("WaitBuild").gameObject.activeSelf);
-        BuildInfor tBuild = StaticValue.m_BuildPool.f_GetBuildInfor(12);
-        Assert.Equal(3f, tFree.m_vPos.x);
-        Assert.Equal(2f, tBuild.m_vPos.x);
-        Assert.Equal("TagBuild", tBuild.m_hBuildHandler.tag);
-        Assert.Same(tBuild, tBuild.m_hBuild.f_GetBuildInfor());
-        Assert.Equal(11, StaticValue.m_BuildPool.f_GetBaseBuild(100).m_iBuildId);
-        Assert.Equal(1, StaticValue.m_BuildPool.f_GetBasicBuidNum(100));
-    }
-
-    [Fact]
-    public void TappingAHomePlotOpensTheBuildMenuAndABuildingItsCommands()
-    {
-        glo_Main tMain = NewGloMain();
-        tMain.gameObject.AddComponent<SoundPool>();
-        HomeBuilds(tMain);
-        tMain.m_SC_Pool.m_SoundSC = new SoundSC();
-        tMain.m_SC_Pool.m_DieSC = new DieSC();
-        tMain.m_SC_Pool.m_StateSC = new StateSC();
-        tMain.m_SC_Pool.m_StateSC.f_LoadSCForData("1#QW" + Row(100003, 38, (5, "90001"), (6, "0")));
-        tMain.m_SC_Pool.m_MapSC = new MapSC();
-        tMain.m_SC_Pool.m_MapSC.f_LoadSCForData("1#QW" + string.Join("|", new[] { 1, 2, 3 }.Select(i => Row(i, 14, (1, "100003"), (2, "1"), (3, i.ToString())))));
-        StaticValue.m_PlayerDT.m_iMainCity = 100003;
-        StaticValue.m_PlayerDT.m_strName = "魔王";
-        StaticValue.m_PlayerDT.iStudyStep = -99;
-        StaticValue.m_PlayerDT.m_iBattleTeamId = 1;
-        StaticValue.m_BattleTeamPool = new BattleTeamPool(false);
-        StaticValue.m_BattleTeamPool.f_Add(new BattleTeamDT(1));
-        StaticValue.m_BattleDT = new BattleDT();
-        StaticValue.m_NpcMonsterPool = new NpcMonsterPool(false);
-        StaticValue.m_isOpenUIPanel = false;
-        UIValueCache.m_ChalengePassId = 0;
-        // 主城地图的预制: 建筑点与边界
-        UnityEngine.Host.RegisterPrefab("Map/90001", new[] { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" }
-            .Select(p => new SceneObject(p)).Append(new SceneObject("", typeof(MeshRenderer)))
-            .Append(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))).ToArray());
-        UnityEngine.Host.RegisterScene("MainSceneTests", new SceneObject("GameMain", typeof(GameMain)), new SceneObject("GameMain/m_BuildMenu/2"), new SceneObject("SettingPanelMain", typeof(SettingPanelMain)));
-        Application.LoadLevel("MainSceneTests");
-        UnityEngine.Host.Step(0.1f);
-        GameMain tGameMain = GameMain.GetInstance();
-
-        UnityEngine.Host.Command("click Map/3");
-        Assert.True(tGameMain.m_BuildMenu.activeSelf);
-        Assert.Equal("3", tGameMain.m_LastClickObj.name);
-        Assert.False(tGameMain.m_BuildCmd.activeSelf);
-
-        UnityEngine.Host.Command("click Map/2");
-        Assert.Same(StaticValue.m_BuildPool.f_GetBuildInfor(12).m_hBuild, StaticValue.m_CurHitBuild);
-        Assert.True(tGameMain.m_BuildCmd.activeSelf);
-        UnityEngine.Host.Command("call GameMain f_BtnOpenSummonMain");
-        Assert.False(tGameMain.m_BuildCmd.activeSelf);
-        Assert.True(SettingPanelMain.instance.m_SummonMain.gameObject.activeSelf);
     }
 
     // 对话框都在 SettingPanelMain 下 (场景表填出空白的子物体)
