@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using ccU3DEngine;
@@ -13,19 +14,53 @@ public class EngineTests
         return h;
     }
 
-    // 计数列表的包体为 0 项: 回调收到一个 null (有项的包体由登陆和各功能的收包走过)
     [Fact]
-    public void RouterHandsAnEmptyCountedListOverAsOneNull()
+    public void RouterHandsStructAndCountedListBodiesToTheirHandlers()
     {
         ccSocketMessagePool pool = new ccSocketMessagePool();
+        List<object> aOne = new List<object>();
         List<object> aList = new List<object>();
+        pool.f_AddListener(SocketCommand.PING.ToString(), new basicNode1(), o => aOne.Add(o), null, 0);
         pool.f_AddListener(SocketCommand.CMsg_GTC_tollgateData.ToString(), new basicNode2(), o => aList.Add(o), null, 1);
 
         CreateSocketBuf b = new CreateSocketBuf();
+        b.f_Add(1234);
+        pool.f_Router(Head(SocketCommand.PING), b.f_GetBuf(), 0);
+        Assert.Equal(1234, ((basicNode1)aOne[0]).value1);
+
+        b = new CreateSocketBuf();
+        b.f_Add(2);
+        b.f_Add(new basicNode2 { value1 = 1, value2 = 2, value3 = 3 });
+        b.f_Add(new basicNode2 { value1 = 4, value2 = 5, value3 = 6 });
+        pool.f_Router(Head(SocketCommand.CMsg_GTC_tollgateData), b.f_GetBuf(), 0);
+        Assert.Equal(2, aList.Count);
+        Assert.Equal(6, ((basicNode2)aList[1]).value3);
+
+        b = new CreateSocketBuf();
         b.f_Add(0);
         pool.f_Router(Head(SocketCommand.CMsg_GTC_tollgateData), b.f_GetBuf(), 0);
-        Assert.Single(aList);
-        Assert.Null(aList[0]);
+        Assert.Equal(3, aList.Count);
+        Assert.Null(aList[2]);
+    }
+
+    [Fact]
+    public void RouterHandsInt2BodyAsDataCountAndList()
+    {
+        ccSocketMessagePool pool = new ccSocketMessagePool();
+        int iData1 = 0, iNum = 0;
+        ArrayList aData = null;
+        pool.f_AddListener_Int2(SocketCommand.CTG_DropResult.ToString(), new basicNode2(), (a, n, l) => { iData1 = a; iNum = n; aData = l; }, null);
+
+        CreateSocketBuf b = new CreateSocketBuf();
+        b.f_Add((int)eMsgOperateType.OT_DrawRandonNpc);
+        b.f_Add(2);
+        b.f_Add(new basicNode2 { value1 = 1, value2 = 1001, value3 = 50 });
+        b.f_Add(new basicNode2 { value1 = 3, value2 = 2002, value3 = 1 });
+        pool.f_Router(Head(SocketCommand.CTG_DropResult), b.f_GetBuf(), 0);
+
+        Assert.Equal((int)eMsgOperateType.OT_DrawRandonNpc, iData1);
+        Assert.Equal(2, iNum);
+        Assert.Equal(2002, ((basicNode2)aData[1]).value2);
     }
 
     [Fact]
@@ -44,6 +79,13 @@ public class EngineTests
         pool.f_Broadcast(MessageDef.PAUSEGAME, 4);
         Assert.Equal(5, a);
         Assert.Equal(2, b);
+    }
+
+    [Fact]
+    public void ZipToolsRoundTripsATableText()
+    {
+        string strTable = "Id@,Name@,Num1#QW1001@,魔王@,3|1002@,小鬼@,5";
+        Assert.Equal(strTable, ZipTools.Uncompress(ZipTools.Compress(strTable)));
     }
 
     [Fact]
