@@ -116,7 +116,7 @@ namespace UnityEngine
         public Vector2 position { get; internal set; }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1 }
+    public enum TouchPhase { Moved = 1 }
 
     public enum KeyCode { G = 103, R = 114 }
 }

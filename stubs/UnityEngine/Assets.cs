@@ -20,13 +20,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect { get; private set; }
-        internal Texture2D m_texture;
-        internal Vector2 m_pivot;
-        internal float m_pixelsPerUnit;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { rect = rect, m_texture = texture, m_pivot = pivot, m_pixelsPerUnit = pixelsPerUnit, name = texture.name };
+            return new Sprite { rect = rect, name = texture.name };
         }
     }
 
@@ -61,10 +58,9 @@ namespace UnityEngine
         }
 
         // Unity frees what nothing uses; here the placeholders are forgotten
-        public static AsyncOperation UnloadUnusedAssets()
+        public static void UnloadUnusedAssets()
         {
             s_cache.Clear();
-            return new AsyncOperation();
         }
 
         static string FindFile(string path)

@@ -13,7 +13,6 @@ namespace UnityEngine
         internal bool m_keepOnLoad;
         readonly Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -83,12 +82,6 @@ namespace UnityEngine
             foreach (Component c in m_components.ToArray())
                 if (c is MonoBehaviour mb && !c.m_destroyed) Engine.Call(mb, methodName, value, value != null);
         }
-        public void BroadcastMessage(string methodName, object value = null)
-        {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName, value);
-            foreach (Transform child in m_transform.m_children.ToArray()) child.m_go.BroadcastMessage(methodName, value);
-        }
 
         // name 可以是 "A/B/C" 路径; 以 "/" 开头时从根物体找
         public static GameObject Find(string name) { return Engine.FindPath(name); }
@@ -118,7 +111,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return m_go.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.m_parent)
@@ -129,8 +121,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public void SendMessage(string methodName, object value = null) { m_go.SendMessage(methodName, value); }
-        public void BroadcastMessage(string methodName, object value = null) { m_go.BroadcastMessage(methodName, value); }
 
         // 宿主控制台用: show 显示的文字 (null 表示没有), input 输入文字 (接受时返回 true)
         public virtual string HostText() { return null; }

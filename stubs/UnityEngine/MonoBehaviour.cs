@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (the Unity host): MonoBehaviour — Invoke, InvokeRepeating and coroutines — and the
-// yield instructions (WaitForSeconds, Coroutine, AsyncOperation).
+// yield instructions (WaitForSeconds, Coroutine).
 using System.Collections;
 
 namespace UnityEngine
@@ -46,12 +46,5 @@ namespace UnityEngine
         internal double m_waitUntil;
         internal int m_waitFrame;
         internal Coroutine m_waitFor;
-    }
-
-    // 宿主里的异步操作当场完成
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-        public float progress { get { return 1f; } }
     }
 }

@@ -59,8 +59,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute
     {
-        public readonly string menuName;
-        public AddComponentMenu(string menuName) { this.menuName = menuName; }
+        public AddComponentMenu(string menuName) { }
     }
 
     // AddComponent 时一并加上所需组件

@@ -73,7 +73,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(ScreenToWorldPoint(new Vector3(position.x, position.y, 0)), transform.rotation * new Vector3(0, 0, 1));
+            return new Ray();
         }
     }
 
@@ -99,7 +99,6 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         internal string m_state;
-        int m_layer;
         float m_startTime, m_startNormalized;
 
         public float speed { get; set; } = 1f;
@@ -107,7 +106,6 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_state = stateName;
-            m_layer = layer;
             m_startTime = Time.time;
             m_startNormalized = normalizedTime;
         }
