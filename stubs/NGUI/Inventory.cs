@@ -7,7 +7,6 @@ using UnityEngine;
 public class InvBaseItem
 {
     public int id16;
-    public string name;
     public int slot;
     public int minItemLevel = 1;
     public int maxItemLevel = 50;
@@ -18,14 +17,12 @@ public class InvGameItem
 {
     public enum Quality { Broken, Cursed, Damaged, Worn, Sturdy, Polished, Improved, Crafted, Superior, Enchanted, Epic, Legendary }
 
-    public int baseItemID;
     public InvBaseItem baseItem;
     public Quality quality = Quality.Sturdy;
     public int itemLevel = 1;
 
     public InvGameItem(int id, InvBaseItem bi)
     {
-        baseItemID = id;
         baseItem = bi;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for NGUI (Tasharen's UI library): UIScrollView and UIDragScrollView (a drag moves the scroll view),
 // UIGrid (lays out its children in cells), UIProgressBar and UISlider (keep a value 0..1).
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -67,18 +66,12 @@ public class UIDragScrollView : MonoBehaviour
     void OnDrag(Vector2 delta) { if (scrollView != null) scrollView.Drag(delta); }
 }
 
-// Reposition puts the children (active ones only when hideInactive) in cells of cellWidth x cellHeight,
-// in child order: left to right then down (Horizontal) or top to bottom then right (Vertical), maxPerLine
-// a line (0: one line). It runs at Start and on the next Update after repositionNow is set.
+// Reposition puts the active children in one line of cells cellWidth apart, left to right in child order.
+// It runs at Start and on the next Update after repositionNow is set.
 public class UIGrid : UIWidgetContainer
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
-    public int maxPerLine;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool hideInactive = true;
     public bool repositionNow;
 
     void Start()
@@ -94,20 +87,11 @@ public class UIGrid : UIWidgetContainer
     public void Reposition()
     {
         repositionNow = false;
-        List<Transform> cells = new List<Transform>();
+        int cell = 0;
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform t = transform.GetChild(i);
-            if (!hideInactive || t.gameObject.activeSelf) cells.Add(t);
-        }
-        for (int i = 0; i < cells.Count; i++)
-        {
-            int along = maxPerLine > 0 ? i % maxPerLine : i;
-            int line = maxPerLine > 0 ? i / maxPerLine : 0;
-            float z = cells[i].localPosition.z;
-            cells[i].localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * along, 0f - cellHeight * line, z)
-                : new Vector3(cellWidth * line, 0f - cellHeight * along, z);
+            if (t.gameObject.activeSelf) t.localPosition = new Vector3(cellWidth * cell++, 0f, t.localPosition.z);
         }
     }
 }

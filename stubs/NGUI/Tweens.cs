@@ -17,8 +17,6 @@ public abstract class UITweener : MonoBehaviour
     float mDirection = 1f;
     float mWaited;
 
-    public float tweenFactor { get { return mFactor; } }
-
     protected abstract void OnUpdate(float factor);
 
     void Update()
@@ -93,15 +91,9 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    public Vector3 value
-    {
-        get { return transform.localScale; }
-        set { transform.localScale = value; }
-    }
-
     protected override void OnUpdate(float factor)
     {
-        value = Vector3.Lerp(from, to, factor);
+        transform.localScale = Vector3.Lerp(from, to, factor);
     }
 }
 
