@@ -1,6 +1,6 @@
-// Stand-in for the SimpleAI navigation asset: PathGridComponent, a grid of square cells on the ground (x/z plane)
-// with blocked flags. Its lower-left corner is the object's position; cell (x, y) lies m_cellSize * x along world x
-// and m_cellSize * y along world z from there. Cells outside the grid count as blocked.
+// Stand-in for the SimpleAI navigation asset: PathGridComponent, a grid of square cells on the ground (x/z plane).
+// Its lower-left corner is the object's position; cell (x, y) lies m_cellSize * x along world x and m_cellSize * y
+// along world z from there. Cells outside the grid count as blocked; nothing marks a cell inside it as blocked.
 using SimpleAI.Planning;
 using UnityEngine;
 
@@ -9,28 +9,6 @@ public class PathGridComponent : MonoBehaviour, IPlanningWorld
     public int m_numberOfColumns = 100;   // cells along x
     public int m_numberOfRows = 100;      // cells along z
     public float m_cellSize = 1f;
-    bool[] mBlocked;
-
-    bool[] Blocked
-    {
-        get
-        {
-            if (mBlocked == null || mBlocked.Length != m_numberOfColumns * m_numberOfRows)
-                mBlocked = new bool[m_numberOfColumns * m_numberOfRows];
-            return mBlocked;
-        }
-    }
-
-    internal bool f_IsInside(int indexx, int indexy)
-    {
-        return indexx >= 0 && indexy >= 0 && indexx < m_numberOfColumns && indexy < m_numberOfRows;
-    }
-
-    // marks a cell as an obstacle (or frees it); the map's setup calls this
-    public void f_SetBlock(int indexx, int indexy, bool bBlock)
-    {
-        if (f_IsInside(indexx, indexy)) Blocked[indexy * m_numberOfColumns + indexx] = bBlock;
-    }
 
     // cell index of a position: (x, y, 0)
     public Vector3 GetCell2IndexXY(Vector3 curPos)
@@ -49,7 +27,7 @@ public class PathGridComponent : MonoBehaviour, IPlanningWorld
 
     public bool f_CheckPosIsBlockForIndexXY(int indexx, int indexy)
     {
-        return !f_IsInside(indexx, indexy) || Blocked[indexy * m_numberOfColumns + indexx];
+        return indexx < 0 || indexy < 0 || indexx >= m_numberOfColumns || indexy >= m_numberOfRows;
     }
 
     public bool f_CheckPosIsBlock(Vector3 destPos)

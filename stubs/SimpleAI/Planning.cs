@@ -1,5 +1,5 @@
 // Stand-in for the SimpleAI navigation asset: the planning types. IPlanningWorld marks a world the planner
-// searches (the grid); Node is one step of a search (a cell index, its cost so far and the step it came from).
+// searches (the grid); Node is one step of a search path (the scripts name the type only).
 namespace SimpleAI.Planning
 {
     public interface IPlanningWorld
@@ -8,15 +8,5 @@ namespace SimpleAI.Planning
 
     public class Node
     {
-        public int index;
-        public float g;
-        public Node parent;
-
-        public Node(int index, float g, Node parent)
-        {
-            this.index = index;
-            this.g = g;
-            this.parent = parent;
-        }
     }
 }
