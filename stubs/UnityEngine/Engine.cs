@@ -139,20 +139,24 @@ namespace UnityEngine
                 {
                     Time.s_fixedTime += Time.FixedStep;
                     Time.s_deltaTime = Time.FixedStep;
-                    foreach (MonoBehaviour mb in Behaviours())
-                        if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "FixedUpdate", null, false);
+                    CallStarted("FixedUpdate");
                     Time.s_deltaTime = deltaTime;
                 }
-                foreach (MonoBehaviour mb in Behaviours())
-                    if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "Update", null, false);
+                CallStarted("Update");
                 RunCoroutines();
                 RunInvokes();
-                foreach (MonoBehaviour mb in Behaviours())
-                    if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, "LateUpdate", null, false);
+                CallStarted("LateUpdate");
                 RunDestroys();
             }
             finally { s_inFrame = saved; }
             if (!s_inFrame) LoadPendingLevel();
+        }
+
+        // a per-frame message to every live script that has had its Start
+        static void CallStarted(string name)
+        {
+            foreach (MonoBehaviour mb in Behaviours())
+                if (mb.m_live && mb.m_started && !mb.m_destroyed) Call(mb, name, null, false);
         }
 
         internal static void LoadPendingLevel()

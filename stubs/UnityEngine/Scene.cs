@@ -256,20 +256,8 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original)
-        {
-            if (original is GameObject go) return CloneTree(go, null, null, null);
-            if (original is Component c)
-            {
-                Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-                CloneTree(c.m_go, null, null, map);
-                return map[c];
-            }
-            if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            return original.Copy();
-        }
-
-        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
+        // position and rotation: where the copy stands (null: where the original stands)
+        internal static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
             if (original is GameObject go) return CloneTree(go, position, rotation, null);
             if (original is Component c)
@@ -278,7 +266,8 @@ namespace UnityEngine
                 CloneTree(c.m_go, position, rotation, map);
                 return map[c];
             }
-            return Clone(original);
+            if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            return original.Copy();
         }
 
         // copies the tree (objects, transforms, scripts and their serialized fields); references to objects inside
