@@ -42,14 +42,7 @@ namespace UnityEngine
                 foreach (SceneObject so in s_scenes[name])
                 {
                     GameObject go = MakePath(so.m_path, made, roots);
-                    if (so.tag != null) go.tag = so.tag;
-                    if (so.position != null) go.transform.m_localPosition = so.position.Value;
-                    foreach (Type t in so.m_components)
-                    {
-                        Component c = go.GetComponent(t);
-                        if (c == null || t == typeof(Transform)) c = AddComponent(go, t);
-                        if (c != null) added.Add(c);
-                    }
+                    SetUp(go, so, added);
                     go.m_activeSelf = so.active;
                 }
                 foreach (SceneObject so in s_scenes[name])
@@ -70,37 +63,35 @@ namespace UnityEngine
             GameObject root = MakeAsset(name);
             Dictionary<string, GameObject> made = new Dictionary<string, GameObject> { [""] = root };
             List<Component> added = new List<Component>();
-            foreach (SceneObject so in objects)
-            {
-                GameObject go = MakeAssetPath(so.m_path, made);
-                if (so.tag != null) go.tag = so.tag;
-                if (so.position != null) go.transform.m_localPosition = so.position.Value;
-                foreach (Type t in so.m_components) added.Add(go.GetComponent(t) ?? AddComponent(go, t));
-            }
+            foreach (SceneObject so in objects) SetUp(MakePath(so.m_path, made, null), so, added);
             foreach (Component c in added) Fill(c, 0);
             return root;
         }
 
-        static GameObject MakeAssetPath(string path, Dictionary<string, GameObject> made)
-        {
-            if (made.TryGetValue(path, out GameObject go)) return go;
-            int cut = path.LastIndexOf('/');
-            go = new GameObject(path.Substring(cut + 1));
-            s_objects.Remove(go);
-            Attach(go, MakeAssetPath(cut < 0 ? "" : path.Substring(0, cut), made).transform);
-            made[path] = go;
-            return go;
-        }
-
+        // the object of a path and its parents; roots null: the parts of a prefab (assets under its root "")
         static GameObject MakePath(string path, Dictionary<string, GameObject> made, List<GameObject> roots)
         {
             if (made.TryGetValue(path, out GameObject go)) return go;
             int cut = path.LastIndexOf('/');
             go = new GameObject(path.Substring(cut + 1));
-            if (cut < 0) roots.Add(go);
-            else Attach(go, MakePath(path.Substring(0, cut), made, roots).transform);
+            if (roots == null) s_objects.Remove(go);
+            if (cut < 0 && roots != null) roots.Add(go);
+            else Attach(go, MakePath(cut < 0 ? "" : path.Substring(0, cut), made, roots).transform);
             made[path] = go;
             return go;
+        }
+
+        // what the table gives an object: its tag, its place and its components (one it already has is reused)
+        static void SetUp(GameObject go, SceneObject so, List<Component> added)
+        {
+            if (so.tag != null) go.tag = so.tag;
+            if (so.position != null) go.transform.m_localPosition = so.position.Value;
+            foreach (Type t in so.m_components)
+            {
+                Component c = go.GetComponent(t);
+                if (c == null || t == typeof(Transform)) c = AddComponent(go, t);
+                if (c != null) added.Add(c);
+            }
         }
 
         static void Attach(GameObject child, Transform parent)
