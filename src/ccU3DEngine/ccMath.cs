@@ -71,24 +71,12 @@ public static class ccMath
 
     public static int[] f_String2ArrayInt(this string str, string strSplit = ";")
     {
-        string[] aStr = f_String2ArrayString(str, strSplit);
-        int[] aRet = new int[aStr.Length];
-        for (int i = 0; i < aStr.Length; i++)
-        {
-            aRet[i] = atoi(aStr[i]);
-        }
-        return aRet;
+        return Array.ConvertAll(f_String2ArrayString(str, strSplit), atoi);
     }
 
     public static float[] f_String2ArrayFloat(this string str, string strSplit = ";")
     {
-        string[] aStr = f_String2ArrayString(str, strSplit);
-        float[] aRet = new float[aStr.Length];
-        for (int i = 0; i < aStr.Length; i++)
-        {
-            aRet[i] = atof(aStr[i]);
-        }
-        return aRet;
+        return Array.ConvertAll(f_String2ArrayString(str, strSplit), atof);
     }
 
     // [iMin, iMax) 的随机整数

@@ -121,9 +121,15 @@ public partial class ccSQLTools
     }
 
     #region 读
+    // 整张表按存入先后
+    void LoadTable(string strTable, CallBack_LoadItemData callback)
+    {
+        Load("SELECT * FROM " + strTable + " ORDER BY rowid", r => callback(r));
+    }
+
     public void f_LoadGoodsPool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM Goods ORDER BY rowid", r => callback(r));
+        LoadTable("Goods", callback);
     }
 
     public void f_LoadMonsterHeroPool(EM_ROLE_TYPE tType, CallBack_LoadMonsterHero callback)
@@ -133,42 +139,42 @@ public partial class ccSQLTools
 
     public void f_LoadHelpHeroPool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM HelpHero ORDER BY rowid", r => callback(r));
+        LoadTable("HelpHero", callback);
     }
 
     public void f_LoadBuild(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM Build ORDER BY rowid", r => callback(r));
+        LoadTable("Build", callback);
     }
 
     public void f_LoadStatePool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM State ORDER BY rowid", r => callback(r));
+        LoadTable("State", callback);
     }
 
     public void f_LoadTaskPool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM Task ORDER BY rowid", r => callback(r));
+        LoadTable("Task", callback);
     }
 
     public void f_LoadFriendPool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM Friend ORDER BY rowid", r => callback(r));
+        LoadTable("Friend", callback);
     }
 
     public void f_LoadLadderPool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM Ladder ORDER BY rowid", r => callback(r));
+        LoadTable("Ladder", callback);
     }
 
     public void f_LoadMsgPool(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM Msg ORDER BY rowid", r => callback(r));
+        LoadTable("Msg", callback);
     }
 
     public void f_LoadBattleTeam(CallBack_LoadItemData callback)
     {
-        Load("SELECT * FROM BattleTeam ORDER BY rowid", r => callback(r));
+        LoadTable("BattleTeam", callback);
     }
     #endregion
 
