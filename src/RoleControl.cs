@@ -732,8 +732,7 @@ public class RoleControl : MonoPauseRun
         m_MonsterPoolDT.m_iHp = iNowLive;
         m_MonsterPoolDT.m_fRebirthTime = 0;
         m_bWaitReBirth = false;
-        m_MonsterPoolDT.m_State = PlayerState.waiting;
-        m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+        SetState(PlayerState.waiting, 0, -99);
         m_BaseAI.f_Reset();
         f_ShowRole(false);
         SendDieInfor(0);
@@ -758,8 +757,7 @@ public class RoleControl : MonoPauseRun
             m_MagicPool.f_MagicMovieFrameEventComplete();
             if (m_MonsterPoolDT.m_State == tState)
             {
-                m_MonsterPoolDT.m_State = PlayerState.waiting;
-                m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+                SetState(PlayerState.waiting, 0, -99);
             }
         }
     }
@@ -806,8 +804,7 @@ public class RoleControl : MonoPauseRun
             return;
         }
         m_SteeringAgentComponent.m_maxSpeed = RolePropertyTools.f_GetMoveSpeed(m_MonsterPoolDT);
-        m_MonsterPoolDT.m_State = PlayerState.walking;
-        m_RoleccSprite.f_PlayerState(PlayerState.walking, 0, -99);
+        SetState(PlayerState.walking, 0, -99);
     }
 
     public void f_StopWalk()
@@ -815,8 +812,7 @@ public class RoleControl : MonoPauseRun
         m_SteeringAgentComponent.StopSteering();
         if (m_MonsterPoolDT.m_State == PlayerState.walking)
         {
-            m_MonsterPoolDT.m_State = PlayerState.waiting;
-            m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+            SetState(PlayerState.waiting, 0, -99);
         }
     }
 
@@ -835,8 +831,7 @@ public class RoleControl : MonoPauseRun
             return;
         }
         m_SteeringAgentComponent.StopSteering();
-        m_MonsterPoolDT.m_State = PlayerState.waiting;
-        m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+        SetState(PlayerState.waiting, 0, -99);
     }
 
     //玩家点击地图让英雄走过去
@@ -924,33 +919,32 @@ public class RoleControl : MonoPauseRun
 
     public void f_MagicAttack1(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking1, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking1, iAttackAnimation, iMagid);
     }
 
     public void f_MagicAttack2(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking2, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking2, iAttackAnimation, iMagid);
     }
 
     public void f_MagicAttack3(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking3, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking3, iAttackAnimation, iMagid);
     }
 
     public void f_MagicAttack4(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking4, iAttackAnimation, iMagid);
-    }
-
-    //施法动作, iMagid 为出手帧(-99 没有)
-    void PlayMagicAttack(PlayerState tState, int iAttackAnimation, int iMagid)
-    {
-        m_MonsterPoolDT.m_State = tState;
-        m_RoleccSprite.f_PlayerState(tState, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking4, iAttackAnimation, iMagid);
     }
 
     //吟唱等待动作
     public void f_SetStateForMagicWait(PlayerState tState, int iData, int iFrameEvent)
+    {
+        SetState(tState, iData, iFrameEvent);
+    }
+
+    //角色状态与它的动作, iFrameEvent 为出手帧(-99 没有)
+    void SetState(PlayerState tState, int iData, int iFrameEvent)
     {
         m_MonsterPoolDT.m_State = tState;
         m_RoleccSprite.f_PlayerState(tState, iData, iFrameEvent);
