@@ -26,14 +26,10 @@ public class BattleEvolution : MonoBehaviour
         GameNpcDT tNextNpcDT = glo_Main.GetInstance().m_SC_Pool.m_NpcSC.f_Get(tGameNpcDT.AdvancedID);
         m_NextNameLabel.text = tNextNpcDT == null ? string.Empty : tNextNpcDT.strName;
         m_StoneLabel.text = string.Empty;
-        foreach (string strStone in ccMath.f_String2ArrayString(tGameNpcDT.AdvancedStone, "#"))
+        foreach (int[] aStone in UITools.f_GetHeroEvoStones(tGameNpcDT))
         {
-            int[] aStone = ccMath.f_String2ArrayInt(strStone, ";");
-            if (aStone.Length == 2)
-            {
-                GoodDT tGoodDT = glo_Main.GetInstance().m_SC_Pool.m_GoodsSC.f_Get(aStone[0]);
-                m_StoneLabel.text += tGoodDT.ItemName + " " + StaticValue.m_GoodsPool.f_GetHaveNum(aStone[0]) + "/" + aStone[1] + "\n";
-            }
+            GoodDT tGoodDT = glo_Main.GetInstance().m_SC_Pool.m_GoodsSC.f_Get(aStone[0]);
+            m_StoneLabel.text += tGoodDT.ItemName + " " + StaticValue.m_GoodsPool.f_GetHaveNum(aStone[0]) + "/" + aStone[1] + "\n";
         }
         UITools.BtnLockOrUnlock(m_BtnEvent, !UITools.f_CheckCanHeroEvo(tGameNpcDT, true));
     }
@@ -45,16 +41,12 @@ public class BattleEvolution : MonoBehaviour
             return;
         }
         List<stUseGood> aUseGood = new List<stUseGood>();
-        foreach (string strStone in ccMath.f_String2ArrayString(m_MonsterPoolDT.m_GameNpcDT.AdvancedStone, "#"))
+        foreach (int[] aStone in UITools.f_GetHeroEvoStones(m_MonsterPoolDT.m_GameNpcDT))
         {
-            int[] aStone = ccMath.f_String2ArrayInt(strStone, ";");
-            if (aStone.Length == 2)
-            {
-                stUseGood tUseGood = new stUseGood();
-                tUseGood.iKeyId = StaticValue.m_GoodsPool.f_GetKeyId(aStone[0], aStone[1]);
-                tUseGood.iNum = aStone[1];
-                aUseGood.Add(tUseGood);
-            }
+            stUseGood tUseGood = new stUseGood();
+            tUseGood.iKeyId = StaticValue.m_GoodsPool.f_GetKeyId(aStone[0], aStone[1]);
+            tUseGood.iNum = aStone[1];
+            aUseGood.Add(tUseGood);
         }
         UITools.BtnLockOrUnlock(m_BtnEvent, true);
         SettingPanelMain.instance.f_ShowWaitHint();

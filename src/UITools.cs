@@ -234,15 +234,31 @@ public class UITools
         {
             return false;
         }
-        foreach (string strStone in ccMath.f_String2ArrayString(tGameNpcDT.AdvancedStone, "#"))
+        foreach (int[] aStone in f_GetHeroEvoStones(tGameNpcDT))
         {
-            int[] aStone = ccMath.f_String2ArrayInt(strStone, ";");
-            if (aStone.Length == 2 && StaticValue.m_GoodsPool.f_GetHaveNum(aStone[0]) < aStone[1])
+            if (StaticValue.m_GoodsPool.f_GetHaveNum(aStone[0]) < aStone[1])
             {
                 return false;
             }
         }
         return true;
+    }
+
+    /// <summary>
+    /// 进阶材料 AdvancedStone ("物品Id;数量#...") 的各项 {物品Id, 数量}
+    /// </summary>
+    public static List<int[]> f_GetHeroEvoStones(GameNpcDT tGameNpcDT)
+    {
+        List<int[]> aStones = new List<int[]>();
+        foreach (string strStone in ccMath.f_String2ArrayString(tGameNpcDT.AdvancedStone, "#"))
+        {
+            int[] aStone = ccMath.f_String2ArrayInt(strStone, ";");
+            if (aStone.Length == 2)
+            {
+                aStones.Add(aStone);
+            }
+        }
+        return aStones;
     }
 
     /// <summary>
