@@ -28,6 +28,18 @@ public class BuildTools
     }
 
     /// <summary>
+    /// 已建成的建筑外形 (不显示空地和不可建的标记)
+    /// </summary>
+    static Build CreateBuiltObj(Vector3 Pos, int iMapBuildId, BuildInfor tBuildInfor)
+    {
+        Build tBuild = CreateBuildObj(Pos, iMapBuildId, tBuildInfor);
+        tBuild.gameObject.tag = "TagBuild";
+        tBuild.transform.FindChild("WaitBuild").gameObject.SetActive(false);
+        tBuild.transform.FindChild("CantBuild").gameObject.SetActive(false);
+        return tBuild;
+    }
+
+    /// <summary>
     /// 空的建筑点(可在上面建造)
     /// </summary>
     public static BuildInfor f_CreateFreeBuildPos(Transform tObjTransform, EM_BUILD_TYPE iType, MapDT tMapDT)
@@ -48,10 +60,7 @@ public class BuildTools
     public static BuildInfor f_CreatePlayerBuild(Transform tObjTransform, EM_BUILD_TYPE iType, MapDT tMapDT, BuildInfor tBuildInfor)
     {
         tBuildInfor.f_ChangeBuildType(iType);
-        Build tBuild = CreateBuildObj(tObjTransform.position, tBuildInfor.m_iMapBuildId, tBuildInfor);
-        tBuild.gameObject.tag = "TagBuild";
-        tBuild.transform.FindChild("WaitBuild").gameObject.SetActive(false);
-        tBuild.transform.FindChild("CantBuild").gameObject.SetActive(false);
+        CreateBuiltObj(tObjTransform.position, tBuildInfor.m_iMapBuildId, tBuildInfor);
         return tBuildInfor;
     }
 
@@ -66,10 +75,7 @@ public class BuildTools
             tBuildInfor = NewMapBuildInfor(iType, tMapDT, aParam[0]);
             tBuildInfor.f_ChangeCurSelAttackNpcId(aParam[1], -99);
         }
-        Build tBuild = CreateBuildObj(tObjTransform.position, tMapDT.iMapBuildId, tBuildInfor);
-        tBuild.gameObject.tag = "TagBuild";
-        tBuild.transform.FindChild("WaitBuild").gameObject.SetActive(false);
-        tBuild.transform.FindChild("CantBuild").gameObject.SetActive(false);
+        CreateBuiltObj(tObjTransform.position, tMapDT.iMapBuildId, tBuildInfor);
     }
 
     /// <summary>
@@ -82,10 +88,7 @@ public class BuildTools
         {
             tBuildInfor = NewMapBuildInfor(iType, tMapDT, aParam[0]);
         }
-        Build tBuild = CreateBuildObj(position, tMapDT.iMapBuildId, tBuildInfor);
-        tBuild.gameObject.tag = "TagBuild";
-        tBuild.transform.FindChild("WaitBuild").gameObject.SetActive(false);
-        tBuild.transform.FindChild("CantBuild").gameObject.SetActive(false);
+        Build tBuild = CreateBuiltObj(position, tMapDT.iMapBuildId, tBuildInfor);
         if (iType == EM_BUILD_TYPE.OBJECT_POSDOOR)
         {
             tBuild.f_SetPostDoor(position, aParam[1]);
