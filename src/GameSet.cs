@@ -54,39 +54,45 @@ public class GameSet
     }
 
     #region 弱引导
-    static string WeakKey(string strName)
+    //每个玩家各存一份
+    static void SaveWeak(string strName, int iMode)
     {
-        return strName + StaticValue.m_PlayerDT.m_iUserId;
+        PlayerPrefs.SetString(strName + StaticValue.m_PlayerDT.m_iUserId, iMode.ToString());
+    }
+
+    static int ReadWeak(string strName)
+    {
+        return ccMath.atoi(PlayerPrefs.GetString(strName + StaticValue.m_PlayerDT.m_iUserId));
     }
 
     public static void f_SaveWeakMonsterMode(int iMode)
     {
-        PlayerPrefs.SetString(WeakKey("WeakMonsterMode"), iMode.ToString());
+        SaveWeak("WeakMonsterMode", iMode);
     }
 
     public static void f_ReadWeakMonsterMode()
     {
-        UIValueCache.m_WeakMonsterMode = ccMath.atoi(PlayerPrefs.GetString(WeakKey("WeakMonsterMode")));
+        UIValueCache.m_WeakMonsterMode = ReadWeak("WeakMonsterMode");
     }
 
     public static int f_ReadWeakMonsterModeSign()
     {
-        return ccMath.atoi(PlayerPrefs.GetString(WeakKey("WeakMonsterMode"))) == WEAKMONSTER_OVER ? 1 : 0;
+        return ReadWeak("WeakMonsterMode") == WEAKMONSTER_OVER ? 1 : 0;
     }
 
     public static void f_SaveWeakDifficalMode(int iMode)
     {
-        PlayerPrefs.SetString(WeakKey("WeakDifficalMode"), iMode.ToString());
+        SaveWeak("WeakDifficalMode", iMode);
     }
 
     public static void f_ReadWeakDifficalMode()
     {
-        UIValueCache.m_WeakDifficalMode = ccMath.atoi(PlayerPrefs.GetString(WeakKey("WeakDifficalMode")));
+        UIValueCache.m_WeakDifficalMode = ReadWeak("WeakDifficalMode");
     }
 
     public static int f_ReadWeakDifficalModeSign()
     {
-        return ccMath.atoi(PlayerPrefs.GetString(WeakKey("WeakDifficalMode"))) == WEAKDIFFICAL_OVER ? 1 : 0;
+        return ReadWeak("WeakDifficalMode") == WEAKDIFFICAL_OVER ? 1 : 0;
     }
     #endregion
 }
