@@ -37,9 +37,9 @@ namespace StandInServer
             m_GameListener = Listen(iGamePort, out m_iGamePort);
             m_ChatListener = Listen(iChatPort, out m_iChatPort);
             m_HttpListener = Listen(iHttpPort, out m_iHttpPort);
-            Run(() => Accept(m_GameListener, false));
-            Run(() => Accept(m_ChatListener, true));
-            Run(AcceptHttp);
+            Run(() => Accept(m_GameListener, tClient => NewSession(tClient, false)));
+            Run(() => Accept(m_ChatListener, tClient => NewSession(tClient, true)));
+            Run(() => Accept(m_HttpListener, tClient => Run(() => ServeHttp(tClient))));
         }
 
         public void Stop()
@@ -105,20 +105,14 @@ namespace StandInServer
             tThread.Start();
         }
 
-        void Accept(TcpListener tListener, bool bChat)
+        // 接连接直到 Stop, 每个交给 tOnClient
+        static void Accept(TcpListener tListener, Action<TcpClient> tOnClient)
         {
             try
             {
                 while (true)
                 {
-                    TcpClient tClient = tListener.AcceptTcpClient();
-                    tClient.NoDelay = true;
-                    Session tSession = new Session(this, tClient, bChat);
-                    lock (m_aSession)
-                    {
-                        m_aSession.Add(tSession);
-                    }
-                    Run(tSession.f_Run);
+                    tOnClient(tListener.AcceptTcpClient());
                 }
             }
             catch (SocketException)
@@ -133,26 +127,15 @@ namespace StandInServer
             }
         }
 
-        void AcceptHttp()
+        void NewSession(TcpClient tClient, bool bChat)
         {
-            try
+            tClient.NoDelay = true;
+            Session tSession = new Session(this, tClient, bChat);
+            lock (m_aSession)
             {
-                while (true)
-                {
-                    TcpClient tClient = m_HttpListener.AcceptTcpClient();
-                    Run(() => ServeHttp(tClient));
-                }
+                m_aSession.Add(tSession);
             }
-            catch (SocketException)
-            {
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-            catch (InvalidOperationException)
-            {
-                // 线程还没开始等连接时已 Stop
-            }
+            Run(tSession.f_Run);
         }
 
         // 最小的 HTTP/1.1: 读请求头 (和 Content-Length 的请求体), 按路径回一个文件, 然后关连接

@@ -9,14 +9,12 @@ namespace StandInServer
 {
     public class ScTable
     {
-        public readonly string m_strName;
         public readonly string m_strText;                   // 发给客户端的文本: "1#QW" + 记录 (去掉换行)
         public readonly List<string[]> m_aRows = new List<string[]>();
         readonly Dictionary<string, int> m_aCol = new Dictionary<string, int>();
 
-        public ScTable(string strName, string strFile)
+        public ScTable(string strFile)
         {
-            m_strName = strName;
             string[] aPart = strFile.Replace("\r", "").Split(new string[] { "1#QW" }, 2, StringSplitOptions.None);
             string[] aCol = aPart[0].Trim().Split(new string[] { "@," }, StringSplitOptions.None);
             for (int i = 0; i < aCol.Length; i++)
@@ -73,8 +71,7 @@ namespace StandInServer
         {
             foreach (string strFile in Directory.GetFiles(strDir, "*.txt"))
             {
-                string strName = Path.GetFileNameWithoutExtension(strFile);
-                m_aTable[strName] = new ScTable(strName, File.ReadAllText(strFile, Encoding.UTF8));
+                m_aTable[Path.GetFileNameWithoutExtension(strFile)] = new ScTable(File.ReadAllText(strFile, Encoding.UTF8));
             }
             m_aBundle = CreateBundle();
         }
