@@ -204,10 +204,7 @@ namespace StandInServer
                 a.m_aTollgate.Add(tTollgate);
                 if (aPush != null)
                 {
-                    sTollgateDataNode tNode = new sTollgateDataNode();
-                    tNode.m_node_type = 1;
-                    tNode.m_sTollgate = tTollgate;
-                    aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(tNode)));
+                    aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(TollgateNode(1, tTollgate))));
                 }
             }
         }
@@ -368,14 +365,9 @@ namespace StandInServer
         // CTG_RequestEnterTollgate: 关卡 (StateSC 中已开放的, 或 ActivitySC) 扣 EnargyPoint 体力, 回 OT_TaskEnterTollgate
         public void f_EnterTollgate(Account a, int iStateId, List<Packet> aPush)
         {
-            ScTable tState = m_Sc["StateSC"];
-            string[] aState = tState.f_Get(iStateId);
-            if (aState == null)
-            {
-                tState = m_Sc["ActivitySC"];
-                aState = tState.f_Get(iStateId);
-            }
-            else if (!a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
+            ScTable tState;
+            string[] aState = FindState(iStateId, out tState);
+            if (tState == m_Sc["StateSC"] && !a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
             {
                 aState = null;
             }
@@ -401,13 +393,8 @@ namespace StandInServer
         // 关卡记为完成 (m_state 2, 次数加 1), 开放 AwardStateId 的关卡; 回 CTG_DropResult OT_TollgateAward 和奖励表, 否则 OT_GiveUpTollgate
         public void f_TollgateAward(Account a, int iStateId, int iResult, List<Packet> aPush)
         {
-            ScTable tState = m_Sc["StateSC"];
-            string[] aState = tState.f_Get(iStateId);
-            if (aState == null)
-            {
-                tState = m_Sc["ActivitySC"];
-                aState = tState.f_Get(iStateId);
-            }
+            ScTable tState;
+            string[] aState = FindState(iStateId, out tState);
             List<basicNode2> aDrop = new List<basicNode2>();
             if (iResult != 1 || aState == null || a.m_iCurTollgate != iStateId)
             {
@@ -433,13 +420,23 @@ namespace StandInServer
                 tTollgate.m_state = 2;
                 tTollgate.m_num++;
                 a.m_aTollgate[iIndex] = tTollgate;
-                sTollgateDataNode tNode = new sTollgateDataNode();
-                tNode.m_node_type = 2;
-                tNode.m_sTollgate = tTollgate;
-                aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(tNode)));
+                aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(TollgateNode(2, tTollgate))));
             }
             OpenStates(a, tState.f_Str(aState, "AwardStateId"), aPush);
             aPush.Add(new Packet(SocketCommand.CTG_DropResult, f_Int2((int)eMsgOperateType.OT_TollgateAward, aDrop)));
+        }
+
+        // StateSC 的关卡, 没有时 ActivitySC 的; tState 是找到它 (或最后找) 的表
+        string[] FindState(int iStateId, out ScTable tState)
+        {
+            tState = m_Sc["StateSC"];
+            string[] aState = tState.f_Get(iStateId);
+            if (aState == null)
+            {
+                tState = m_Sc["ActivitySC"];
+                aState = tState.f_Get(iStateId);
+            }
+            return aState;
         }
 
         // GTC_RequestUpgradeNpc: 经验物品 (GloData.glo_ExpItemId) 每个算 1 点经验, 扣 NpcSC.iGoldCost 金币 (MonsterLevelUp 按所需
@@ -636,49 +633,11 @@ namespace StandInServer
             tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
             tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
             aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
-
-            List<SockBaseDT> aItem = new List<SockBaseDT>();
-            foreach (sItem t in a.m_aItem)
-            {
-                sItemNode tNode = new sItemNode();
-                tNode.m_item = t;
-                aItem.Add(tNode);
-            }
-            aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(aItem.ToArray())));
-
-            List<SockBaseDT> aNpc = new List<SockBaseDT>();
-            foreach (sNpc t in a.m_aNpc)
-            {
-                sNpcNode tNode = new sNpcNode();
-                tNode.m_npc = t;
-                aNpc.Add(tNode);
-            }
-            aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(aNpc.ToArray())));
-
-            List<SockBaseDT> aBuild = new List<SockBaseDT>();
-            foreach (sBuild t in a.m_aBuild)
-            {
-                BuildNode tNode = new BuildNode();
-                tNode.m_build = t;
-                aBuild.Add(tNode);
-            }
-            aData.Add(new Packet(SocketCommand.GTC_BuildData, f_List(aBuild.ToArray())));
-
-            List<SockBaseDT> aFormation = new List<SockBaseDT>();
-            foreach (sFormationDataNode t in a.m_aFormation)
-            {
-                aFormation.Add(t);
-            }
-            aData.Add(new Packet(SocketCommand.CMsg_GTC_FormationData, f_List(aFormation.ToArray())));
-
-            List<SockBaseDT> aTollgate = new List<SockBaseDT>();
-            foreach (sTollgate t in a.m_aTollgate)
-            {
-                sTollgateDataNode tNode = new sTollgateDataNode();
-                tNode.m_sTollgate = t;
-                aTollgate.Add(tNode);
-            }
-            aData.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(aTollgate.ToArray())));
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(a.m_aItem.ConvertAll(t => (SockBaseDT)ItemNode(0, t, 0)).ToArray())));
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(a.m_aNpc.ConvertAll(t => (SockBaseDT)NpcNode(0, t)).ToArray())));
+            aData.Add(new Packet(SocketCommand.GTC_BuildData, f_List(a.m_aBuild.ConvertAll(t => (SockBaseDT)new BuildNode { m_build = t }).ToArray())));
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_FormationData, f_List(a.m_aFormation.ConvertAll(t => (SockBaseDT)t).ToArray())));
+            aData.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(a.m_aTollgate.ConvertAll(t => (SockBaseDT)TollgateNode(0, t)).ToArray())));
             return aData;
         }
 
@@ -740,11 +699,7 @@ namespace StandInServer
             {
                 return;
             }
-            sItemNode tNode = new sItemNode();
-            tNode.m_node_type = iNodeType;
-            tNode.m_item = tItem;
-            tNode.m_operate_type = tOperate;
-            aPush.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(tNode)));
+            aPush.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(ItemNode(iNodeType, tItem, tOperate))));
         }
 
         static void PushNpc(List<Packet> aPush, int iNodeType, sNpc tNpc)
@@ -753,10 +708,33 @@ namespace StandInServer
             {
                 return;
             }
+            aPush.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(NpcNode(iNodeType, tNpc))));
+        }
+
+        // 列表包的一项: m_node_type 0 初始 1 新增 2 更新 3 删除
+        static sItemNode ItemNode(int iNodeType, sItem tItem, eMsgOperateType tOperate)
+        {
+            sItemNode tNode = new sItemNode();
+            tNode.m_node_type = iNodeType;
+            tNode.m_item = tItem;
+            tNode.m_operate_type = tOperate;
+            return tNode;
+        }
+
+        static sNpcNode NpcNode(int iNodeType, sNpc tNpc)
+        {
             sNpcNode tNode = new sNpcNode();
             tNode.m_node_type = iNodeType;
             tNode.m_npc = tNpc;
-            aPush.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(tNode)));
+            return tNode;
+        }
+
+        static sTollgateDataNode TollgateNode(int iNodeType, sTollgate tTollgate)
+        {
+            sTollgateDataNode tNode = new sTollgateDataNode();
+            tNode.m_node_type = iNodeType;
+            tNode.m_sTollgate = tTollgate;
+            return tNode;
         }
 
         static void PushResult(List<Packet> aPush, eMsgOperateType tCommand, int iResult)
