@@ -44,6 +44,17 @@ static partial class Scenes
         return string.Join(",", a);
     }
 
+    // 两个材料格 Need1, Need2: 按钮, 图标, 图标上的数量
+    static void NeedSlots(string strView)
+    {
+        for (int i = 1; i <= 2; i++)
+        {
+            O(strView + "/Need" + i, BUTTON);
+            O(strView + "/Need" + i + "/Icon", typeof(UISprite));
+            O(strView + "/Need" + i + "/Icon/Count_Label", typeof(UILabel));
+        }
+    }
+
     static SceneObject[] MainScene()
     {
         s_aScene = new List<SceneObject>();
@@ -171,12 +182,7 @@ static partial class Scenes
             O(strSummon + "/Monster/" + i + "/Sel", typeof(UISprite));
             O(strSummon + "/m_SummonMonsterView/Skill" + (i + 1), BUTTON);
         }
-        for (int i = 1; i <= 2; i++)
-        {
-            O(strSummon + "/m_SummonMonsterView/Need" + i, BUTTON);
-            O(strSummon + "/m_SummonMonsterView/Need" + i + "/Icon", typeof(UISprite));
-            O(strSummon + "/m_SummonMonsterView/Need" + i + "/Icon/Count_Label", typeof(UILabel));
-        }
+        NeedSlots(strSummon + "/m_SummonMonsterView");
         O(strSummon + "/m_SummonMonsterView/m_BtnEvent", BUTTON);
         O(strSummon + "/m_SummonAnim", typeof(SummonAnim));
         O(strSummon + "/m_SummonAnim/m_ccSprite", typeof(UI2DSprite), typeof(ccSprite));
@@ -199,12 +205,7 @@ static partial class Scenes
             O(strDev + "/m_BuildDevelopView/Build/" + i, typeof(UI2DSprite), typeof(BoxCollider));
             O(strDev + "/m_BuildDevelopView/Build/" + i + "/Yes", typeof(UISprite));
         }
-        for (int i = 1; i <= 2; i++)
-        {
-            O(strDev + "/m_BuildDevelopView/Need" + i, BUTTON);
-            O(strDev + "/m_BuildDevelopView/Need" + i + "/Icon", typeof(UISprite));
-            O(strDev + "/m_BuildDevelopView/Need" + i + "/Icon/Count_Label", typeof(UILabel));
-        }
+        NeedSlots(strDev + "/m_BuildDevelopView");
         O(strDev + "/m_BuildDevelopView/m_BtnEvent", BUTTON);
         O(strDev + "/m_buildDevAnim", typeof(BuildDevelopAnim));
 
