@@ -263,7 +263,8 @@ namespace ccU3DEngine
             return ReadAll(tStream, bytes);
         }
 
-        static bool ReadAll(Stream tStream, byte[] aBuf)
+        // 读满 aBuf; 流先结束返回 false (服务器读 HTTP 请求体也用它)
+        internal static bool ReadAll(Stream tStream, byte[] aBuf)
         {
             int iRead = 0;
             while (iRead < aBuf.Length)

@@ -161,17 +161,7 @@ namespace StandInServer
                     {
                         if (strLine.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
                         {
-                            byte[] aIgnore = new byte[int.Parse(strLine.Substring(15).Trim())];
-                            int iPos = 0;
-                            while (iPos < aIgnore.Length)
-                            {
-                                int iRead = tStream.Read(aIgnore, iPos, aIgnore.Length - iPos);
-                                if (iRead <= 0)
-                                {
-                                    break;
-                                }
-                                iPos += iRead;
-                            }
+                            ccU3DEngine.ccSoket.ReadAll(tStream, new byte[int.Parse(strLine.Substring(15).Trim())]);
                         }
                     }
                     string strPath = aLine[0].Split(' ')[1].Split('?')[0];
