@@ -55,7 +55,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { }
+        public readonly string menuName;
+        public AddComponentMenu(string menuName) { this.menuName = menuName; }
     }
 
     // AddComponent 时一并加上所需组件
