@@ -582,12 +582,7 @@ public class RoleControl : MonoPauseRun
         {
             return;
         }
-        m_MonsterPoolDT.m_iHp += iHp;
-        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
-        if (m_MonsterPoolDT.m_iHp > iMaxHp)
-        {
-            m_MonsterPoolDT.m_iHp = iMaxHp;
-        }
+        m_MonsterPoolDT.m_iHp = LimitMaxHp(m_MonsterPoolDT.m_iHp + iHp);
         if (bShow)
         {
             ShowHP();
@@ -604,17 +599,20 @@ public class RoleControl : MonoPauseRun
 
     public void f_SetBlood(int iHp)
     {
-        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
-        if (iHp > iMaxHp)
-        {
-            iHp = iMaxHp;
-        }
+        iHp = LimitMaxHp(iHp);
         m_MonsterPoolDT.m_iHp = iHp;
         f_UpdateBlood();
         if (iHp <= 0)
         {
             f_Die(false);
         }
+    }
+
+    //血量不超过最大血量
+    int LimitMaxHp(int iHp)
+    {
+        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
+        return iHp > iMaxHp ? iMaxHp : iHp;
     }
 
     /// <summary>
@@ -724,12 +722,7 @@ public class RoleControl : MonoPauseRun
             }
             f_SetPos(tPos);
         }
-        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
-        if (iNowLive > iMaxHp)
-        {
-            iNowLive = iMaxHp;
-        }
-        m_MonsterPoolDT.m_iHp = iNowLive;
+        m_MonsterPoolDT.m_iHp = LimitMaxHp(iNowLive);
         m_MonsterPoolDT.m_fRebirthTime = 0;
         m_bWaitReBirth = false;
         SetState(PlayerState.waiting, 0, -99);
