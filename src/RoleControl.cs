@@ -316,7 +316,7 @@ public class RoleControl : MonoPauseRun
 
     bool IsPlayerHero()
     {
-        return m_MonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId && m_MonsterPoolDT.m_Role_Type == EM_ROLE_TYPE.HERO;
+        return !IsEnemy() && m_MonsterPoolDT.m_Role_Type == EM_ROLE_TYPE.HERO;
     }
 
     //英雄死亡倒计时
@@ -437,7 +437,7 @@ public class RoleControl : MonoPauseRun
         m_ShowRangMagicDT = tMagicPoolDT.m_MagicDT;
         m_ShowRang.f_Show();
         m_ShowRang.transform.position = tMagicPoolDT.m_UsePos;
-        if (m_MonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId)
+        if (!IsEnemy())
         {
             m_ShowRang.f_ChangRangType2HeroAttackRang(fCastingTime);
         }
@@ -533,7 +533,7 @@ public class RoleControl : MonoPauseRun
         {
             return;
         }
-        if (m_MonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId)
+        if (!IsEnemy())
         {
             m_HpManager.f_SetForegroundColor(new Color(0f / 255.0f, 255f / 255.0f, 132f / 255.0f));
         }
