@@ -316,7 +316,7 @@ public class RoleControl : MonoPauseRun
 
     bool IsPlayerHero()
     {
-        return m_MonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId && m_MonsterPoolDT.m_Role_Type == EM_ROLE_TYPE.HERO;
+        return !IsEnemy() && m_MonsterPoolDT.m_Role_Type == EM_ROLE_TYPE.HERO;
     }
 
     //英雄死亡倒计时
@@ -437,7 +437,7 @@ public class RoleControl : MonoPauseRun
         m_ShowRangMagicDT = tMagicPoolDT.m_MagicDT;
         m_ShowRang.f_Show();
         m_ShowRang.transform.position = tMagicPoolDT.m_UsePos;
-        if (m_MonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId)
+        if (!IsEnemy())
         {
             m_ShowRang.f_ChangRangType2HeroAttackRang(fCastingTime);
         }
@@ -533,7 +533,7 @@ public class RoleControl : MonoPauseRun
         {
             return;
         }
-        if (m_MonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId)
+        if (!IsEnemy())
         {
             m_HpManager.f_SetForegroundColor(new Color(0f / 255.0f, 255f / 255.0f, 132f / 255.0f));
         }
@@ -582,12 +582,7 @@ public class RoleControl : MonoPauseRun
         {
             return;
         }
-        m_MonsterPoolDT.m_iHp += iHp;
-        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
-        if (m_MonsterPoolDT.m_iHp > iMaxHp)
-        {
-            m_MonsterPoolDT.m_iHp = iMaxHp;
-        }
+        m_MonsterPoolDT.m_iHp = LimitMaxHp(m_MonsterPoolDT.m_iHp + iHp);
         if (bShow)
         {
             ShowHP();
@@ -604,17 +599,20 @@ public class RoleControl : MonoPauseRun
 
     public void f_SetBlood(int iHp)
     {
-        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
-        if (iHp > iMaxHp)
-        {
-            iHp = iMaxHp;
-        }
+        iHp = LimitMaxHp(iHp);
         m_MonsterPoolDT.m_iHp = iHp;
         f_UpdateBlood();
         if (iHp <= 0)
         {
             f_Die(false);
         }
+    }
+
+    //血量不超过最大血量
+    int LimitMaxHp(int iHp)
+    {
+        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
+        return iHp > iMaxHp ? iMaxHp : iHp;
     }
 
     /// <summary>
@@ -724,16 +722,10 @@ public class RoleControl : MonoPauseRun
             }
             f_SetPos(tPos);
         }
-        int iMaxHp = RolePropertyTools.f_GetMaxHP(m_MonsterPoolDT);
-        if (iNowLive > iMaxHp)
-        {
-            iNowLive = iMaxHp;
-        }
-        m_MonsterPoolDT.m_iHp = iNowLive;
+        m_MonsterPoolDT.m_iHp = LimitMaxHp(iNowLive);
         m_MonsterPoolDT.m_fRebirthTime = 0;
         m_bWaitReBirth = false;
-        m_MonsterPoolDT.m_State = PlayerState.waiting;
-        m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+        SetState(PlayerState.waiting, 0, -99);
         m_BaseAI.f_Reset();
         f_ShowRole(false);
         SendDieInfor(0);
@@ -758,8 +750,7 @@ public class RoleControl : MonoPauseRun
             m_MagicPool.f_MagicMovieFrameEventComplete();
             if (m_MonsterPoolDT.m_State == tState)
             {
-                m_MonsterPoolDT.m_State = PlayerState.waiting;
-                m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+                SetState(PlayerState.waiting, 0, -99);
             }
         }
     }
@@ -806,8 +797,7 @@ public class RoleControl : MonoPauseRun
             return;
         }
         m_SteeringAgentComponent.m_maxSpeed = RolePropertyTools.f_GetMoveSpeed(m_MonsterPoolDT);
-        m_MonsterPoolDT.m_State = PlayerState.walking;
-        m_RoleccSprite.f_PlayerState(PlayerState.walking, 0, -99);
+        SetState(PlayerState.walking, 0, -99);
     }
 
     public void f_StopWalk()
@@ -815,8 +805,7 @@ public class RoleControl : MonoPauseRun
         m_SteeringAgentComponent.StopSteering();
         if (m_MonsterPoolDT.m_State == PlayerState.walking)
         {
-            m_MonsterPoolDT.m_State = PlayerState.waiting;
-            m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+            SetState(PlayerState.waiting, 0, -99);
         }
     }
 
@@ -835,8 +824,7 @@ public class RoleControl : MonoPauseRun
             return;
         }
         m_SteeringAgentComponent.StopSteering();
-        m_MonsterPoolDT.m_State = PlayerState.waiting;
-        m_RoleccSprite.f_PlayerState(PlayerState.waiting, 0, -99);
+        SetState(PlayerState.waiting, 0, -99);
     }
 
     //玩家点击地图让英雄走过去
@@ -924,33 +912,32 @@ public class RoleControl : MonoPauseRun
 
     public void f_MagicAttack1(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking1, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking1, iAttackAnimation, iMagid);
     }
 
     public void f_MagicAttack2(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking2, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking2, iAttackAnimation, iMagid);
     }
 
     public void f_MagicAttack3(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking3, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking3, iAttackAnimation, iMagid);
     }
 
     public void f_MagicAttack4(int iAttackAnimation, int iMagid)
     {
-        PlayMagicAttack(PlayerState.magicattacking4, iAttackAnimation, iMagid);
-    }
-
-    //施法动作, iMagid 为出手帧(-99 没有)
-    void PlayMagicAttack(PlayerState tState, int iAttackAnimation, int iMagid)
-    {
-        m_MonsterPoolDT.m_State = tState;
-        m_RoleccSprite.f_PlayerState(tState, iAttackAnimation, iMagid);
+        SetState(PlayerState.magicattacking4, iAttackAnimation, iMagid);
     }
 
     //吟唱等待动作
     public void f_SetStateForMagicWait(PlayerState tState, int iData, int iFrameEvent)
+    {
+        SetState(tState, iData, iFrameEvent);
+    }
+
+    //角色状态与它的动作, iFrameEvent 为出手帧(-99 没有)
+    void SetState(PlayerState tState, int iData, int iFrameEvent)
     {
         m_MonsterPoolDT.m_State = tState;
         m_RoleccSprite.f_PlayerState(tState, iData, iFrameEvent);
