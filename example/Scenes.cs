@@ -70,6 +70,8 @@ static partial class Scenes
         SceneObject[] aMap = new SceneObject[aPart.Length + 1 + aMore.Length];
         for (int i = 0; i < aPart.Length; i++)
             aMap[i] = new SceneObject(aPart[i]);
+        for (int i = 0; i < 3; i++)
+            aMap[i].position = new Vector3(4 * (i + 1), 0, 4);   // 建筑点摆开
         aMap[aPart.Length] = new SceneObject("", typeof(MeshRenderer));
         aMore.CopyTo(aMap, aPart.Length + 1);
         return aMap;

@@ -130,9 +130,7 @@ public class glo_Main : MonoBehaviour
     {
         // 角色的总模型 (RoleTools 复制它): RoleControl(血条模板), 碰撞体, 受击, 寻路, 转向; 子对象 Role(图) 和 Rang(范围)
         GameObject tRole = (GameObject)Resources.Load("Model_Role", typeof(GameObject));
-        GameObject tRoleSprite = AddChild(tRole, "Role");
-        tRoleSprite.AddComponent<SpriteRenderer>();
-        tRoleSprite.AddComponent<ccSprite>();
+        GameObject tRoleSprite = AddSpriteChild(tRole, "Role");
         AddChild(tRole, "Rang").AddComponent<ShowRang>();
         tRole.AddComponent<RoleControl>().m_HPClone = (HealthBarManager)Resources.Load("HealthBar", typeof(HealthBarManager));
         tRole.AddComponent<BoxCollider>();
@@ -143,9 +141,7 @@ public class glo_Main : MonoBehaviour
 
         // 建筑的总模型 (BuildTools 复制它): Build(血条模板, 产出的魂石图标); 子对象 Build(图), Sel, WaitBuild, CantBuild, Rang
         GameObject tBuild = (GameObject)Resources.Load("Model_Build", typeof(GameObject));
-        GameObject tBuildSprite = AddChild(tBuild, "Build");
-        tBuildSprite.AddComponent<SpriteRenderer>();
-        tBuildSprite.AddComponent<ccSprite>();
+        AddSpriteChild(tBuild, "Build");
         AddChild(tBuild, "Sel");
         AddChild(tBuild, "WaitBuild");
         AddChild(tBuild, "CantBuild");
@@ -161,9 +157,7 @@ public class glo_Main : MonoBehaviour
 
         // 技能球
         GameObject tBall = (GameObject)Resources.Load("Model_MagicBall", typeof(GameObject));
-        GameObject tBallSprite = AddChild(tBall, "MagicBall");
-        tBallSprite.AddComponent<SpriteRenderer>();
-        tBallSprite.AddComponent<ccSprite>();
+        AddSpriteChild(tBall, "MagicBall");
         tBall.AddComponent<ccLookAt>();
         tBall.AddComponent<MagicBallMain>();
         StaticValue.m_MagicBall = tBall;
@@ -172,6 +166,15 @@ public class glo_Main : MonoBehaviour
         StaticValue.m_BufEffect = ((BufEffectMain)Resources.Load("BufEffect", typeof(BufEffectMain))).gameObject;
         StaticValue.m_Aureole = ((AureoleMain)Resources.Load("Aureole", typeof(AureoleMain))).gameObject;
         StaticValue.m_BufEffect301 = ((AureoleMain)Resources.Load("BufEffect301", typeof(AureoleMain))).gameObject;
+    }
+
+    // 显示图片的子对象: SpriteRenderer + ccSprite
+    static GameObject AddSpriteChild(GameObject tParent, string strName)
+    {
+        GameObject tChild = AddChild(tParent, strName);
+        tChild.AddComponent<SpriteRenderer>();
+        tChild.AddComponent<ccSprite>();
+        return tChild;
     }
 
     static GameObject AddChild(GameObject tParent, string strName)

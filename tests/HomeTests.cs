@@ -18,10 +18,6 @@ public class HomeTests : IDisposable
     [Fact]
     public void TheHomeMapPutsTheServersBuildingsOnTheirPlotsAndLeavesTheRestFree()
     {
-        // 例子的主城地图的建筑点摆开 (x = 点号), 看得出建筑与空地的位置
-        Transform tPlots = ((GameObject)Resources.Load("Map/100003", typeof(GameObject))).transform.Find("Build");
-        for (int i = 1; i <= 3; i++)
-            tPlots.Find(i.ToString()).position = new Vector3(i, 0, 0);
         m_Game.LogIn(tChange: a => a.m_aBuild.Add(new sBuild { m_id = 900, m_owner_id = a.m_iUserId, m_template_id = 2001, m_iMapBuildId = 2, m_build_lv = 1 }));
         int iUserId = StaticValue.m_PlayerDT.m_iUserId;
 
@@ -34,14 +30,14 @@ public class HomeTests : IDisposable
 
         BuildInfor tBuild = StaticValue.m_BuildPool.f_GetBuildInfor(900);
         Assert.Same(GameObject.Find("Map/2"), tBuild.m_hBuildHandler);
-        Assert.Equal(2f, tBuild.m_vPos.x);
+        Assert.Equal(8f, tBuild.m_vPos.x);     // 例子的主城地图: 第 i 个建筑点在 x = 4i
         Assert.Equal("TagBuild", tBuild.m_hBuildHandler.tag);
         Assert.Same(tBuild, tBuild.m_hBuild.f_GetBuildInfor());
 
         BuildInfor tFree = StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(3);
         Assert.Equal(EM_BUILD_TYPE.FREEBUILSPOS, tFree.m_iBuildType);
         Assert.Same(GameObject.Find("Map/3"), tFree.m_hBuildHandler);
-        Assert.Equal(3f, tFree.m_vPos.x);
+        Assert.Equal(12f, tFree.m_vPos.x);
         Assert.Equal("TagWaitBuild", tFree.m_hBuildHandler.tag);
         Assert.True(tFree.m_hBuildHandler.transform.Find("WaitBuild").gameObject.activeSelf);
         Assert.Same(GameObject.Find("Map/PathGridWithObstacles").GetComponent<PathGridComponent>(), StaticValue.m_CurPathGridComponent);
