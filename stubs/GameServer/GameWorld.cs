@@ -1,6 +1,7 @@
 // 替身: 游戏服务器的帐号与请求处理 (不是重写的服务器, 只让客户端代码能跑).
 // 每个回答都由请求和 data/sc 的脚本表算出; 包体格式是 Game 库 ccSocketMessagePool 所读的格式.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using ccU3DEngine;
 
@@ -19,7 +20,21 @@ namespace StandInServer
         }
     }
 
-    public class GameWorld
+    // 处理一个请求的方法 void f_X(Account a, byte[] aBody, List<Packet> aPush), 按消息号登记; bChat: 聊天服收到的请求
+    [AttributeUsage(AttributeTargets.Method)]
+    public class RequestAttribute : System.Attribute
+    {
+        public readonly int m_iCmd;
+        public readonly bool m_bChat;
+
+        public RequestAttribute(int iCmd, bool bChat = false)
+        {
+            m_iCmd = iCmd;
+            m_bChat = bChat;
+        }
+    }
+
+    public partial class GameWorld
     {
         public const int MAP_PLOT = 4;      // MapSC.iType (EM_MapFreePosType.BUILD_RAND): 主城的建筑位, strData1 是新玩家在这里的 BuildSC Id (0 空地)
         public const int GIFT_DROP = 1;     // 新帐号得到的 DropOutSC 奖励
@@ -32,9 +47,21 @@ namespace StandInServer
         int m_iNextKey = 1;
         readonly Random m_Random = new Random();
 
+        // 登陆后的请求: 消息号 -> 处理方法 (游戏服, 聊天服)
+        public readonly Dictionary<int, Action<Account, byte[], List<Packet>>> m_aHandler = new Dictionary<int, Action<Account, byte[], List<Packet>>>();
+        public readonly Dictionary<int, Action<Account, byte[], List<Packet>>> m_aChatHandler = new Dictionary<int, Action<Account, byte[], List<Packet>>>();
+
         public GameWorld(ScTables tSc)
         {
             m_Sc = tSc;
+            foreach (System.Reflection.MethodInfo tMethod in GetType().GetMethods())
+            {
+                RequestAttribute tRequest = (RequestAttribute)System.Attribute.GetCustomAttribute(tMethod, typeof(RequestAttribute));
+                if (tRequest != null)
+                {
+                    (tRequest.m_bChat ? m_aChatHandler : m_aHandler).Add(tRequest.m_iCmd, tMethod.CreateDelegate<Action<Account, byte[], List<Packet>>>(this));
+                }
+            }
         }
 
         public static int f_Now()
@@ -363,8 +390,10 @@ namespace StandInServer
 
         #region 请求
         // CTG_RequestEnterTollgate: 关卡 (StateSC 中已开放的, 或 ActivitySC) 扣 EnargyPoint 体力, 回 OT_TaskEnterTollgate
-        public void f_EnterTollgate(Account a, int iStateId, List<Packet> aPush)
+        [Request(SocketCommand.CTG_RequestEnterTollgate)]
+        public void f_EnterTollgate(Account a, byte[] aBody, List<Packet> aPush)
         {
+            int iStateId = f_Int(aBody, 0);
             ScTable tState;
             string[] aState = FindState(iStateId, out tState);
             if (tState == m_Sc["StateSC"] && !a.m_aTollgate.Exists(p => p.m_template_id == iStateId))
@@ -391,8 +420,11 @@ namespace StandInServer
 
         // CTG_RequestTollgateAward: 赢了进入过的关卡 (结果 1) 得 AwardEXP 角色经验和 AwardItemID 的 DropOutSC 奖励,
         // 关卡记为完成 (m_state 2, 次数加 1), 开放 AwardStateId 的关卡; 回 CTG_DropResult OT_TollgateAward 和奖励表, 否则 OT_GiveUpTollgate
-        public void f_TollgateAward(Account a, int iStateId, int iResult, List<Packet> aPush)
+        [Request(SocketCommand.CTG_RequestTollgateAward)]
+        public void f_TollgateAward(Account a, byte[] aBody, List<Packet> aPush)
         {
+            int iStateId = f_Int(aBody, 0);
+            int iResult = f_Int(aBody, 1);
             ScTable tState;
             string[] aState = FindState(iStateId, out tState);
             List<basicNode2> aDrop = new List<basicNode2>();
@@ -443,8 +475,11 @@ namespace StandInServer
         // 经验数送物品数); 英雄的升级材料 (NpcSC.LvUpGoods 的物品, BattleLevelUp) 按 GoodsSC.UseEffect 的怪物经验算 (大于 1 是点数,
         // 否则是本级所需经验的比例, 同 BattleLevelUpView), 每个扣 GoodsSC.GoldCost; 按 iUpLvExp/iUpLvID 升级 (同 NpcSC.f_GetNextLvDT);
         // 失败回 OT_UpgradeNpc
-        public void f_UpgradeNpc(Account a, int iNpcId, List<basicNode> aUse, List<Packet> aPush)
+        [Request(SocketCommand.GTC_RequestUpgradeNpc)]
+        public void f_UpgradeNpc(Account a, byte[] aBody, List<Packet> aPush)
         {
+            int iNpcId = f_Int(aBody, 0);
+            List<basicNode> aUse = UseGoods(aBody);
             ScTable tNpcSC = m_Sc["NpcSC"];
             ScTable tGoodsSC = m_Sc["GoodsSC"];
             int iIndex = a.m_aNpc.FindIndex(p => p.m_id == iNpcId);
@@ -528,8 +563,11 @@ namespace StandInServer
         }
 
         // GTC_RequestEvolutionNpc: 送来的物品要够 NpcSC.AdvancedStone ("物品Id;数量#..."), 模板换成 AdvancedID, 经验清零
-        public void f_EvolveNpc(Account a, int iNpcId, List<basicNode> aUse, List<Packet> aPush)
+        [Request(SocketCommand.GTC_RequestEvolutionNpc)]
+        public void f_EvolveNpc(Account a, byte[] aBody, List<Packet> aPush)
         {
+            int iNpcId = f_Int(aBody, 0);
+            List<basicNode> aUse = UseGoods(aBody);
             ScTable tNpcSC = m_Sc["NpcSC"];
             int iIndex = a.m_aNpc.FindIndex(p => p.m_id == iNpcId);
             string[] aNpc = iIndex < 0 ? null : tNpcSC.f_Get(a.m_aNpc[iIndex].m_template_id);
@@ -576,8 +614,10 @@ namespace StandInServer
 
         // CTG_RequestCommitPay: 只有测试标记过 (GameServer.f_MarkPaid) 的 PaySC 才算付了款: 加 GetDiamonds 钻石,
         // VIP 经验加 Cost, VIP 等级取 UpLvPay 不超过它的最高一级 (VipLvSC); 否则回 OR_Error_PayCommitFails
-        public void f_CommitPay(Account a, int iPayId, List<Packet> aPush)
+        [Request(SocketCommand.CTG_RequestCommitPay)]
+        public void f_CommitPay(Account a, byte[] aBody, List<Packet> aPush)
         {
+            int iPayId = f_Int(aBody, 0);
             ScTable tPay = m_Sc["PaySC"];
             string[] aPay = tPay.f_Get(iPayId);
             basicNode1 tRet = new basicNode1();
@@ -651,6 +691,30 @@ namespace StandInServer
         #endregion
 
         #region 包体
+        public static T f_Read<T>(byte[] aBody, int iIndex = 0)
+        {
+            return (T)ccSocketMessagePool.f_BytesToStruct(typeof(T), aBody, iIndex);
+        }
+
+        // 包体的第 iIndex 个 int
+        public static int f_Int(byte[] aBody, int iIndex)
+        {
+            return BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(aBody, iIndex * 4, 4));
+        }
+
+        // 升级/进阶的包体: npcId, 个数 (含客户端跳过的项), 然后是实际送来的 basicNode{物品Key, 数量}
+        static List<basicNode> UseGoods(byte[] aBody)
+        {
+            List<basicNode> aUse = new List<basicNode>();
+            int iSize = CreateSocketBuf.f_StructToBytes(new basicNode()).Length;
+            int iNum = Math.Min(f_Int(aBody, 1), (aBody.Length - 8) / iSize);
+            for (int i = 0; i < iNum; i++)
+            {
+                aUse.Add(f_Read<basicNode>(aBody, 8 + i * iSize));
+            }
+            return aUse;
+        }
+
         public static byte[] f_One(object tData)
         {
             return CreateSocketBuf.f_StructToBytes(tData);

@@ -1,7 +1,6 @@
 // 替身: 游戏服务器的一条客户端连接 (不是重写的服务器).
 // 收: NetMsgHead (8 字节, wAssistantCmd 是消息号, wLen 是包体长) + 包体; 发: PackHead (iPackType 是消息号) + 包体.
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
@@ -91,36 +90,13 @@ namespace StandInServer
             m_Server.f_Remove(this);
         }
 
-        static T Read<T>(byte[] aBody)
-        {
-            return (T)ccSocketMessagePool.f_BytesToStruct(typeof(T), aBody, 0);
-        }
-
-        static int Int(byte[] aBody, int iIndex)
-        {
-            return BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(aBody, iIndex * 4, 4));
-        }
-
-        // 升级/进阶的包体: npcId, 个数 (含客户端跳过的项), 然后是实际送来的 basicNode{物品Key, 数量}
-        static List<basicNode> UseGoods(byte[] aBody)
-        {
-            List<basicNode> aUse = new List<basicNode>();
-            int iSize = CreateSocketBuf.f_StructToBytes(new basicNode()).Length;
-            int iNum = Math.Min(Int(aBody, 1), (aBody.Length - 8) / iSize);
-            for (int i = 0; i < iNum; i++)
-            {
-                aUse.Add((basicNode)ccSocketMessagePool.f_BytesToStruct(typeof(basicNode), aBody, 8 + i * iSize));
-            }
-            return aUse;
-        }
-
         void OnGame(int iCmd, byte[] aBody, List<Packet> aOut)
         {
             GameWorld tWorld = m_Server.m_World;
             m_Server.f_Log("game <- " + iCmd + " (" + aBody.Length + ")");
             if (iCmd == SocketCommand.CTG_AccountCreate)
             {
-                CMsg_CTG_AccountCreate tReq = Read<CMsg_CTG_AccountCreate>(aBody);
+                CMsg_CTG_AccountCreate tReq = GameWorld.f_Read<CMsg_CTG_AccountCreate>(aBody);
                 CMsg_AccountCreateRelt tRet = new CMsg_AccountCreateRelt();
                 tRet.m_result = tWorld.f_CreateAccount(tReq.m_strAccount, tReq.m_strPassword);
                 tRet.m_strAccount = tReq.m_strAccount;
@@ -128,7 +104,7 @@ namespace StandInServer
             }
             else if (iCmd == SocketCommand.CTG_AccountEnter)
             {
-                CMsg_CTG_AccountEnter tReq = Read<CMsg_CTG_AccountEnter>(aBody);
+                CMsg_CTG_AccountEnter tReq = GameWorld.f_Read<CMsg_CTG_AccountEnter>(aBody);
                 Account tAccount;
                 CMsg_GTC_LoginRelt tRet = new CMsg_GTC_LoginRelt();
                 tRet.m_result = tWorld.f_Login(tReq.m_strAccount, tReq.m_strPassword, out tAccount);
@@ -165,25 +141,9 @@ namespace StandInServer
             {
                 m_Server.f_Log("not logged in, ignored " + iCmd);
             }
-            else if (iCmd == SocketCommand.CTG_RequestEnterTollgate)
+            else if (tWorld.m_aHandler.ContainsKey(iCmd))
             {
-                tWorld.f_EnterTollgate(m_Account, Int(aBody, 0), aOut);
-            }
-            else if (iCmd == SocketCommand.CTG_RequestTollgateAward)
-            {
-                tWorld.f_TollgateAward(m_Account, Int(aBody, 0), Int(aBody, 1), aOut);
-            }
-            else if (iCmd == SocketCommand.GTC_RequestUpgradeNpc)
-            {
-                tWorld.f_UpgradeNpc(m_Account, Int(aBody, 0), UseGoods(aBody), aOut);
-            }
-            else if (iCmd == SocketCommand.GTC_RequestEvolutionNpc)
-            {
-                tWorld.f_EvolveNpc(m_Account, Int(aBody, 0), UseGoods(aBody), aOut);
-            }
-            else if (iCmd == SocketCommand.CTG_RequestCommitPay)
-            {
-                tWorld.f_CommitPay(m_Account, Int(aBody, 0), aOut);
+                tWorld.m_aHandler[iCmd](m_Account, aBody, aOut);
             }
             else
             {
@@ -194,15 +154,20 @@ namespace StandInServer
         // 聊天服: c2c_EnterChatSvr 校验 GTC_NotifyChatAddress 发出的校验串
         void OnChat(int iCmd, byte[] aBody, List<Packet> aOut)
         {
+            GameWorld tWorld = m_Server.m_World;
             m_Server.f_Log("chat <- " + iCmd + " (" + aBody.Length + ")");
             if (iCmd != SocketCommand.c2c_EnterChatSvr)
             {
+                if (m_Account != null && tWorld.m_aChatHandler.ContainsKey(iCmd))
+                {
+                    tWorld.m_aChatHandler[iCmd](m_Account, aBody, aOut);
+                }
                 return;
             }
-            sLoginChatSvr tReq = Read<sLoginChatSvr>(aBody);
+            sLoginChatSvr tReq = GameWorld.f_Read<sLoginChatSvr>(aBody);
             stEnterChatSvrRelt tRet = new stEnterChatSvrRelt();
             tRet.iUserId = tReq.m_iUserId;
-            Account tAccount = m_Server.m_World.f_GetAccount(tReq.m_iUserId);
+            Account tAccount = tWorld.f_GetAccount(tReq.m_iUserId);
             tRet.iResult = tAccount != null && tAccount.m_strChatCheck == tReq.m_strCheckString ? 0 : 1;
             if (tRet.iResult == 0)
             {
