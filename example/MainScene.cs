@@ -44,6 +44,19 @@ static partial class Scenes
         return string.Join(",", a);
     }
 
+    // 面板 strView 的组 m_Grp (场景里先隐藏) 与组里的标签 (以字段命名); 返回这些字段的值
+    static string[] GrpLabels(string strView, params string[] aField)
+    {
+        Off(strView + "/m_Grp");
+        string[] a = new string[aField.Length];
+        for (int i = 0; i < aField.Length; i++)
+        {
+            O(strView + "/m_Grp/" + aField[i], typeof(UILabel));
+            a[i] = aField[i] + "=" + strView + "/m_Grp/" + aField[i];
+        }
+        return a;
+    }
+
     // 两个材料格 Need1, Need2: 按钮, 图标, 图标上的数量
     static void NeedSlots(string strView)
     {
@@ -220,8 +233,14 @@ static partial class Scenes
             Off(SPM + "/gonghuiMain/List/" + i, typeof(GonghuiPrefCache));
         Off(SPM + "/minglunMain", typeof(MinglunMain));
         O(SPM + "/minglunMain/m_MinglunPanel", typeof(MinglunBehaviour));
-        Off(SPM + "/shopMain", typeof(ShopMain));
-        O(SPM + "/shopMain/m_ShopPanel", typeof(ShopPanel));
+        // 商店: 钻石与功勋各在自己的框里, 4 个商品格 (整格是购买按钮)
+        string strShop = SPM + "/shopMain/m_ShopPanel/m_UIScrollView/";
+        F(Off(SPM + "/shopMain", typeof(ShopMain)), "m_diamond=" + SPM + "/shopMain/Diamond/Label", "m_honor=" + SPM + "/shopMain/Honor/Label");
+        O(SPM + "/shopMain/Diamond/Label", typeof(UILabel));
+        O(SPM + "/shopMain/Honor/Label", typeof(UILabel));
+        F(O(SPM + "/shopMain/m_ShopPanel", typeof(ShopPanel)), "m_PrefCaches=" + Paths(strShop, 4, "", 0));
+        for (int i = 0; i < 4; i++)
+            F(O(strShop + i, typeof(UISprite), typeof(BoxCollider), typeof(ShopPrefCache)), "m_BuyItemGO=" + strShop + i);
         Off(SPM + "/m_FriendMain", typeof(FriendMain));
         O(SPM + "/m_FriendMain/m_FriendPanel", typeof(FriendPanel));
 
@@ -229,9 +248,17 @@ static partial class Scenes
         F(O(APPOIN, typeof(UIOpenAppoinUI)), "m_PassHuodong=" + PASS + "/m_RootController/World/Btn_Huodong");
         Off(APPOIN + "/m_PayPanel", typeof(PayPanel));
         O(APPOIN + "/m_PayPanel/BG");
-        O(APPOIN + "/m_PayPanel/m_VIPLvInfoView", typeof(VIPLvInfoView));
-        Off(APPOIN + "/m_LianjinPanel", typeof(LianjinPanel));
-        Off(APPOIN + "/m_HuolihuPanel", typeof(HuolihuPanel));
+        string strVip = APPOIN + "/m_PayPanel/m_VIPLvInfoView";
+        F(O(strVip, typeof(VIPLvInfoView)), "m_LeftVipDes=" + strVip + "/Left/Label", "m_RightVipDes=" + strVip + "/Right/Label");
+        O(strVip + "/Left/Label", typeof(UILabel));     // 翻页按钮上的字
+        O(strVip + "/Right/Label", typeof(UILabel));
+        F(O(APPOIN + "/m_PayPanel/m_RechargeDiamond", typeof(RechargeDiamond)), "m_PayPrefab=" + APPOIN + "/m_PayPanel/Prefabs/Pay");
+        Off(APPOIN + "/m_PayPanel/Prefabs");     // 充值项的预制 (资源, 不在界面上)
+        O(APPOIN + "/m_PayPanel/Prefabs/Pay", typeof(UISprite), typeof(BoxCollider), typeof(PayPrefCache));
+        O(APPOIN + "/m_LianjinPanel", typeof(LianjinPanel));
+        F(O(APPOIN + "/m_LianjinPanel/m_LianjinView", typeof(LianjinView)), GrpLabels(APPOIN + "/m_LianjinPanel/m_LianjinView", "m_CountLabel", "m_NeedDiamondLabel", "m_AddCoinLabel"));
+        O(APPOIN + "/m_HuolihuPanel", typeof(HuolihuPanel));
+        F(O(APPOIN + "/m_HuolihuPanel/m_Huolihu", typeof(HuolihuView)), GrpLabels(APPOIN + "/m_HuolihuPanel/m_Huolihu", "m_CountLabel", "m_NeedDiamondLabel", "m_WarningLabel"));
         string strWorld = PASS + "/m_RootController/World", strPage = PASS + "/m_RootController/Page";
         F(O(PASS, typeof(ChoosePassMain)), "m_WorldMapSwitch=" + strWorld, "m_CurPowerLabel=" + strWorld + "/Power",
             "m_WorldBtnGRP=" + strWorld + "/Btns", "m_PassPageSwitch=" + strPage, "m_mapMarkParent=" + strPage + "/Marks",
@@ -251,6 +278,16 @@ static partial class Scenes
         Off(PASS + "/m_HelpFriend", typeof(HelpFriend));
         Off(PASS + "/m_StateDetailUI", typeof(StateDetailUI));
         Off(APPOIN + "/m_ChoujiangMain", typeof(ChoujiangMain));
+        Off(APPOIN + "/m_ChoujiangMain/m_ChoujiangResultShow", typeof(ChoujiangResultShow));
+
+        // 签到: 本月的 3 个签到格在面板里
+        string strSign = SPM + "/m_QiandaoPanel/m_QiandaoUIPanel/";
+        F(O(SPM + "/m_QiandaoPanel", typeof(QiandaoPanel)), "m_QiandaoPrefList=" + Paths(strSign, 3, "", 0), "m_CountLabel=" + strSign + "Count");
+        Off(SPM + "/m_QiandaoPanel/m_GRP");
+        Off(SPM + "/m_QiandaoPanel/m_QiandaoUIPanel", typeof(UIPanel));
+        O(strSign + "Count", typeof(UILabel));
+        for (int i = 0; i < 3; i++)
+            O(strSign + i, typeof(UISprite), typeof(BoxCollider), typeof(QiandaoPrefCache));
 
         // 升级动画 (界面上播放的角色动画在 UI2DSprite 上), 界面动画, 确认框与提示框 (飘字与飞图标是模板), 翻页箭头与拖动区
         F(O(SPM + "/m_LevelUpAnimMain", typeof(UIPanel), typeof(LevelUpAnimMain)), "mAlpha=0", "m_UIPanel=" + SPM + "/m_LevelUpAnimMain", "m_fSpeed=100");
@@ -260,6 +297,7 @@ static partial class Scenes
         Off(SPM + "/m_ShowResultInfo", typeof(ShowResultInfo));
         Off(SPM + "/m_ShowResultGo2Panel", typeof(ShowResultGo2Panel));
         Off(SPM + "/m_ShowResultItemInfo", typeof(ShowResultItemInfo));
+        O(SPM + "/m_ShowResultItemInfo/m_GetItemIconPref/Count_Label", typeof(UILabel));
         Off(SPM + "/m_ShowItemInfo", typeof(ShowItemInfo));
         F(Off(SPM + "/m_ShowTextAnim", typeof(UILabel), typeof(ShowTextAnim)), "m_ShowLabel=" + SPM + "/m_ShowTextAnim");
         Off(SPM + "/m_IconAnimSp", typeof(UISprite));

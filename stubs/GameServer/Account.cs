@@ -23,6 +23,11 @@ namespace StandInServer
         public int m_iVipLv;
         public int m_iVipExp;
         public int m_iSignIndex;
+        public int m_iExploit;              // 功勋 (荣誉兑换的货币)
+        public int m_iEnergyTimes;          // 今天买体力, 炼金, 扩充背包的次数
+        public int m_iGoldTimes;
+        public int m_iBagExpandTimes;
+        public int m_iDay;                  // 这些次数和签到所属的日子 (UTC 天数)
         public int m_iStudyStep;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
@@ -32,6 +37,8 @@ namespace StandInServer
         public List<sFormationDataNode> m_aFormation = new List<sFormationDataNode>();
         public List<sTollgate> m_aTollgate = new List<sTollgate>();
         public List<int> m_aPaid = new List<int>();     // 测试通过 GameServer.f_MarkPaid 标为已付款的 PaySC Id
+        public Dictionary<int, int> m_aPayNum = new Dictionary<int, int>();    // 付过款的 PaySC Id -> 次数
+        public List<int> m_aHonorShop = new List<int>();  // 荣誉兑换当前列出的 ShopSC Id
         public Session m_Session;                        // 当前在线的连接
     }
 }

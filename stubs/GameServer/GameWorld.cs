@@ -133,6 +133,7 @@ namespace StandInServer
             a.m_iBuildLimit = tLv.f_Int(aLv, "BuildLimit");
             a.m_iStudyStep = -99;   // NoobSC 没有引导步骤: 新手引导已完成
             a.m_iSignIndex = int.Parse(m_Sc["SignInSC"].m_aRows[0][0]);
+            a.m_iDay = f_Now() / 86400;
             a.m_strChatCheck = m_Random.Next(1000000, 9999999).ToString();
             ScTable tMap = m_Sc["MapSC"];
             a.m_iMapId = int.Parse(m_Sc["StateSC"].f_Where("Race", 0).Find(p => tMap.f_Where("iStateId", int.Parse(p[0])).Count > 0)[0]);
@@ -628,6 +629,7 @@ namespace StandInServer
                 return;
             }
             a.m_iDiamond += tPay.f_Int(aPay, "GetDiamonds");
+            a.m_aPayNum[iPayId] = a.m_aPayNum.GetValueOrDefault(iPayId) + 1;
             a.m_iVipExp += tPay.f_Int(aPay, "Cost");
             PushRole(aPush, eChangeRoleDataType.eDiamond, a.m_iDiamond);
             PushRole(aPush, eChangeRoleDataType.eVipExp, a.m_iVipExp);
@@ -652,6 +654,7 @@ namespace StandInServer
         public List<Packet> f_LoginData(Account a)
         {
             List<Packet> aData = new List<Packet>();
+            NewDay(a);
             CMsg_GTC_AccountLoginRelt tRole = new CMsg_GTC_AccountLoginRelt();
             tRole.m_sMainInfo.m_nRoleGUID = a.m_iUserId;
             tRole.m_sMainInfo.m_szRoleName = a.m_strRoleName;
@@ -672,6 +675,11 @@ namespace StandInServer
             tRole.m_sSubInfo.m_iStudyStep = a.m_iStudyStep;
             tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
             tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
+            tRole.m_sSubInfo.m_nExploitNum = a.m_iExploit;
+            tRole.m_sSubInfo.m_nEnergyTimes = a.m_iEnergyTimes;
+            tRole.m_sSubInfo.m_nGoldTimes = a.m_iGoldTimes;
+            tRole.m_sSubInfo.m_nBagExpandTimes = a.m_iBagExpandTimes;
+            tRole.m_sSubInfo.m_nCanGainGold = ShopEffect(SHOP_GOLD);
             aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(a.m_aItem.ConvertAll(t => (SockBaseDT)ItemNode(0, t, 0)).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(a.m_aNpc.ConvertAll(t => (SockBaseDT)NpcNode(0, t)).ToArray())));
@@ -733,12 +741,12 @@ namespace StandInServer
         }
 
         // [iData1][个数][个数 x 结构]
-        public static byte[] f_Int2(int iData1, List<basicNode2> aData)
+        public static byte[] f_Int2<T>(int iData1, List<T> aData) where T : SockBaseDT
         {
             CreateSocketBuf cBuf = new CreateSocketBuf();
             cBuf.f_Add(iData1);
             cBuf.f_Add(aData.Count);
-            foreach (basicNode2 t in aData)
+            foreach (T t in aData)
             {
                 cBuf.f_Add(t);
             }
