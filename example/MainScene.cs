@@ -209,10 +209,14 @@ static partial class Scenes
         O(strDev + "/m_BuildDevelopView/m_BtnEvent", BUTTON);
         O(strDev + "/m_buildDevAnim", typeof(BuildDevelopAnim));
 
-        // 合成, 公会 (列表的 10 行), 任务, 商店, 好友
+        // 合成 (配方列表的 10 格, 整格是按钮; 详情页的 2 个材料格), 公会 (列表的 10 行), 任务, 商店, 好友
+        string strSyn = SPM + "/m_SynthesisMain/m_SynthesisPanel", strSynDetail = SPM + "/m_SynthesisMain/m_SynthesisDetail";
         Off(SPM + "/m_SynthesisMain", typeof(SynthesisMain));
-        O(SPM + "/m_SynthesisMain/m_SynthesisPanel", typeof(SynthesisPanel));
-        O(SPM + "/m_SynthesisMain/m_SynthesisPanel/scDetail", typeof(SynthesisDetail));
+        F(O(strSyn, typeof(SynthesisPanel)), "m_PrefCaches=" + Paths(strSyn + "/", 10, "", 0));
+        for (int i = 0; i < 10; i++)
+            F(Off(strSyn + "/" + i, typeof(UISprite), typeof(BoxCollider), typeof(SynthesisPrefCache)), "m_BtnComp=" + strSyn + "/" + i);
+        F(O(strSynDetail, typeof(SynthesisDetail)), "items=" + Paths(strSynDetail + "/Need", 2, "/Icon"), "itemBGs=" + Paths(strSynDetail + "/Need", 2));
+        NeedSlots(strSynDetail);
         F(Off(SPM + "/gonghuiMain", typeof(GonghuiMain)), "tUIScrollView=" + SPM + "/gonghuiMain/List",
             "m_gonghuiItems=" + Paths(SPM + "/gonghuiMain/List/", 10, "", 0));
         O(SPM + "/gonghuiMain/List", typeof(UIPanel), typeof(UIScrollView));

@@ -38,7 +38,7 @@ namespace StandInServer
     {
         public const int MAP_PLOT = 4;      // MapSC.iType (EM_MapFreePosType.BUILD_RAND): 主城的建筑位, strData1 是新玩家在这里的 BuildSC Id (0 空地)
         public const int GIFT_DROP = 1;     // 新帐号得到的 DropOutSC 奖励
-        public const int FORMATION_NUM = 3; // 每个帐号的阵型数
+        public const int FORMATION_NUM = 5; // 每个帐号的阵型数 (出战界面切换 5 支队伍)
 
         public readonly ScTables m_Sc;
         public readonly object m_Lock = new object();
