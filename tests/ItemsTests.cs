@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using StandInServer;
 using UnityEngine;
 using Xunit;
@@ -27,7 +26,7 @@ public class ItemsTests : IDisposable
         Call("HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
     }
 
-    // 背包的第 i 格是 GoodsSC Id 为 iGoodsId 的物品
+    // 点背包里 GoodsSC Id 为 iGoodsId 的那一格
     static void Pick(int iGoodsId)
     {
         ItemManager tItems = SettingPanelMain.instance.m_ItemMain.m_ItemManager;
