@@ -85,12 +85,21 @@ static partial class Scenes
         F(O(SPM + "/WorldMain/Energy", typeof(UILabel), typeof(EnergyMsgListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Energy");
 
         // 基地地图: 主控, 主摄像机, 建筑命令菜单, 建造菜单 (按钮名为建筑种类), 寻路
-        O("GameMain", typeof(GameMain));
+        F(O("GameMain", typeof(GameMain)), "m_ChangeRoleName=GameMain/m_Prefabs/ChangeRoleName");
         O("GameMain/m_MainCamera", typeof(Camera), typeof(CamFadeInOut)).tag = "MainCamera";
         O("GameMain/m_BuildCmd");
         O("GameMain/m_BuildMenu/2", BUTTON);
         O("GameMain/m_BuildMenu/3", BUTTON);
         O("PathManager", typeof(PathManagerComponent));
+
+        // 改名界面的预制 (在隐藏的 m_Prefabs 下): 名字输入框, 随机名字与确定按钮 (按钮消息的方法名)
+        string strRename = "GameMain/m_Prefabs/ChangeRoleName";
+        Off("GameMain/m_Prefabs");
+        F(O(strRename, typeof(ChangeRoleName)), "m_name=" + strRename + "/m_name");
+        O(strRename + "/m_name", typeof(UIInput));
+        F(O(strRename + "/Btn_Random", typeof(UISprite), typeof(BoxCollider), typeof(PlayerNameRandom), typeof(UIButtonMessage)),
+            "m_name=" + strRename + "/m_name", "target=" + strRename + "/Btn_Random", "functionName=Onclick");
+        F(O(strRename + "/Btn_OK", typeof(UISprite), typeof(BoxCollider), typeof(UIButtonMessage)), "target=" + strRename, "functionName=f_Confirm");
 
         // 英雄列表 (英雄页与选英雄出战共用; 显隐靠面板的 alpha): 10 个列表项
         F(O(HERO_LIST, typeof(UIPanel), typeof(UIScrollView)), "mAlpha=0");

@@ -1134,7 +1134,7 @@ public class BuildPool:BasePool
          tScrBuild.f_ChangeMapBuildId(iMapBuildId);
          tScrBuild.m_hBuild.f_MovingBuildReflush();
          oFreePos.transform.position = iPos;
-         oFreePos.name = "" + iSouteBuildId; //赋一个新名字
+         oFreePos.GetComponent<Build>().f_GetBuildInfor().f_ChangeMapBuildId(iSouteBuildId); //赋一个新名字
          ccSQLTools.GetInstance().f_SaveBuileInfor(tScrBuild);
 
 

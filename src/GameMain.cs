@@ -59,11 +59,12 @@ public class GameMain : MonoBehaviour
         PlayerTools.f_UpdateCurBattleTeam();
         SoundPool.GetInstance().f_PlayMusic(2);
 
-        //新玩家先进第一场战斗
+        //新玩家先进第一场战斗, 回来后起名字
         if (PlayerTools.f_CheckAndOpenFirstMovie())
         {
             return;
         }
+        PlayerTools.f_CheckAndChangeRoleName(m_ChangeRoleName);
         if (StaticValue.m_PlayerDT.iStudyStep != -99)
         {
             NoobManager.GetInstance().f_Start();
@@ -175,6 +176,23 @@ public class GameMain : MonoBehaviour
         f_CloseBuildMenu();
         SceneTools.f_SetCurHitHero(null);
         SceneTools.f_SetCurHitBuild(tBuildInfor.m_hBuild);
+    }
+
+    /// <summary>
+    /// 点地图: 选中的建筑的守卫改守这一点 (同 BattleMain.HitMap), 在射程内时记进建筑池
+    /// </summary>
+    public void HitMap(Vector3 Pos)
+    {
+        Build tBuild = StaticValue.m_CurHitBuild;
+        if (tBuild == null)
+        {
+            return;
+        }
+        tBuild.f_ChangeMonsterDefendPos(Pos);
+        if (Vector3.Distance(Pos, tBuild.transform.position) <= tBuild.f_GetBuildInfor().m_BuildDT.Range)
+        {
+            tBuild.f_SaveMonsterDefendPos(Pos);
+        }
     }
 
     public void OpenBuildCmd()

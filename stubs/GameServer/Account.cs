@@ -24,6 +24,8 @@ namespace StandInServer
         public int m_iVipExp;
         public int m_iSignIndex;
         public int m_iStudyStep;
+        public int m_iClientCache1;         // CTG_ChangeRoleClientCache 存的客户端标记, 登陆时在角色数据里发回
+        public int m_iClientCache2;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
         public List<sItem> m_aItem = new List<sItem>();

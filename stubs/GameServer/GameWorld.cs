@@ -144,29 +144,7 @@ namespace StandInServer
                 {
                     continue;
                 }
-                sBuild tBuild = new sBuild();
-                tBuild.m_id = m_iNextKey++;
-                tBuild.m_owner_id = a.m_iUserId;
-                tBuild.m_template_id = int.Parse(aBuild[0]);
-                tBuild.m_iMapBuildId = tMap.f_Int(aMap, "iMapBuildId");
-                tBuild.m_build_lv = tBuildSC.f_Int(aBuild, "BuildLV");
-                tBuild.m_create_time = f_Now();
-                tBuild.m_last_time = tBuild.m_create_time;
-                // BuildSC.NpcID 中 "0;0;0;NpcIndex" 的怪物随建筑而来 (BuildPool.CreateFristMonster 同样读它)
-                foreach (string strNpc in tBuildSC.f_Str(aBuild, "NpcID").Split('#'))
-                {
-                    string[] aNpc = strNpc.Split(';');
-                    if (aNpc.Length == 4 && aNpc[0] == "0" && aNpc[1] == "0" && aNpc[2] == "0")
-                    {
-                        int iTemplate = m_Sc["NpcIndexSC"].f_Int(m_Sc["NpcIndexSC"].f_Get(int.Parse(aNpc[3])), "StartLvIndex");
-                        sNpc tNpc = NewNpc(a, iTemplate, 1, tBuild.m_id);
-                        if (tBuild.m_current_monster == 0)
-                        {
-                            tBuild.m_current_monster = tNpc.m_id;
-                        }
-                    }
-                }
-                a.m_aBuild.Add(tBuild);
+                NewBuild(a, aBuild, new sBuild { m_iMapBuildId = tMap.f_Int(aMap, "iMapBuildId") });
             }
 
             f_GiveDrop(a, GIFT_DROP, null);
@@ -672,6 +650,8 @@ namespace StandInServer
             tRole.m_sSubInfo.m_iStudyStep = a.m_iStudyStep;
             tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
             tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
+            tRole.m_sSubInfo.m_nClientCache1 = a.m_iClientCache1;
+            tRole.m_sSubInfo.m_nClientCache2 = a.m_iClientCache2;
             aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(a.m_aItem.ConvertAll(t => (SockBaseDT)ItemNode(0, t, 0)).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(a.m_aNpc.ConvertAll(t => (SockBaseDT)NpcNode(0, t)).ToArray())));

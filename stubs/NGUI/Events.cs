@@ -97,3 +97,15 @@ public class UICamera : MonoBehaviour
         if (cam != null) currentCamera = cam;
     }
 }
+
+// a button that sends the message named in the inspector (functionName) to its target on a tap
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    void OnClick()
+    {
+        if (enabled) target.SendMessage(functionName, gameObject);
+    }
+}
