@@ -156,11 +156,11 @@ public class HomeJobsTests : IDisposable
         Assert.Equal("TagWaitBuild", GameObject.Find("Map/2").tag);
     }
 
-    // 等级 2 的玩家: 建筑可升到 2 级, 花 GoldCost (LV*100) 金币
+    // 等级 1 的玩家的建筑可升到 2 级 (PlayerLvSC.BuildLVLimit), 花 GoldCost (LV*100) 金币
     [Fact]
     public void ABuildingLevelsUpForItsGold()
     {
-        m_Game.LogIn(tChange: a => { Nest(a); a.m_iLv = 2; });
+        m_Game.LogIn(tChange: Nest);
         Run("click Map/2");
         Call("GameMain f_BtnOpenBuildMain");
         Call("BuildMain f_OpenBuildLevelUpPanel SettingPanelMain/m_BuildMain/m_UIOnClick");
@@ -176,7 +176,7 @@ public class HomeJobsTests : IDisposable
     [Fact]
     public void ALevelUpWithTooLittleGoldShowsTheGoldHint()
     {
-        m_Game.LogIn(tChange: a => { Nest(a); a.m_iLv = 2; a.m_iMoney = 100; });
+        m_Game.LogIn(tChange: a => { Nest(a); a.m_iMoney = 100; });
         Run("click Map/2");
         Call("GameMain f_BtnOpenBuildMain");
         Call("BuildMain f_OpenBuildLevelUpPanel SettingPanelMain/m_BuildMain/m_UIOnClick");
