@@ -50,6 +50,16 @@ public class SettingPanelMain : FLEventDispatcherMono
     void Awake()
     {
         instance = this;
+        glo_Main.GetInstance().m_UIMessagePool.f_AddListener(UIMessageDef.GLO_UI_GETNEWNPC, OnGetNewNpc, this);
+    }
+
+    /// <summary>
+    /// 得到新英雄: 提示它的名字, 关掉提示后通知等着的界面 (抽奖结果)
+    /// </summary>
+    void OnGetNewNpc(object data)
+    {
+        f_ShowResult("获得新英雄: " + ((GameNpcDT)data).strName,
+            o => glo_Main.GetInstance().m_UIMessagePool.f_Broadcast(UIMessageDef.GLO_UI_GETNEWNPC_CALLBACK));
     }
 
     #region 主界面

@@ -260,6 +260,27 @@ public class ShopTests : IDisposable
         Assert.All(Server().m_aItem, p => Assert.Equal(p.m_num, StaticValue.m_GoodsPool.f_GetHaveNum(p.m_template_id)));
     }
 
+    // 抽到英雄卡: 新英雄的提示框出来, 点确定后结果页才给出确定按钮
+    [Fact]
+    public void ALotteryHeroIsShownAsANewHeroBeforeTheResultEnds()
+    {
+        m_Game.LogIn(tChange: a => a.m_iDiamond = 5000);
+        Run("click SettingPanelMain/m_MainPage/Btn_Choujiang");
+        string strShow = APPOIN + "/m_ChoujiangMain/m_ChoujiangResultShow";
+        while (true)
+        {
+            Call("ChoujiangMain Lottery");
+            StepUntil(() => GameObject.Find(strShow + "/m_BtnOK") != null || GameObject.Find("SettingPanelMain/m_ShowResultInfo/m_BtnOK") != null);
+            if (GameObject.Find(strShow + "/m_BtnOK") == null)
+                break;
+            Call("ChoujiangResultShow f_CloseThis");
+        }
+        Assert.Equal("获得新英雄: 魔王", ResultInfo());
+        Assert.Null(GameObject.Find(strShow + "/m_BtnOK"));
+        Call("ShowResultInfo SureBtnClick");
+        StepUntil(() => GameObject.Find(strShow + "/m_BtnOK") != null);
+    }
+
     [Fact]
     public void SigningInGivesTodaysRewardOnce()
     {
