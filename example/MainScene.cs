@@ -218,8 +218,21 @@ static partial class Scenes
         O(SPM + "/gonghuiMain/List", typeof(UIPanel), typeof(UIScrollView));
         for (int i = 0; i < 10; i++)
             Off(SPM + "/gonghuiMain/List/" + i, typeof(GonghuiPrefCache));
+        // 任务: 10 行 (以序号命名, 在滚动区里), 每行按钮 (领取/前往/接受) 和 3 个奖励图标 (数量标签)
+        string strTask = SPM + "/minglunMain/m_UIScrollView/";
         Off(SPM + "/minglunMain", typeof(MinglunMain));
-        O(SPM + "/minglunMain/m_MinglunPanel", typeof(MinglunBehaviour));
+        F(O(SPM + "/minglunMain/m_MinglunPanel", typeof(MinglunBehaviour)), "m_PrefCaches=" + Paths(strTask, 10, "", 0));
+        O(SPM + "/minglunMain/m_UIScrollView", typeof(UIPanel), typeof(UIScrollView));
+        for (int i = 0; i < 10; i++)
+        {
+            F(Off(strTask + i, typeof(MinglunPrefCache)), "m_ItemIconSps=" + Paths(strTask + i + "/Item", 3));
+            O(strTask + i + "/m_BtnEvent", typeof(UISprite), typeof(BoxCollider), typeof(UIButton));
+            for (int j = 1; j <= 3; j++)
+            {
+                O(strTask + i + "/Item" + j, typeof(UISprite));
+                O(strTask + i + "/Item" + j + "/Count_Label", typeof(UILabel));
+            }
+        }
         Off(SPM + "/shopMain", typeof(ShopMain));
         O(SPM + "/shopMain/m_ShopPanel", typeof(ShopPanel));
         Off(SPM + "/m_FriendMain", typeof(FriendMain));
@@ -265,6 +278,22 @@ static partial class Scenes
         Off(SPM + "/m_IconAnimSp", typeof(UISprite));
         Off(SPM + "/m_ArrowGRP");
         Off(SPM + "/m_DragDomain", typeof(UIDragScrollView));
+
+        // 玩家信息 (签名的输入框在编辑组里), 系统设置 (攻略页的文字), 弱引导 (面板里它的对话框), 获得物品框的图标模板 (数量标签)
+        string strPlayer = SPM + "/m_PlayerInfo/m_PlayerInfoView";
+        Off(SPM + "/m_PlayerInfo", typeof(PlayerInfo));
+        F(O(strPlayer, typeof(PlayerInfoView)), "m_Input=" + strPlayer + "/m_PlayerSignGRP/m_Input");
+        Off(strPlayer + "/m_PlayerSignGRP");
+        O(strPlayer + "/m_PlayerSignGRP/m_Input", typeof(UIInput));
+        Off(SPM + "/m_SystemSetting", typeof(SystemSettingController));
+        Off(SPM + "/m_SystemSetting/m_TextGRP");
+        F(O(SPM + "/m_SystemSetting/m_TextGRP/Label", typeof(UILabel)), "text=攻略: 造建筑, 召唤怪物守城; 编好出战队伍去打关卡, 赢了得经验升级, 升级开放新功能");
+        string strWeak = SPM + "/m_WeakManager/m_UIPanel/m_WeakController";
+        F(O(SPM + "/m_WeakManager", typeof(WeakManager)), "m_WeakController=" + strWeak);
+        F(O(SPM + "/m_WeakManager/m_UIPanel", typeof(UIPanel)), "mAlpha=0");
+        O(strWeak, typeof(WeakController));
+        O(strWeak + "/m_NoobMsg", typeof(NoobMsg));
+        O(SPM + "/m_ShowResultItemInfo/m_GetItemIconPref/Count_Label", typeof(UILabel));
 
         SceneObject[] aScene = s_aScene.ToArray();
         s_aScene = null;

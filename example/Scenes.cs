@@ -1,5 +1,6 @@
 // 场景表: 场景里的根对象与它们身上的组件 (场景文件是引擎资源, 这里是唯一的场景内容).
 // 序列化引用没有写出的, 由 Unity 替身按字段名补上空白子对象. 代码复制的角色/建筑等预制由 glo_Main 搭出.
+using System.Collections.Generic;
 using SimpleAI.Navigation;
 using UnityEngine;
 
@@ -9,13 +10,15 @@ static partial class Scenes
 
     public static void f_Register()
     {
-        // 第一个场景: 全局主控 (音效, 屏蔽词, 新手引导), 加载页, 登陆界面
-        Host.RegisterScene(FIRST_SCENE,
-            new SceneObject("glo_Main", typeof(glo_Main), typeof(SoundPool), typeof(Pingbici)),
-            new SceneObject("glo_Main/Noob_Manager", typeof(NoobManager)),
-            new SceneObject("glo_Main/Noob_Manager/NoobController", typeof(NoobController)),
-            new SceneObject("LoadingPage", typeof(LoadingPage)),
-            new SceneObject("LoginPanel", typeof(LoginPanel)));
+        // 第一个场景: 全局主控 (音效, 屏蔽词表 Resources/屏蔽词.txt, 新手引导, 升级提示), 加载页, 登陆界面
+        s_aScene = new List<SceneObject>();
+        F(O("glo_Main", typeof(glo_Main), typeof(SoundPool), typeof(Pingbici)), "m_TextAsset=屏蔽词");
+        O("glo_Main/Noob_Manager", typeof(NoobManager));
+        O("glo_Main/Noob_Manager/NoobController", typeof(NoobController));
+        LevelUpPanel();
+        O("LoadingPage", typeof(LoadingPage));
+        O("LoginPanel", typeof(LoginPanel));
+        Host.RegisterScene(FIRST_SCENE, s_aScene.ToArray());
 
         // 主场景 "MianScene": 基地地图 (GameMain) 与界面 (SettingPanelMain 和它的各个面板)
         Host.RegisterScene("MianScene", MainScene());
@@ -62,6 +65,26 @@ static partial class Scenes
             new SceneObject("RandPath/RP_1") { position = new Vector3(16, 0, 10) },
             new SceneObject("RandPath/RP_2") { position = new Vector3(22, 0, 10) },
             new SceneObject("PathGridWithObstacles", typeof(PathGridComponent)));
+    }
+
+    // 升级提示 (在不销毁的 glo_Main 下: 赢关卡升级时还在战斗场景): 面板里旧/新等级, 体力, 携带点, 新功能, 3 行 (各自的行物体) 新上限
+    static void LevelUpPanel()
+    {
+        const string LV = "glo_Main/PlayerLevelUp", P = LV + "/m_UIPanel";
+        SceneObject tLevelUp = O(LV, typeof(PlayerLevelUp));
+        Off(P, typeof(UIPanel));
+        List<string> aField = new List<string> { "m_OldBackUpLabels=" + Paths(P + "/Up", 3, "/Old"), "m_CurBackUpLabels=" + Paths(P + "/Up", 3, "/Cur") };
+        foreach (string strLabel in new[] { "m_OldLevelLabel", "m_CurLevelLabel", "m_OldEnergyRecoverLabel", "m_CurEnergyRecoverLabel", "m_OldCarryPointLabel", "m_CurCarryPointLabel", "m_NewStateLabel" })
+        {
+            O(P + "/" + strLabel, typeof(UILabel));
+            aField.Add(strLabel + "=" + P + "/" + strLabel);
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            O(P + "/Up" + i + "/Old", typeof(UILabel));
+            O(P + "/Up" + i + "/Cur", typeof(UILabel));
+        }
+        F(tLevelUp, aField.ToArray());
     }
 
     static SceneObject[] Map(params SceneObject[] aMore)

@@ -16,6 +16,7 @@ public class GameSet
     {
         StaticValue.m_isPlayMusic = PlayerPrefs.GetString("PlayMusic") != "0";
         StaticValue.m_isPlaySound = PlayerPrefs.GetString("PlaySound") != "0";
+        StaticValue.m_isPlayEffect = PlayerPrefs.GetString("PlayEffect") != "0";
 
         // 服务器记下的引导标记
         int iCache = StaticValue.m_PlayerDT.m_nClientCache2;
@@ -29,12 +30,13 @@ public class GameSet
     }
 
     /// <summary>
-    /// 保存设置 (背景音乐, 音效)
+    /// 保存设置 (背景音乐, 音效, 特效)
     /// </summary>
     public static void f_SaveGameSet()
     {
         PlayerPrefs.SetString("PlayMusic", StaticValue.m_isPlayMusic ? "1" : "0");
         PlayerPrefs.SetString("PlaySound", StaticValue.m_isPlaySound ? "1" : "0");
+        PlayerPrefs.SetString("PlayEffect", StaticValue.m_isPlayEffect ? "1" : "0");
     }
 
     /// <summary>

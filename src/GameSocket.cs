@@ -2286,9 +2286,9 @@ public class GameSocket
     {
         if (CallBack_TaskAward != null)
         {
+            StaticValue.m_TaskPool.f_DelTask(m_iTaskAwardSCId);
             CallBack_TaskAward(0, iNum, aData);
             CallBack_TaskAward = null;
-            StaticValue.m_TaskPool.f_DelTask(m_iTaskAwardSCId);
         }
     }
     #endregion

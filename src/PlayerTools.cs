@@ -250,6 +250,7 @@ public class PlayerTools
             case eChangeRoleDataType.eLevel:
                 nOldLv = StaticValue.m_PlayerDT.m_iLv;
                 StaticValue.m_PlayerDT.m_iLv = nValues;
+                f_UpdateLevel();
                 glo_Main.GetInstance().m_UIMessagePool.f_Broadcast(UIMessageDef.GLO_UI_PLAYLEVELUP, nOldLv + "#" + nValues);
                 break;
             case eChangeRoleDataType.eDiamond:

@@ -177,11 +177,13 @@ public class SceneTools
     public static void f_ControlEffect_Open()
     {
         StaticValue.m_isPlayEffect = true;
+        GameSet.f_SaveGameSet();
     }
 
     public static void f_ControlEffect_Close()
     {
         StaticValue.m_isPlayEffect = false;
+        GameSet.f_SaveGameSet();
     }
     #endregion
 }

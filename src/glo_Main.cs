@@ -31,6 +31,7 @@ public class glo_Main : MonoBehaviour
         m_GameMessagePool = new ccMessagePool();
         m_UIMessagePool = new ccMessagePool();
         m_Http = new HttpTools();
+        UICamera.onClick = OnNGUIClick;
     }
 
     void Start()
@@ -50,6 +51,15 @@ public class glo_Main : MonoBehaviour
     {
         if (_Instance == this)
             _Instance = null;
+    }
+
+    /// <summary>
+    /// 点到的 NGUI 物体告诉新手引导和弱引导 (它们等着被高亮的那个)
+    /// </summary>
+    void OnNGUIClick(GameObject go)
+    {
+        m_UIMessagePool.f_Broadcast(UIMessageDef.NOOB_NGUIEXECUTE, go);
+        m_UIMessagePool.f_Broadcast(UIMessageDef.WEAK_NGUIEXECUTE, go);
     }
 
     public void f_StartCoroutine(IEnumerator routine)

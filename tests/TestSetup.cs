@@ -16,11 +16,6 @@ class TestGame : IDisposable
 
     public TestGame()
     {
-        Host.Reset();
-        // 游戏连接的单例记着登陆后各块数据是否已收到: 重新建
-        typeof(GameSocket).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        StaticValue.m_PlayerDT = new PlayerDT();
-        StaticValue.m_iAutoAI = 0;
         m_Server.Start(0, 0, 0);
         Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1:" + m_Server.m_iGamePort);
         Environment.SetEnvironmentVariable("GLO_HTTP_SERVER_IP", "127.0.0.1:" + m_Server.m_iHttpPort);
@@ -32,6 +27,17 @@ class TestGame : IDisposable
             Directory.CreateDirectory(Path.GetDirectoryName(strTo));
             File.Copy(strFile, strTo);
         }
+        Restart();
+    }
+
+    // 重新开始客户端 (替身服务器与数据目录不变), 到登陆界面出现
+    public void Restart()
+    {
+        Host.Reset();
+        // 游戏连接的单例记着登陆后各块数据是否已收到: 重新建
+        typeof(GameSocket).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        StaticValue.m_PlayerDT = new PlayerDT();
+        StaticValue.m_iAutoAI = 0;
         Scenes.f_Register();
         Application.LoadLevel(Scenes.FIRST_SCENE);
         Host.Step(0.02f);
@@ -101,13 +107,24 @@ class TestGame : IDisposable
         StepUntil(() => ResultText() == LanguageManager.GetKey("OR_Succeed"));
     }
 
-    // 注册, 改服务器上的帐号 (世界的锁下), 登陆, 等主城地图建好
-    public void LogIn(string strName = "alice", string strPwd = "pw", Action<Account> tChange = null)
+    // 注册, 改服务器上的帐号 (世界的锁下; 不是新玩家时已走完新手引导), 登陆, 等主城地图建好
+    public void LogIn(string strName = "alice", string strPwd = "pw", Action<Account> tChange = null, bool bNewPlayer = false)
     {
         Register(strName, strPwd);
-        if (tChange != null)
-            lock (m_Server.m_World.m_Lock)
-                tChange(m_Server.m_World.f_GetAccount(strName));
+        lock (m_Server.m_World.m_Lock)
+        {
+            Account tAccount = m_Server.m_World.f_GetAccount(strName);
+            if (!bNewPlayer)
+                tAccount.m_iStudyStep = -99;
+            tChange?.Invoke(tAccount);
+        }
+        Enter(strName, strPwd);
+    }
+
+    // 已有的帐号登陆, 等主城地图建好
+    public static void Enter(string strName, string strPwd)
+    {
+        Type(strName, strPwd);
         Run("click LoginPanel/m_BtnLogin");
         StepUntil(() => Application.loadedLevelName == "MianScene" && GameObject.Find("Map") != null);
         Host.Step(0.02f);

@@ -26,11 +26,15 @@ namespace StandInServer
         public int m_iStudyStep;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
+        public string m_strSignature = "";  // 签名 (CTG_ChangeRoleSignature), 登陆时作 m_strSignatur 发回
         public List<sItem> m_aItem = new List<sItem>();
         public List<sNpc> m_aNpc = new List<sNpc>();
         public List<sBuild> m_aBuild = new List<sBuild>();
         public List<sFormationDataNode> m_aFormation = new List<sFormationDataNode>();
         public List<sTollgate> m_aTollgate = new List<sTollgate>();
+        public List<sTask> m_aTask = new List<sTask>();  // 接受了的任务 (m_id 即 TaskSC Id)
+        public List<int> m_aTaskDone = new List<int>();  // 领过奖励的 TaskSC Id
+        public List<int> m_aAnnals = new List<int>();    // 解锁的编年史 (TaskSC.AddAnnals)
         public List<int> m_aPaid = new List<int>();     // 测试通过 GameServer.f_MarkPaid 标为已付款的 PaySC Id
         public Session m_Session;                        // 当前在线的连接
     }

@@ -131,7 +131,7 @@ namespace StandInServer
             a.m_iReviveNum = tLv.f_Int(aLv, "Relive");
             a.m_iItemBagLimit = tLv.f_Int(aLv, "ItemBagLimit");
             a.m_iBuildLimit = tLv.f_Int(aLv, "BuildLimit");
-            a.m_iStudyStep = -99;   // NoobSC 没有引导步骤: 新手引导已完成
+            a.m_iStudyStep = 0;     // 新手引导从 NoobSC 的第 1 段开始
             a.m_iSignIndex = int.Parse(m_Sc["SignInSC"].m_aRows[0][0]);
             a.m_strChatCheck = m_Random.Next(1000000, 9999999).ToString();
             ScTable tMap = m_Sc["MapSC"];
@@ -455,6 +455,7 @@ namespace StandInServer
                 aPush.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(TollgateNode(2, tTollgate))));
             }
             OpenStates(a, tState.f_Str(aState, "AwardStateId"), aPush);
+            TaskProgress(a, eTaskCheckPointType.kPI_TOLLGATE, iStateId, aPush);
             aPush.Add(new Packet(SocketCommand.CTG_DropResult, f_Int2((int)eMsgOperateType.OT_TollgateAward, aDrop)));
         }
 
@@ -648,7 +649,7 @@ namespace StandInServer
             aPush.Add(new Packet(SocketCommand.GTC_ResponseCommitPay, f_One(tRet)));
         }
 
-        // 登陆成功后发的开局数据: 角色, 物品, 英雄/怪物, 建筑, 阵型, 关卡 (都是 node 0 的列表)
+        // 登陆成功后发的开局数据: 角色, 物品, 英雄/怪物, 建筑, 阵型, 关卡, 编年史 (都是 node 0 的列表)
         public List<Packet> f_LoginData(Account a)
         {
             List<Packet> aData = new List<Packet>();
@@ -668,7 +669,7 @@ namespace StandInServer
             tRole.m_sSubInfo.m_nBuildLimit = a.m_iBuildLimit;
             tRole.m_sSubInfo.m_nReviveNum = a.m_iReviveNum;
             tRole.m_sSubInfo.m_nFormationId = a.m_iFormationId;
-            tRole.m_sSubInfo.m_strSignatur = string.Empty;
+            tRole.m_sSubInfo.m_strSignatur = a.m_strSignature;
             tRole.m_sSubInfo.m_iStudyStep = a.m_iStudyStep;
             tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
             tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
@@ -678,6 +679,7 @@ namespace StandInServer
             aData.Add(new Packet(SocketCommand.GTC_BuildData, f_List(a.m_aBuild.ConvertAll(t => (SockBaseDT)new BuildNode { m_build = t }).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_FormationData, f_List(a.m_aFormation.ConvertAll(t => (SockBaseDT)t).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(a.m_aTollgate.ConvertAll(t => (SockBaseDT)TollgateNode(0, t)).ToArray())));
+            aData.Add(new Packet(SocketCommand.GTC_AnnalsData, f_List(a.m_aAnnals.ConvertAll(i => (SockBaseDT)new sAnnalsDataNode { m_annal_id = i }).ToArray())));
             return aData;
         }
 

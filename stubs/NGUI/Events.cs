@@ -90,6 +90,8 @@ public class UICamera : MonoBehaviour
 {
     public static Camera currentCamera;
     public static GameObject selectedObject;
+    public delegate void VoidDelegate(GameObject go);
+    public static VoidDelegate onClick;     // every click, before the object's own OnClick
 
     void Awake()
     {

@@ -51,7 +51,7 @@ namespace UnityEngine
             }
         }
 
-        // what NGUI's camera does on a tap: OnPress(true), OnPress(false), OnClick
+        // what NGUI's camera does on a tap: OnPress(true), OnPress(false), its onClick delegate, OnClick
         static string Click(string path)
         {
             GameObject go = Engine.FindPath(path);
@@ -59,6 +59,7 @@ namespace UnityEngine
             global::UICamera.selectedObject = go;   // NGUI's camera selects what is pressed
             go.SendMessage("OnPress", true);
             go.SendMessage("OnPress", false);
+            global::UICamera.onClick?.Invoke(go);
             go.SendMessage("OnClick");
             return "clicked " + path;
         }
@@ -208,7 +209,7 @@ namespace UnityEngine
         public bool active = true;
         // values the scene holds for the scripts on this object: "field=value"; for an object reference the value is
         // the path of an object of the scene (it, or its component of the field's type), for an array or List the
-        // paths joined by ','
+        // paths joined by ',', for an asset (a TextAsset...) its path under Resources
         public string[] fields;
     }
 }

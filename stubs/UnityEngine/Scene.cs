@@ -123,6 +123,7 @@ namespace UnityEngine
                             f.SetValue(c, t.IsArray ? a : Activator.CreateInstance(t, a));
                         }
                         else if (IsRef(t)) f.SetValue(c, Ref(made[text], t));
+                        else if (typeof(Object).IsAssignableFrom(t)) f.SetValue(c, Resources.Load(text, t));   // an asset: its Resources path
                         else if (t.IsEnum) f.SetValue(c, Enum.Parse(t, text));
                         else f.SetValue(c, Convert.ChangeType(text, t, System.Globalization.CultureInfo.InvariantCulture));
                     }
