@@ -225,7 +225,8 @@ static partial class Scenes
         Off(SPM + "/m_FriendMain", typeof(FriendMain));
         O(SPM + "/m_FriendMain/m_FriendPanel", typeof(FriendPanel));
 
-        // 指定界面: 充值 (VIP 说明翻页在 BG 上拖), 炼金, 活力壶, 关卡页 (世界地图, 种族的关卡图: 每个种族一张, 关卡旗以关卡序号命名; 活动关卡按钮), 抽奖, 活动关卡
+        // 指定界面: 充值 (VIP 说明翻页在 BG 上拖), 炼金, 活力壶, 关卡页 (世界地图, 种族的关卡图: 每个种族一张, 关卡旗以关卡序号命名; 活动关卡按钮
+        // 与它的 3 个活动分类), 协助英雄 (2 个陌生人 + 8 个好友, 以玩家 Id 命名), 抽奖, 活动关卡
         F(O(APPOIN, typeof(UIOpenAppoinUI)), "m_PassHuodong=" + PASS + "/m_RootController/World/Btn_Huodong");
         Off(APPOIN + "/m_PayPanel", typeof(PayPanel));
         O(APPOIN + "/m_PayPanel/BG");
@@ -241,6 +242,8 @@ static partial class Scenes
         O(strWorld + "/Power", typeof(UILabel));
         F(O(strWorld + "/Btn_Huodong", typeof(UISprite), typeof(BoxCollider), typeof(PassHuodong)), "m_CPM=" + PASS);
         Off(strWorld + "/Btn_Huodong/m_PassHudongPanel");
+        for (int i = 0; i < 3; i++)
+            Off(strWorld + "/Btn_Huodong/m_BattleClssObjs[" + i + "]", typeof(ActivityStatePrefCache));
         O(strWorld + "/Btns");
         F(O(strPage, typeof(UIPanel)), "mAlpha=0");
         O(strPage + "/Normal", BUTTON);
@@ -248,7 +251,10 @@ static partial class Scenes
         O(strPage + "/Sel");
         Off(strPage + "/Marks/1", typeof(UITexture));
         O(strPage + "/Marks/1/1", BUTTON);
+        O(strPage + "/Marks/1/2", BUTTON);
         Off(PASS + "/m_HelpFriend", typeof(HelpFriend));
+        for (int i = 0; i < 10; i++)
+            Off(PASS + "/m_HelpFriend/m_PrefCaches[" + i + "]", typeof(HelpFriendPrefCache));
         Off(PASS + "/m_StateDetailUI", typeof(StateDetailUI));
         Off(APPOIN + "/m_ChoujiangMain", typeof(ChoujiangMain));
 

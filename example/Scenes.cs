@@ -38,18 +38,16 @@ static partial class Scenes
             new SceneObject("Child/BattleUIMain/ResultPage", typeof(BattleUIResultPage)),
             new SceneObject("Child/BattleUIMain/ResultPage/Win_Panel/ResultBtn/Btn_ReturnMain"),
             new SceneObject("Child/BattleUIMain/ResultPage/Lose_Panel"),
-            new SceneObject("Child/BattleUIMain/HelpFriendAdd", typeof(HelpFriendAdd)),
+            new SceneObject("Child/BattleUIMain/HelpFriendAdd", typeof(HelpFriendAdd)) { active = false },
             new SceneObject("Child/BattleUIMain/InFightUI_GRP/BattleBaseInfoView", typeof(BattleBaseInfoView)),
-            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_1", typeof(ItemBehaviour)),
-            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_2", typeof(ItemBehaviour)),
-            new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_3", typeof(ItemBehaviour)));
+            Item(1), Item(2), Item(3));
 
         // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<MapSC.iMapBuildId> 与边界点
         // 主城 100003; 第一关 1001 (111001): 1 出生点, 2 敌兵, 3 敌方箭塔, 进攻路线 RandPath/RP_<StateSC.PathPoint>;
         // 寻路网格的左下角在原点
         Host.RegisterPrefab("Map/100003", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
         Host.RegisterPrefab("Map/1001",
-            new SceneObject("", typeof(MeshRenderer)),
+            Ground(),
             new SceneObject("Build/1") { position = new Vector3(8, 0, 10) },
             new SceneObject("Build/2") { position = new Vector3(16, 0, 10) },
             new SceneObject("Build/3") { position = new Vector3(22, 0, 10) },
@@ -64,6 +62,18 @@ static partial class Scenes
             new SceneObject("PathGridWithObstacles", typeof(PathGridComponent)));
     }
 
+    // 战斗道具栏的第 i 格
+    static SceneObject Item(int i)
+    {
+        return new SceneObject("Child/BattleUIMain/InFightUI_GRP/PKModeHide_GRP/C/Item_" + i, typeof(ItemBehaviour)) { fields = new[] { "m_iIndex=" + i } };
+    }
+
+    // 地图的根: 地面 (点地图时射线打到的碰撞体)
+    static SceneObject Ground()
+    {
+        return new SceneObject("", typeof(MeshRenderer), typeof(BoxCollider)) { tag = "TagMap" };
+    }
+
     static SceneObject[] Map(params SceneObject[] aMore)
     {
         string[] aPart = { "Build/1", "Build/2", "Build/3", "StartPos", "EndPos", "TestPos", "YPos", "L_B_P", "R_T_P" };
@@ -72,7 +82,7 @@ static partial class Scenes
             aMap[i] = new SceneObject(aPart[i]);
         for (int i = 0; i < 3; i++)
             aMap[i].position = new Vector3(4 * (i + 1), 0, 4);   // 建筑点摆开
-        aMap[aPart.Length] = new SceneObject("", typeof(MeshRenderer));
+        aMap[aPart.Length] = Ground();
         aMore.CopyTo(aMap, aPart.Length + 1);
         return aMap;
     }

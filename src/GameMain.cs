@@ -334,7 +334,7 @@ public class GameMain : MonoBehaviour
     }
 
     /// <summary>
-    /// 出战队伍的英雄和怪物(复制)放进战斗池, 进入战斗场景
+    /// 出战队伍的英雄 (界面选的就是战场上的英雄), 怪物(复制)和道具放进战斗池, 进入战斗场景
     /// </summary>
     void GoBattle(StateDT tStateDT)
     {
@@ -347,7 +347,7 @@ public class GameMain : MonoBehaviour
             {
                 if (tHero != null)
                 {
-                    BattleTools.f_AddAttackHero(tHero.Clone());
+                    BattleTools.f_AddAttackHero(tHero);
                 }
             }
             foreach (MonsterPoolDT tMonster in tBattleTeamDT.m_aMonsterList)
@@ -355,6 +355,15 @@ public class GameMain : MonoBehaviour
                 if (tMonster != null)
                 {
                     BattleTools.f_AddAttackMonster(tMonster.Clone());
+                }
+            }
+            //带的道具放进战斗道具栏 1-3
+            GoodsPoolDT[] aGoods = { tBattleTeamDT.tGoodsPoolDT1, tBattleTeamDT.tGoodsPoolDT2, tBattleTeamDT.tGoodsPoolDT3 };
+            for (int i = 0; i < aGoods.Length; i++)
+            {
+                if (aGoods[i] != null)
+                {
+                    StaticValue.m_BattleGoodsPool.f_Add(i + 1, aGoods[i]);
                 }
             }
         }
@@ -368,6 +377,8 @@ public class GameMain : MonoBehaviour
             StaticValue.m_BattleDT.m_iBattleFriendUserId = m_HelpMonster.m_iUserId;
             BattleTools.f_AddAttackHero(m_HelpMonster.Clone());
         }
+        //战场上没有挡住地图的面板 (可点地图)
+        StaticValue.m_isOpenUIPanel = false;
         LoadingPage.GetInstance().f_LodingBattleScene();
     }
     #endregion

@@ -2299,9 +2299,9 @@ public class GameSocket
         GoodsPoolDT tGoodsPoolDT = null;
         CallBack_UseGoods = handler;
         int iRes = StaticValue.m_BattleGoodsPool.f_UseGoods(iIndex, ref tGoodsPoolDT);
-        int iKeyId = tGoodsPoolDT.m_iKeyId;
         if (iRes > 0)
         {
+            int iKeyId = tGoodsPoolDT.m_iKeyId;
             if (PlayerTools.f_CheckNoobModeState())
             {
                 glo_Main.GetInstance().m_UIMessagePool.f_Broadcast(MessageDef.NOOB_USEGOODSSUCC, tGoodsPoolDT.m_iId);

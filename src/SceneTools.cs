@@ -132,11 +132,14 @@ public class SceneTools
     }
 
     /// <summary>
-    /// 战斗计时 (战斗界面每帧调用): 剩余时间减去这一帧, 返回 分:秒 (到 0 时 BattleAI 判负)
+    /// 战斗计时 (战斗界面每帧调用): 剩余时间减去这一帧, 开战以来的时间随之增加 (BattleAI 的坚持时间条件), 道具冷却;
+    /// 返回 分:秒 (到 0 时 BattleAI 判负)
     /// </summary>
     public static string f_UpdateBattleTime()
     {
         StaticValue.m_fSurplusTime -= Time.deltaTime;
+        StaticValue.m_fPlayingTime = ccMath.atoi(StaticValue.m_BattleDT.m_StateDT.TimeLimit) - StaticValue.m_fSurplusTime;
+        StaticValue.m_BattleGoodsPool.f_Update();
         int iTime = (int)StaticValue.m_fSurplusTime;
         if (iTime < 0)
         {

@@ -139,7 +139,7 @@ public class glo_Main : MonoBehaviour
         tRole.AddComponent<SteeringAgentComponent>();
         StaticValue.m_Model_Role = tRole;
 
-        // 建筑的总模型 (BuildTools 复制它): Build(血条模板, 产出的魂石图标); 子对象 Build(图), Sel, WaitBuild, CantBuild, Rang
+        // 建筑的总模型 (BuildTools 复制它): 碰撞体, Build(血条模板, 产出的魂石图标); 子对象 Build(图), Sel, WaitBuild, CantBuild, Rang
         GameObject tBuild = (GameObject)Resources.Load("Model_Build", typeof(GameObject));
         AddSpriteChild(tBuild, "Build");
         AddChild(tBuild, "Sel");
@@ -150,6 +150,7 @@ public class glo_Main : MonoBehaviour
         tStone.gameObject.AddComponent<UIEventTrigger>();
         AddChild(tStone.gameObject, "Count_Label").AddComponent<UILabel>();
         AddChild(tStone.gameObject, "Icon_Sprite").AddComponent<UISprite>();
+        tBuild.AddComponent<BoxCollider>();
         Build tBuildMain = tBuild.AddComponent<Build>();
         tBuildMain.m_HPClone = (HealthBarManager)Resources.Load("HealthBar", typeof(HealthBarManager));
         tBuildMain.m_StoneSp = tStone;

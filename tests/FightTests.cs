@@ -23,7 +23,7 @@ public class FightTests : IDisposable
     }
 
     // 关卡页, 种族 1 的关卡图, 第一关的旗, 详情页的开始按钮 (界面按钮绑定的方法)
-    static void StartStage()
+    internal static void StartStage()
     {
         Run("click SettingPanelMain/m_MainPage/Btn_Pass");
         Call("ChoosePassMain f_PassPageOpenButton 1 " + MARK);

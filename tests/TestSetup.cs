@@ -101,13 +101,22 @@ class TestGame : IDisposable
         StepUntil(() => ResultText() == LanguageManager.GetKey("OR_Succeed"));
     }
 
-    // 注册, 改服务器上的帐号 (世界的锁下), 登陆, 等主城地图建好
-    public void LogIn(string strName = "alice", string strPwd = "pw", Action<Account> tChange = null)
+    // 注册, 改服务器上的帐号 (世界的锁下), 登陆, 等主城地图建好. 帐号默认已过第一场战斗 (改了名, 记着首次注册已过, 如服务器
+    // 在改名后); bNewPlayer: 新玩家, 主城随即进第一场战斗
+    public void LogIn(string strName = "alice", string strPwd = "pw", Action<Account> tChange = null, bool bNewPlayer = false)
     {
         Register(strName, strPwd);
-        if (tChange != null)
-            lock (m_Server.m_World.m_Lock)
-                tChange(m_Server.m_World.f_GetAccount(strName));
+        lock (m_Server.m_World.m_Lock)
+        {
+            Account tAccount = m_Server.m_World.f_GetAccount(strName);
+            if (!bNewPlayer)
+            {
+                tAccount.m_strRoleName = strName;
+                tAccount.m_iClientCache2 = 100;
+            }
+            if (tChange != null)
+                tChange(tAccount);
+        }
         Run("click LoginPanel/m_BtnLogin");
         StepUntil(() => Application.loadedLevelName == "MianScene" && GameObject.Find("Map") != null);
         Host.Step(0.02f);

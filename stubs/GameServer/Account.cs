@@ -25,6 +25,11 @@ namespace StandInServer
         public int m_iSignIndex;
         public int m_iStudyStep;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
+        public int m_iLadderEnemy;          // 天梯挑战中的对手 (CTG_RequestAttackEnemy)
+        public int m_iClientCache1;         // 客户端记在服务器上的标记 (CTG_ChangeRoleClientCache)
+        public int m_iClientCache2;
+        public System.DateTime m_ActivityDay;                            // 活动关卡次数所在的一天
+        public Dictionary<int, int> m_aActivityCount = new Dictionary<int, int>();  // 这一天各活动关卡进入的次数
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
         public List<sItem> m_aItem = new List<sItem>();
         public List<sNpc> m_aNpc = new List<sNpc>();

@@ -124,7 +124,7 @@ namespace StandInServer
         {
             ScTable tLv = m_Sc["PlayerLvSC"];
             string[] aLv = tLv.f_Get(1);
-            a.m_strRoleName = a.m_strName;
+            a.m_strRoleName = "魔王新人" + a.m_iUserId;   // 改名前客户端当作新玩家 (先打第一场战斗)
             a.m_iLv = 1;
             a.m_iEnergy = tLv.f_Int(aLv, "EnargyPoint");
             a.m_iCarryNum = tLv.f_Int(aLv, "CarryPoint");
@@ -409,7 +409,8 @@ namespace StandInServer
             {
                 iResult = (int)eMsgOperateResult.OR_Error_TollgateNoEnergy;
             }
-            else
+            // 活动关卡另有开放时间与每天的次数 (ActivityEnter 不通过时 iResult 是它的拒绝)
+            else if (tState != m_Sc["ActivitySC"] || (iResult = ActivityEnter(a, iStateId)) == (int)eMsgOperateResult.OR_Succeed)
             {
                 a.m_iEnergy -= tState.f_Int(aState, "EnargyPoint");
                 a.m_iCurTollgate = iStateId;
@@ -435,16 +436,7 @@ namespace StandInServer
                 return;
             }
             a.m_iCurTollgate = 0;
-            int iExp = tState.f_Int(aState, "AwardEXP");
-            if (iExp > 0)
-            {
-                basicNode2 tExp = new basicNode2();
-                tExp.value1 = 10;
-                tExp.value3 = iExp;
-                aDrop.Add(tExp);
-                f_AddRoleExp(a, iExp, aPush);
-            }
-            aDrop.AddRange(f_GiveDrop(a, tState.f_Int(aState, "AwardItemID"), aPush));
+            aDrop = Award(a, tState, aState, aPush);
             int iIndex = a.m_aTollgate.FindIndex(p => p.m_template_id == iStateId);
             if (iIndex >= 0)
             {
@@ -456,6 +448,23 @@ namespace StandInServer
             }
             OpenStates(a, tState.f_Str(aState, "AwardStateId"), aPush);
             aPush.Add(new Packet(SocketCommand.CTG_DropResult, f_Int2((int)eMsgOperateType.OT_TollgateAward, aDrop)));
+        }
+
+        // 关卡 (或天梯) 一行的奖励: AwardEXP 角色经验和 AwardItemID 的 DropOutSC 奖励; 返回 CTG_DropResult 的奖励表
+        List<basicNode2> Award(Account a, ScTable tTable, string[] aRow, List<Packet> aPush)
+        {
+            List<basicNode2> aDrop = new List<basicNode2>();
+            int iExp = tTable.f_Int(aRow, "AwardEXP");
+            if (iExp > 0)
+            {
+                basicNode2 tExp = new basicNode2();
+                tExp.value1 = 10;
+                tExp.value3 = iExp;
+                aDrop.Add(tExp);
+                f_AddRoleExp(a, iExp, aPush);
+            }
+            aDrop.AddRange(f_GiveDrop(a, tTable.f_Int(aRow, "AwardItemID"), aPush));
+            return aDrop;
         }
 
         // StateSC 的关卡, 没有时 ActivitySC 的; tState 是找到它 (或最后找) 的表
@@ -653,11 +662,7 @@ namespace StandInServer
         {
             List<Packet> aData = new List<Packet>();
             CMsg_GTC_AccountLoginRelt tRole = new CMsg_GTC_AccountLoginRelt();
-            tRole.m_sMainInfo.m_nRoleGUID = a.m_iUserId;
-            tRole.m_sMainInfo.m_szRoleName = a.m_strRoleName;
-            tRole.m_sMainInfo.m_nLevel = a.m_iLv;
-            tRole.m_sMainInfo.m_nFirstNpcId = f_FirstNpcTemplate(a);
-            tRole.m_sMainInfo.m_nRoleVipLv = a.m_iVipLv;
+            tRole.m_sMainInfo = MainInfo(a);
             tRole.m_sSubInfo.m_nRoleExp = a.m_iExp;
             tRole.m_sSubInfo.m_nDiamond = a.m_iDiamond;
             tRole.m_sSubInfo.m_nMoney = a.m_iMoney;
@@ -672,6 +677,8 @@ namespace StandInServer
             tRole.m_sSubInfo.m_iStudyStep = a.m_iStudyStep;
             tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
             tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
+            tRole.m_sSubInfo.m_nClientCache1 = a.m_iClientCache1;
+            tRole.m_sSubInfo.m_nClientCache2 = a.m_iClientCache2;
             aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(a.m_aItem.ConvertAll(t => (SockBaseDT)ItemNode(0, t, 0)).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(a.m_aNpc.ConvertAll(t => (SockBaseDT)NpcNode(0, t)).ToArray())));
@@ -681,12 +688,23 @@ namespace StandInServer
             return aData;
         }
 
-        // 队长: 当前阵型第一个英雄的 NpcSC Id
-        int f_FirstNpcTemplate(Account a)
+        // 队长: 当前阵型的第一个英雄
+        sNpc Leader(Account a)
         {
             sFormationDataNode tFormation = a.m_aFormation.Find(p => p.m_key == a.m_iFormationId);
-            sNpc tNpc = a.m_aNpc.Find(p => p.m_id == tFormation.m_hero_list1);
-            return tNpc.m_template_id;
+            return a.m_aNpc.Find(p => p.m_id == tFormation.m_hero_list1);
+        }
+
+        // 别人也看得到的角色信息 (登陆数据, 天梯对手): 队长是它的 NpcSC Id
+        sRoleMainInfo MainInfo(Account a)
+        {
+            sRoleMainInfo tInfo = new sRoleMainInfo();
+            tInfo.m_nRoleGUID = a.m_iUserId;
+            tInfo.m_szRoleName = a.m_strRoleName;
+            tInfo.m_nLevel = a.m_iLv;
+            tInfo.m_nFirstNpcId = Leader(a).m_template_id;
+            tInfo.m_nRoleVipLv = a.m_iVipLv;
+            return tInfo;
         }
         #endregion
 
@@ -733,12 +751,12 @@ namespace StandInServer
         }
 
         // [iData1][个数][个数 x 结构]
-        public static byte[] f_Int2(int iData1, List<basicNode2> aData)
+        public static byte[] f_Int2<T>(int iData1, List<T> aData) where T : SockBaseDT
         {
             CreateSocketBuf cBuf = new CreateSocketBuf();
             cBuf.f_Add(iData1);
             cBuf.f_Add(aData.Count);
-            foreach (basicNode2 t in aData)
+            foreach (T t in aData)
             {
                 cBuf.f_Add(t);
             }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (the Unity host): Application (data folder set by the host, LoadLevel over the host's
-// scene table), Time, Screen, Debug (the console), PlayerPrefs (a small file) and Input (nothing is pressed).
+// scene table), Time, Screen, Debug (the console), PlayerPrefs (a small file) and Input (only the console's tap is pressed).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,14 +98,21 @@ namespace UnityEngine
         }
     }
 
-    // there is no keyboard, mouse or touch screen: nothing is ever pressed (the console's click stands in for a tap)
+    // there is no keyboard, mouse or touch screen (the console's click stands in for a tap on a widget); the console's
+    // tap on the world is a touch that ends in the next frame where the tapped point shows on the main camera
     public static class Input
     {
+        internal static GameObject s_tapObject;     // what the tap lands on (null: no tap)
+        internal static Vector3 s_tapPoint;
+
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && (object)s_tapObject != null; }
+        public static Vector3 mousePosition
+        {
+            get { return (object)s_tapObject != null && Camera.main != null ? Camera.main.WorldToScreenPoint(s_tapPoint) : Vector3.zero; }
+        }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
     }

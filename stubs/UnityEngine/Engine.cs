@@ -147,6 +147,7 @@ namespace UnityEngine
                 RunInvokes();
                 CallStarted("LateUpdate");
                 RunDestroys();
+                Input.s_tapObject = null;   // the touch has ended
             }
             finally { s_inFrame = saved; }
             if (!s_inFrame) LoadPendingLevel();
@@ -366,6 +367,7 @@ namespace UnityEngine
             s_destroys.Clear();
             s_pendingLevel = null;
             s_loading = false;
+            Input.s_tapObject = null;
             s_frame = 0;
             Time.s_time = 0;
             Time.s_fixedTime = 0;

@@ -24,7 +24,7 @@ namespace UnityEngine
         // destroy every object, time 0, clear pending work (keeps the scene table)
         public static void Reset() { Engine.Reset(); }
 
-        // console: "click <path>", "call <Component> <method> [args]", "input <path> <text>", "show [path]"
+        // console: "click <path>", "tap <path> | tap <x> <z>", "call <Component> <method> [args]", "input <path> <text>", "show [path]"
         public static string Command(string line)
         {
             line = (line ?? "").Trim();
@@ -38,10 +38,11 @@ namespace UnityEngine
                 switch (verb)
                 {
                     case "click": return Click(rest);
+                    case "tap": return Tap(rest);
                     case "call": return CallMethod(rest);
                     case "input": return Input(rest);
                     case "show": return Show(rest);
-                    default: return "commands: click <path> | call <Component> <method> [args] | input <path> <text> | show [path]";
+                    default: return "commands: click <path> | tap <path> | tap <x> <z> | call <Component> <method> [args] | input <path> <text> | show [path]";
                 }
             }
             finally
@@ -61,6 +62,31 @@ namespace UnityEngine
             go.SendMessage("OnPress", false);
             go.SendMessage("OnClick");
             return "clicked " + path;
+        }
+
+        // a touch on the world, on no widget (NGUI's camera selects nothing): on the object at its place, or on the map
+        // (the object tagged "TagMap") at the point x, z; the object needs a collider to be hit
+        static string Tap(string rest)
+        {
+            string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            GameObject go;
+            Vector3 point;
+            if (words.Length == 2 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float z))
+            {
+                go = GameObject.FindGameObjectWithTag("TagMap");
+                point = new Vector3(x, (object)go == null ? 0 : go.transform.position.y, z);
+            }
+            else
+            {
+                go = Engine.FindPath(rest);
+                point = (object)go == null ? Vector3.zero : go.transform.position;
+            }
+            if ((object)go == null || go.GetComponent<Collider>() == null) return "no collider to tap at " + rest;
+            global::UICamera.selectedObject = null;
+            UnityEngine.Input.s_tapObject = go;
+            UnityEngine.Input.s_tapPoint = point;
+            return "tapped " + go.name + " (" + go.tag + ") at " + point.x.ToString(CultureInfo.InvariantCulture) + " " + point.z.ToString(CultureInfo.InvariantCulture);
         }
 
         // "input <path> <text>": the longest leading part that names an active object is the path

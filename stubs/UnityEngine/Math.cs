@@ -193,9 +193,10 @@ namespace UnityEngine
         public float height { get; set; }
     }
 
-    // what a ray carries is never read: Physics.Raycast hits nothing
+    // a ray only knows whether it starts at the console's tap (Physics.Raycast reports what the tap landed on)
     public struct Ray
     {
+        internal bool m_tap;
     }
 
     public struct RaycastHit

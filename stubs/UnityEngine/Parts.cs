@@ -73,7 +73,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray();
+            return new Ray { m_tap = (object)Input.s_tapObject != null && this == main && position == Input.mousePosition };
         }
     }
 
@@ -120,13 +120,15 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
     }
 
-    // there is no physics world: a ray hits nothing
+    // there is no physics world: only a ray from the console's tap hits, the object tapped at the point tapped
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            return false;
+            if (!ray.m_tap) return false;
+            hitInfo = new RaycastHit { collider = Input.s_tapObject.GetComponent<Collider>(), point = Input.s_tapPoint };
+            return true;
         }
     }
 
