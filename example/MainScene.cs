@@ -226,7 +226,7 @@ static partial class Scenes
         O(SPM + "/m_FriendMain/m_FriendPanel", typeof(FriendPanel));
 
         // 指定界面: 充值 (VIP 说明翻页在 BG 上拖), 炼金, 活力壶, 关卡页 (世界地图, 种族的关卡图: 每个种族一张, 关卡旗以关卡序号命名; 活动关卡按钮
-        // 与它的 3 个活动分类), 协助英雄 (2 个陌生人 + 8 个好友, 以玩家 Id 命名), 抽奖, 活动关卡
+        // 与它的 3 个活动分类, 选难度的列表), 协助英雄 (2 个陌生人 + 8 个好友, 以玩家 Id 命名), 抽奖, 活动关卡
         F(O(APPOIN, typeof(UIOpenAppoinUI)), "m_PassHuodong=" + PASS + "/m_RootController/World/Btn_Huodong");
         Off(APPOIN + "/m_PayPanel", typeof(PayPanel));
         O(APPOIN + "/m_PayPanel/BG");
@@ -240,8 +240,11 @@ static partial class Scenes
         Off(PASS + "/m_RootController");
         O(strWorld, typeof(UIPanel));
         O(strWorld + "/Power", typeof(UILabel));
-        F(O(strWorld + "/Btn_Huodong", typeof(UISprite), typeof(BoxCollider), typeof(PassHuodong)), "m_CPM=" + PASS);
+        F(O(strWorld + "/Btn_Huodong", typeof(UISprite), typeof(BoxCollider), typeof(PassHuodong)), "m_CPM=" + PASS,
+            "m_DifficulScrollView=" + strWorld + "/Btn_Huodong/Difficul/List");
         Off(strWorld + "/Btn_Huodong/m_PassHudongPanel");
+        Off(strWorld + "/Btn_Huodong/Difficul");
+        O(strWorld + "/Btn_Huodong/Difficul/List", typeof(UIPanel), typeof(UIScrollView));
         for (int i = 0; i < 3; i++)
             Off(strWorld + "/Btn_Huodong/m_BattleClssObjs[" + i + "]", typeof(ActivityStatePrefCache));
         O(strWorld + "/Btns");

@@ -43,9 +43,10 @@ static partial class Scenes
             Item(1), Item(2), Item(3));
 
         // 地图预制 (Resources "Map/<StateSC.MapID>"): 建筑点 Build/<MapSC.iMapBuildId> 与边界点
-        // 主城 100003; 第一关 1001 (111001): 1 出生点, 2 敌兵, 3 敌方箭塔, 进攻路线 RandPath/RP_<StateSC.PathPoint>;
-        // 寻路网格的左下角在原点
-        Host.RegisterPrefab("Map/100003", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent))));
+        // 主城 100003 (天梯里攻方沿 RandPath/RP_1 打到建筑位 1); 第一关 1001 (111001): 1 出生点, 2 敌兵, 3 敌方箭塔,
+        // 进攻路线 RandPath/RP_<StateSC.PathPoint>; 寻路网格的左下角在原点
+        Host.RegisterPrefab("Map/100003", Map(new SceneObject("PathGridWithObstacles", typeof(PathGridComponent)),
+            new SceneObject("RandPath/RP_1") { position = new Vector3(4, 0, 4) }));
         Host.RegisterPrefab("Map/1001",
             Ground(),
             new SceneObject("Build/1") { position = new Vector3(8, 0, 10) },

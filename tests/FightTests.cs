@@ -7,9 +7,9 @@ using static TestGame;
 // 例子程序的场景表, 替身服务器在本进程里
 public class FightTests : IDisposable
 {
-    const string PASS = "SettingPanelMain/m_UIOpenAppoinUI/m_ChoosePassMain";
+    internal const string PASS = "SettingPanelMain/m_UIOpenAppoinUI/m_ChoosePassMain";
     const string MARK = PASS + "/m_RootController/Page/Marks/1";
-    const string RESULT = "Child/BattleUIMain/ResultPage";
+    internal const string RESULT = "Child/BattleUIMain/ResultPage";
     readonly TestGame m_Game = new TestGame();
 
     public FightTests()

@@ -21,6 +21,10 @@ class TestGame : IDisposable
         typeof(GameSocket).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         StaticValue.m_PlayerDT = new PlayerDT();
         StaticValue.m_iAutoAI = 0;
+        // 解锁的按钮记在静态字段里 (上一个帐号的): 清掉
+        foreach (System.Reflection.FieldInfo tField in typeof(UIValueCache).GetFields())
+            if (tField.Name.StartsWith("m_lockButton_"))
+                tField.SetValue(null, 0);
         m_Server.Start(0, 0, 0);
         Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1:" + m_Server.m_iGamePort);
         Environment.SetEnvironmentVariable("GLO_HTTP_SERVER_IP", "127.0.0.1:" + m_Server.m_iHttpPort);

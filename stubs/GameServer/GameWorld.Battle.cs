@@ -1,6 +1,7 @@
 // 替身: 游戏服务器的战斗请求 (不是重写的服务器): 协助英雄, 战斗中用道具, 活动关卡, 天梯, 客户端标记.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using ccU3DEngine;
 
 namespace StandInServer
@@ -134,9 +135,7 @@ namespace StandInServer
         [Request(SocketCommand.CTG_RequestMatchingEnemy)]
         public void f_MatchingEnemy(Account a, byte[] aBody, List<Packet> aPush)
         {
-            List<Account> aOther = new List<Account>(m_aAccount.Values);
-            aOther.Remove(a);
-            aOther.Sort((p1, p2) => Math.Abs(p1.m_iLv - a.m_iLv) - Math.Abs(p2.m_iLv - a.m_iLv));
+            List<Account> aOther = m_aAccount.Values.Where(p => p != a).OrderBy(p => Math.Abs(p.m_iLv - a.m_iLv)).ToList();
             SockBaseDT[] aEnemy = new SockBaseDT[LADDER_NUM];
             for (int i = 0; i < LADDER_NUM; i++)
             {

@@ -64,18 +64,30 @@ namespace UnityEngine
             return "clicked " + path;
         }
 
-        // a touch on the world, on no widget (NGUI's camera selects nothing): on the object at its place, or on the map
-        // (the object tagged "TagMap") at the point x, z; the object needs a collider to be hit
+        // a touch on the world, on no widget (NGUI's camera selects nothing): on the object at its place, or at the point
+        // x, z on the nearest tagged object with a collider within half a unit, else on the map (the object tagged
+        // "TagMap"); the object needs a collider to be hit
         static string Tap(string rest)
         {
             string[] words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            GameObject go;
+            GameObject go = null;
             Vector3 point;
             if (words.Length == 2 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
                 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float z))
             {
-                go = GameObject.FindGameObjectWithTag("TagMap");
-                point = new Vector3(x, (object)go == null ? 0 : go.transform.position.y, z);
+                point = new Vector3(x, 0, z);
+                float best = 0.5f;
+                foreach (GameObject o in Engine.Objects())
+                {
+                    Vector3 d = o.transform.position - point;
+                    d.y = 0;
+                    if (o.activeInHierarchy && o.tag != "Untagged" && o.tag != "TagMap" && o.GetComponent<Collider>() != null && d.magnitude <= best)
+                    {
+                        best = d.magnitude;
+                        go = o;
+                    }
+                }
+                go = go ?? GameObject.FindGameObjectWithTag("TagMap");
             }
             else
             {
