@@ -194,7 +194,7 @@ public class BattleJobsTests : IDisposable
     [Fact]
     public void AfterABattleWithAStrangersHelperTheResultPageOffersToAddItAsAFriend()
     {
-        int iHelper = EnterWithAHelper();
+        EnterWithAHelper();
         StepToTheFight();
         Call("BattleUIMain f_ChangeFightMode");
         WaitForTheResult();
@@ -245,6 +245,14 @@ public class BattleJobsTests : IDisposable
         }
     }
 
+    // 成员列表里该玩家那一行 (以玩家 Id 命名) 的挑战按钮
+    static void Challenge(int iUserId)
+    {
+        new GameObject("m_Battle").transform.parent = new GameObject(iUserId.ToString()).transform;
+        new GameObject("MemberList").AddComponent<LadderMemberList>();
+        Call("LadderMemberList f_StartBattle " + iUserId + "/m_Battle");
+    }
+
     [Fact]
     public void ALadderTicketChallengesAnotherPlayersBaseAndWinningBringsTheLadderAward()
     {
@@ -253,10 +261,7 @@ public class BattleJobsTests : IDisposable
         Account tBob = World.f_GetAccount("bob");
         lock (World.m_Lock)
             tBob.m_aBuild[0] = new sBuild { m_id = tBob.m_aBuild[0].m_id, m_owner_id = tBob.m_iUserId, m_template_id = 2001, m_iMapBuildId = 1, m_build_lv = 1 };   // 魔王城的位置上只有史莱姆巢穴
-        GameObject tRow = new GameObject(tBob.m_iUserId.ToString());     // bob 那一行 (以玩家 Id 命名) 的挑战按钮
-        new GameObject("m_Battle").transform.parent = tRow.transform;
-        new GameObject("MemberList").AddComponent<LadderMemberList>();
-        Call("LadderMemberList f_StartBattle " + tBob.m_iUserId + "/m_Battle");
+        Challenge(tBob.m_iUserId);
         Run("click " + CONFIRM);
         StepToTheFight();
         Assert.Equal((int)EM_State_Type.LadderBattle, StaticValue.m_BattleDT.m_StateDT.m_iStateType);
@@ -295,5 +300,22 @@ public class BattleJobsTests : IDisposable
         lock (World.m_Lock)
             Assert.Equal(100, World.f_GetAccount("alice").m_iClientCache2);      // 再登陆时不再进第一场战斗
     }
-}
 
+    [Fact]
+    public void WithoutALadderTicketOrWithTheDaysActivitiesSpentTheClientsMessageIsShown()
+    {
+        Others("bob");
+        m_Game.LogIn("alice", "pw", a => World.f_AddRoleExp(a, 100, null));
+        Challenge(World.f_GetAccount("bob").m_iUserId);
+        Assert.Equal("没有天梯券", GameObject.Find("SettingPanelMain/m_ShowResultInfo/m_Label").GetComponent<UILabel>().text);
+
+        OpenActivity();         // 还有 1 次, 同时在别处用掉了: 服务器拒绝
+        lock (World.m_Lock)
+            World.f_GetAccount("alice").m_aActivityCount[200001] = 1;
+        Call("ChoosePassMain f_LoadingPageOpenButton");
+        UILabel tMsg = GameObject.Find("LoadingPage").GetComponent<LoadingPage>().m_MsgLabel;
+        StepUntil(() => tMsg.text == LanguageManager.GetKey("OR_Error_TollgateNumLimite"));
+        Steps(10);
+        Assert.Equal("MianScene", Application.loadedLevelName);
+    }
+}
