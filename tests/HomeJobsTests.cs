@@ -54,6 +54,7 @@ public class HomeJobsTests : IDisposable
     public void ANameHeldByAnotherRoleIsRefused()
     {
         m_Game.m_Server.m_World.f_CreateAccount("bob", "pw");
+        m_Game.m_Server.m_World.f_GetAccount("bob").m_strRoleName = "bob";
         m_Game.LogIn(tChange: a => { a.m_strRoleName = "魔王新人1"; a.m_iClientCache2 = 100; });
 
         Run("input " + RENAME + "/m_name bob");

@@ -166,7 +166,7 @@ public class ProgressTests : IDisposable
     [Fact]
     public void ANewPlayerWalksTheTutorialWhichIsSavedAndNotShownAgain()
     {
-        m_Game.LogIn(bNewPlayer: true);
+        m_Game.LogIn(tChange: a => a.m_iStudyStep = 0);     // 打过第一场战斗, 改了名的新玩家
         Assert.Equal("欢迎来到魔王城! 这是金币: 造建筑和升级都要用", Text(NOOB + "/NoobController/m_NoobMsg/m_msg"));
         Run("click " + NOOB + "/Coin");         // 高亮的金币被移到引导层上
         Assert.Equal("这是体力: 打关卡要用", Text(NOOB + "/NoobController/m_NoobMsg/m_msg"));

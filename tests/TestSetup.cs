@@ -39,6 +39,10 @@ class TestGame : IDisposable
         typeof(GameSocket).GetField("_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         StaticValue.m_PlayerDT = new PlayerDT();
         StaticValue.m_iAutoAI = 0;
+        // 解锁的按钮记在静态字段里 (上一个帐号的): 清掉
+        foreach (System.Reflection.FieldInfo tField in typeof(UIValueCache).GetFields())
+            if (tField.Name.StartsWith("m_lockButton_"))
+                tField.SetValue(null, 0);
         Scenes.f_Register();
         Application.LoadLevel(Scenes.FIRST_SCENE);
         Host.Step(0.02f);
@@ -108,7 +112,8 @@ class TestGame : IDisposable
         StepUntil(() => ResultText() == LanguageManager.GetKey("OR_Succeed"));
     }
 
-    // 注册, 改服务器上的帐号 (世界的锁下; 不是新玩家时已走完新手引导), 登陆, 等主城地图建好
+    // 注册, 改服务器上的帐号 (世界的锁下), 登陆, 等主城地图建好. 帐号默认已过第一场战斗和新手引导 (改了名, 记着首次注册已过,
+    // 如服务器在改名后); bNewPlayer: 新玩家, 主城随即进第一场战斗
     public void LogIn(string strName = "alice", string strPwd = "pw", Action<Account> tChange = null, bool bNewPlayer = false)
     {
         Register(strName, strPwd);
@@ -116,7 +121,11 @@ class TestGame : IDisposable
         {
             Account tAccount = m_Server.m_World.f_GetAccount(strName);
             if (!bNewPlayer)
+            {
                 tAccount.m_iStudyStep = -99;
+                tAccount.m_strRoleName = strName;
+                tAccount.m_iClientCache2 = 100;
+            }
             tChange?.Invoke(tAccount);
         }
         Enter(strName, strPwd);

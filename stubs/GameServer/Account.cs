@@ -32,6 +32,9 @@ namespace StandInServer
         public int m_iClientCache1;         // CTG_ChangeRoleClientCache 存的客户端标记, 登陆时在角色数据里发回
         public int m_iClientCache2;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
+        public int m_iLadderEnemy;          // 天梯挑战中的对手 (CTG_RequestAttackEnemy)
+        public System.DateTime m_ActivityDay;                            // 活动关卡次数所在的一天
+        public Dictionary<int, int> m_aActivityCount = new Dictionary<int, int>();  // 这一天各活动关卡进入的次数
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
         public string m_strSignature = "";  // 签名 (CTG_ChangeRoleSignature), 登陆时作 m_strSignatur 发回
         public List<sItem> m_aItem = new List<sItem>();
