@@ -209,21 +209,38 @@ static partial class Scenes
         O(strDev + "/m_BuildDevelopView/m_BtnEvent", BUTTON);
         O(strDev + "/m_buildDevAnim", typeof(BuildDevelopAnim));
 
-        // 合成, 公会 (列表的 10 行), 任务, 商店, 好友
+        // 合成, 公会 (列表的 10 行; 页面: 列表, 创建, 信息, 成员, 公会战, 管理; 输入框在输入层里), 任务, 商店, 好友 (列表的 6 行, 查找层; 详情)
         Off(SPM + "/m_SynthesisMain", typeof(SynthesisMain));
         O(SPM + "/m_SynthesisMain/m_SynthesisPanel", typeof(SynthesisPanel));
         O(SPM + "/m_SynthesisMain/m_SynthesisPanel/scDetail", typeof(SynthesisDetail));
+        string strGonghui = SPM + "/gonghuiMain/m_gonghuiPanelAll[";
         F(Off(SPM + "/gonghuiMain", typeof(GonghuiMain)), "tUIScrollView=" + SPM + "/gonghuiMain/List",
-            "m_gonghuiItems=" + Paths(SPM + "/gonghuiMain/List/", 10, "", 0));
+            "m_gonghuiItems=" + Paths(SPM + "/gonghuiMain/List/", 10, "", 0), "m_gonghuiPanelAll=" + Paths(strGonghui, 6, "]", 0));
         O(SPM + "/gonghuiMain/List", typeof(UIPanel), typeof(UIScrollView));
         for (int i = 0; i < 10; i++)
             Off(SPM + "/gonghuiMain/List/" + i, typeof(GonghuiPrefCache));
+        Off(strGonghui + "0]", typeof(GonghuiList));
+        F(Off(strGonghui + "1]", typeof(GonghuiCreate)), "m_Input=" + strGonghui + "1]/m_CreateInputGRP/m_Input");
+        Off(strGonghui + "1]/m_CreateInputGRP");
+        O(strGonghui + "1]/m_CreateInputGRP/m_Input", typeof(UIInput));
+        F(Off(strGonghui + "2]", typeof(GonghuiInfoPage)), "m_Input=" + strGonghui + "2]/m_InputGRP/m_Input");
+        Off(strGonghui + "2]/m_InputGRP");
+        O(strGonghui + "2]/m_InputGRP/m_Input", typeof(UIInput));
+        Off(strGonghui + "3]", typeof(GonghuiPlayerList));
+        Off(strGonghui + "4]", typeof(GonghuiBattle));
+        O(strGonghui + "4]/m_RoleccSprite", typeof(UI2DSprite), typeof(ccSprite));
+        Off(strGonghui + "5]", typeof(GonghuiPlayerControl));
         Off(SPM + "/minglunMain", typeof(MinglunMain));
         O(SPM + "/minglunMain/m_MinglunPanel", typeof(MinglunBehaviour));
         Off(SPM + "/shopMain", typeof(ShopMain));
         O(SPM + "/shopMain/m_ShopPanel", typeof(ShopPanel));
+        string strFriend = SPM + "/m_FriendPanel";
+        F(O(strFriend, typeof(FriendPanel)), "m_PrefCaches=" + Paths(strFriend + "/", 6, "", 0), "m_Input=" + strFriend + "/m_SearchPanel/m_Input");
+        for (int i = 0; i < 6; i++)
+            Off(strFriend + "/" + i, typeof(FriendPrefCache), typeof(BoxCollider));
+        Off(strFriend + "/m_SearchPanel");
+        O(strFriend + "/m_SearchPanel/m_Input", typeof(UIInput));
         Off(SPM + "/m_FriendMain", typeof(FriendMain));
-        O(SPM + "/m_FriendMain/m_FriendPanel", typeof(FriendPanel));
 
         // 指定界面: 充值 (VIP 说明翻页在 BG 上拖), 炼金, 活力壶, 关卡页 (世界地图, 种族的关卡图: 每个种族一张, 关卡旗以关卡序号命名; 活动关卡按钮), 抽奖, 活动关卡
         F(O(APPOIN, typeof(UIOpenAppoinUI)), "m_PassHuodong=" + PASS + "/m_RootController/World/Btn_Huodong");

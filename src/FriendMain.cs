@@ -23,16 +23,32 @@ public class FriendMain : MonoBehaviour
         gameObject.SetActive(true);
         m_NameLabel.text = tFriendDT.strName;
         m_LvLabel.text = "等级:" + tFriendDT.iLv;
-        m_SignLabel.text = tFriendDT.Readme;
+        m_SignLabel.text = string.Empty;
+        GameSocket.GetInstance().f_LookFriendSign(tFriendDT.iUserId, Callback_Sign, this);
         bool bIsFriend = StaticValue.m_FriendPool.f_Get(tFriendDT.iUserId) != null;
         m_BtnAdd.SetActive(bIsSearch && !bIsFriend);
         m_BtnDel.SetActive(bIsFriend);
     }
 
+    void Callback_Sign(object data)
+    {
+        m_SignLabel.text = (string)data;
+    }
+
+    /// <summary>
+    /// 对方发来过好友请求 (邮件里的 ep_RequestFriend) 时接受, 否则发出请求
+    /// </summary>
     public void f_AddFriend()
     {
-        GameSocket.GetInstance().f_RequestAddFriend(m_FriendDT, null, this);
-        SettingPanelMain.instance.f_ShowResult("添加好友请求已发送!", null, "确定", false);
+        if (StaticValue.m_MailPool.f_GetAll().Exists(p => p.iMsgType == (int)eNoticeType.ep_RequestFriend && p.m_iUserId == m_FriendDT.iUserId))
+        {
+            GameSocket.GetInstance().f_AccpetAddFriend(m_FriendDT.iUserId, null, this);
+        }
+        else
+        {
+            GameSocket.GetInstance().f_RequestAddFriend(m_FriendDT, null, this);
+            SettingPanelMain.instance.f_ShowResult("添加好友请求已发送!", null, "确定", false);
+        }
         f_Close();
     }
 

@@ -32,12 +32,13 @@ public class UnionPool
 
     #region 服务器回复
     /// <summary>
-    /// 服务器推送我的公会 (GTC_GuildData)
+    /// 服务器推送我的公会 (GTC_GuildData, Id 0 为没有公会)
     /// </summary>
     public void CallBack_SaveMyUnion(UnionDT pUnionDT)
     {
         pUnionDT.m_GuildLvDT = glo_Main.GetInstance().m_SC_Pool.m_GuildLvSC.f_Get(pUnionDT.iLv);
-        m_MyUnionDT = pUnionDT;
+        m_MyUnionDT = pUnionDT.iId == 0 ? null : pUnionDT;
+        UIValueCache.myUnionDT = m_MyUnionDT;
     }
 
     public void On_CallBack_CreateUnion(UnionDT tUnionDT)
@@ -123,7 +124,11 @@ public class UnionPool
         }
         else
         {
-            GameSocket.GetInstance().f_FindUnion(iUnionId, handler);
+            //没找到 (m_iTmpResult 不为成功) 时列表为空
+            GameSocket.GetInstance().f_FindUnion(iUnionId, (object obj) =>
+            {
+                handler(((List<UnionDT>)obj).FindAll(p => p.m_iTmpResult == (int)eMsgOperateResult.OR_Succeed));
+            });
         }
     }
 

@@ -25,6 +25,7 @@ class TestGame : IDisposable
         Environment.SetEnvironmentVariable("GLO_SVR_IP", "127.0.0.1:" + m_Server.m_iGamePort);
         Environment.SetEnvironmentVariable("GLO_HTTP_SERVER_IP", "127.0.0.1:" + m_Server.m_iHttpPort);
         Application.dataPath = Path.Combine(Path.GetTempPath(), "TestGame" + Environment.ProcessId + "_" + Guid.NewGuid().ToString("N"));
+        GloData.glo_strSQLLink = Application.dataPath + "/ccHdlr/finaldevil.db";   // GloData 只在第一次用时读数据目录
         string strRes = Path.Combine(AppContext.BaseDirectory, "Data");
         foreach (string strFile in Directory.GetFiles(strRes, "*", SearchOption.AllDirectories))
         {

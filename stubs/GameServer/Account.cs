@@ -26,6 +26,11 @@ namespace StandInServer
         public int m_iStudyStep;
         public int m_iCurTollgate;          // 最近进入的关卡 (CTG_RequestEnterTollgate)
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
+        public string m_strSignature;       // 签名 (CTG_ChangeRoleSignature)
+        public int m_iGuildId;              // 所在公会 (0 没有) 与会阶 (eUnionMemberType)
+        public int m_iGuildPower;
+        public List<int> m_aFriend = new List<int>();               // 好友的用户Id
+        public List<ChatNotice> m_aNotice = new List<ChatNotice>(); // 收到的聊天服消息, 删除 (c2c_DeleteNotice) 前都留着
         public List<sItem> m_aItem = new List<sItem>();
         public List<sNpc> m_aNpc = new List<sNpc>();
         public List<sBuild> m_aBuild = new List<sBuild>();
@@ -33,5 +38,6 @@ namespace StandInServer
         public List<sTollgate> m_aTollgate = new List<sTollgate>();
         public List<int> m_aPaid = new List<int>();     // 测试通过 GameServer.f_MarkPaid 标为已付款的 PaySC Id
         public Session m_Session;                        // 当前在线的连接
+        public Session m_ChatSession;                    // 聊天服的连接 (登陆过聊天服后; 断了时发送失败)
     }
 }

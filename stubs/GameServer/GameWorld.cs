@@ -241,14 +241,16 @@ namespace StandInServer
         // DropOutSC.StaticRewards: "种类;物品Id;数量#..." 种类 1 金币 2 钻石 5 体力 10 经验, 其余是物品. 返回 CTG_DropResult 的列表
         public List<basicNode2> f_GiveDrop(Account a, int iDropId, List<Packet> aPush)
         {
-            List<basicNode2> aDrop = new List<basicNode2>();
             ScTable tDrop = m_Sc["DropOutSC"];
             string[] aRow = tDrop.f_Get(iDropId);
-            if (aRow == null)
-            {
-                return aDrop;
-            }
-            foreach (string strReward in tDrop.f_Str(aRow, "StaticRewards").Split('#'))
+            return f_GiveRewards(a, aRow == null ? string.Empty : tDrop.f_Str(aRow, "StaticRewards"), aPush);
+        }
+
+        // 奖励串 (写法同上; 也是聊天消息的附件)
+        public List<basicNode2> f_GiveRewards(Account a, string strRewards, List<Packet> aPush)
+        {
+            List<basicNode2> aDrop = new List<basicNode2>();
+            foreach (string strReward in strRewards.Split('#'))
             {
                 int[] aValue = ccMath.f_String2ArrayInt(strReward, ";");
                 if (aValue.Length < 3)
@@ -672,12 +674,15 @@ namespace StandInServer
             tRole.m_sSubInfo.m_iStudyStep = a.m_iStudyStep;
             tRole.m_sSubInfo.m_nSignIndex = a.m_iSignIndex;
             tRole.m_sSubInfo.m_nVipExp = a.m_iVipExp;
+            tRole.m_sSubInfo.m_nGuildId = a.m_iGuildId;
+            tRole.m_sSubInfo.m_nGuildType = a.m_iGuildPower;
             aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(a.m_aItem.ConvertAll(t => (SockBaseDT)ItemNode(0, t, 0)).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(a.m_aNpc.ConvertAll(t => (SockBaseDT)NpcNode(0, t)).ToArray())));
             aData.Add(new Packet(SocketCommand.GTC_BuildData, f_List(a.m_aBuild.ConvertAll(t => (SockBaseDT)new BuildNode { m_build = t }).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_FormationData, f_List(a.m_aFormation.ConvertAll(t => (SockBaseDT)t).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(a.m_aTollgate.ConvertAll(t => (SockBaseDT)TollgateNode(0, t)).ToArray())));
+            aData.AddRange(SocialData(a));
             return aData;
         }
 
@@ -733,12 +738,12 @@ namespace StandInServer
         }
 
         // [iData1][个数][个数 x 结构]
-        public static byte[] f_Int2(int iData1, List<basicNode2> aData)
+        public static byte[] f_Int2<T>(int iData1, List<T> aData) where T : SockBaseDT
         {
             CreateSocketBuf cBuf = new CreateSocketBuf();
             cBuf.f_Add(iData1);
             cBuf.f_Add(aData.Count);
-            foreach (basicNode2 t in aData)
+            foreach (T t in aData)
             {
                 cBuf.f_Add(t);
             }

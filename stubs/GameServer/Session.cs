@@ -172,6 +172,7 @@ namespace StandInServer
             if (tRet.iResult == 0)
             {
                 m_Account = tAccount;
+                aOut.AddRange(tWorld.f_ChatLogin(tAccount, this));
             }
             aOut.Add(new Packet(SocketCommand.c2c_EnterChatSvrRelt, GameWorld.f_One(tRet)));
         }
