@@ -37,6 +37,10 @@ namespace StandInServer
         public Dictionary<int, int> m_aActivityCount = new Dictionary<int, int>();  // 这一天各活动关卡进入的次数
         public string m_strChatCheck;       // 聊天服登陆用的校验串 (GTC_NotifyChatAddress 发给客户端)
         public string m_strSignature = "";  // 签名 (CTG_ChangeRoleSignature), 登陆时作 m_strSignatur 发回
+        public int m_iGuildId;              // 所在公会 (0 没有) 与会阶 (eUnionMemberType)
+        public int m_iGuildPower;
+        public List<int> m_aFriend = new List<int>();               // 好友的用户Id
+        public List<ChatNotice> m_aNotice = new List<ChatNotice>(); // 收到的聊天服消息, 删除 (c2c_DeleteNotice) 前都留着
         public List<sItem> m_aItem = new List<sItem>();
         public List<sNpc> m_aNpc = new List<sNpc>();
         public List<sBuild> m_aBuild = new List<sBuild>();
@@ -49,5 +53,6 @@ namespace StandInServer
         public Dictionary<int, int> m_aPayNum = new Dictionary<int, int>();    // 付过款的 PaySC Id -> 次数
         public List<int> m_aHonorShop = new List<int>();  // 荣誉兑换当前列出的 ShopSC Id
         public Session m_Session;                        // 当前在线的连接
+        public Session m_ChatSession;                    // 聊天服的连接 (登陆过聊天服后; 断了时发送失败)
     }
 }

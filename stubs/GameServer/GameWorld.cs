@@ -220,14 +220,16 @@ namespace StandInServer
         // DropOutSC.StaticRewards: "种类;物品Id;数量#..." 种类 1 金币 2 钻石 5 体力 10 经验, 其余是物品. 返回 CTG_DropResult 的列表
         public List<basicNode2> f_GiveDrop(Account a, int iDropId, List<Packet> aPush)
         {
-            List<basicNode2> aDrop = new List<basicNode2>();
             ScTable tDrop = m_Sc["DropOutSC"];
             string[] aRow = tDrop.f_Get(iDropId);
-            if (aRow == null)
-            {
-                return aDrop;
-            }
-            foreach (string strReward in tDrop.f_Str(aRow, "StaticRewards").Split('#'))
+            return f_GiveRewards(a, aRow == null ? string.Empty : tDrop.f_Str(aRow, "StaticRewards"), aPush);
+        }
+
+        // 奖励串 (写法同上; 也是聊天消息的附件)
+        public List<basicNode2> f_GiveRewards(Account a, string strRewards, List<Packet> aPush)
+        {
+            List<basicNode2> aDrop = new List<basicNode2>();
+            foreach (string strReward in strRewards.Split('#'))
             {
                 int[] aValue = ccMath.f_String2ArrayInt(strReward, ";");
                 if (aValue.Length < 3)
@@ -666,6 +668,8 @@ namespace StandInServer
             tRole.m_sSubInfo.m_nCanGainGold = ShopEffect(SHOP_GOLD);
             tRole.m_sSubInfo.m_nClientCache1 = a.m_iClientCache1;
             tRole.m_sSubInfo.m_nClientCache2 = a.m_iClientCache2;
+            tRole.m_sSubInfo.m_nGuildId = a.m_iGuildId;
+            tRole.m_sSubInfo.m_nGuildType = a.m_iGuildPower;
             aData.Add(new Packet(SocketCommand.GTC_RoleData, f_One(tRole)));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_ItemData, f_List(a.m_aItem.ConvertAll(t => (SockBaseDT)ItemNode(0, t, 0)).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_NpcData, f_List(a.m_aNpc.ConvertAll(t => (SockBaseDT)NpcNode(0, t)).ToArray())));
@@ -673,6 +677,7 @@ namespace StandInServer
             aData.Add(new Packet(SocketCommand.CMsg_GTC_FormationData, f_List(a.m_aFormation.ConvertAll(t => (SockBaseDT)t).ToArray())));
             aData.Add(new Packet(SocketCommand.CMsg_GTC_tollgateData, f_List(a.m_aTollgate.ConvertAll(t => (SockBaseDT)TollgateNode(0, t)).ToArray())));
             aData.Add(new Packet(SocketCommand.GTC_AnnalsData, f_List(a.m_aAnnals.ConvertAll(i => (SockBaseDT)new sAnnalsDataNode { m_annal_id = i }).ToArray())));
+            aData.AddRange(SocialData(a));
             return aData;
         }
 
