@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using StandInServer;
 using UnityEngine;
@@ -194,7 +195,7 @@ public class BattleJobsTests : IDisposable
     [Fact]
     public void AfterABattleWithAStrangersHelperTheResultPageOffersToAddItAsAFriend()
     {
-        EnterWithAHelper();
+        Account tHelper = World.f_GetAccount(EnterWithAHelper());
         StepToTheFight();
         Call("BattleUIMain f_ChangeFightMode");
         WaitForTheResult();
@@ -204,6 +205,8 @@ public class BattleJobsTests : IDisposable
         Call("BattleUIMain f_AddFriend");
         StepHome();
         StepUntil(() => ServerGot(SocketCommand.C2G_RequestAddFriend));
+        lock (World.m_Lock)
+            Assert.Equal((int)eNoticeType.ep_RequestFriend, tHelper.m_aNotice.Single().m_Head.type);     // 请求留给了它
     }
 
     [Fact]
@@ -232,32 +235,34 @@ public class BattleJobsTests : IDisposable
         Assert.Equal("MianScene", Application.loadedLevelName);
     }
 
-    // 公会成员列表 (社交那边的) 在这里只要它的天梯券数和挑战按钮
-    class LadderMemberList : GonghuiAbstractClass
+    // bob 的公会里有自己 (服务器上建好, 登陆前): 登陆
+    void LogInInBobsGuild(Action<Account> tChange)
     {
-        protected override void Init_List()
+        Others("bob", "carol");
+        m_Game.LogIn("alice", "pw", a =>
         {
-        }
-
-        protected override void OnEnable()
-        {
-            InitBehaviour();
-        }
+            Account tBob = World.f_GetAccount("bob");
+            tBob.m_iLv = GameWorld.GUILD_LV;
+            tBob.m_iDiamond = GameWorld.GUILD_DIAMOND;
+            World.f_CreateGuild(tBob, GameWorld.f_One(new stCreateGuild { m_name = "Knights" }), new List<Packet>());
+            World.f_ChangeGuild(a, OtherPlayer.Ints(a.m_iUserId, tBob.m_iGuildId, (int)eMsgOperateType.OT_GuildApply, 0, 0, 0), new List<Packet>());
+            tChange(a);
+        });
     }
 
-    // 成员列表里该玩家那一行 (以玩家 Id 命名) 的挑战按钮
+    // 公会成员列表里该玩家那一行 (以玩家 Id 命名) 的挑战按钮
     static void Challenge(int iUserId)
     {
-        new GameObject("m_Battle").transform.parent = new GameObject(iUserId.ToString()).transform;
-        new GameObject("MemberList").AddComponent<LadderMemberList>();
-        Call("LadderMemberList f_StartBattle " + iUserId + "/m_Battle");
+        Run("click SettingPanelMain/m_MainPage/Btn_Gonghui");
+        Call("GonghuiMain f_OpenPlayerList");
+        StepUntil(() => GameObject.Find("SettingPanelMain/gonghuiMain/List/" + iUserId) != null);
+        Run("click SettingPanelMain/gonghuiMain/List/" + iUserId + "/m_Battle");
     }
 
     [Fact]
     public void ALadderTicketChallengesAnotherPlayersBaseAndWinningBringsTheLadderAward()
     {
-        Others("bob", "carol");
-        m_Game.LogIn("alice", "pw", a => World.f_GiveGoods(a, GameWorld.LADDER_TICKET, 2, eMsgOperateType.OT_Drop, null));
+        LogInInBobsGuild(a => World.f_GiveGoods(a, GameWorld.LADDER_TICKET, 2, eMsgOperateType.OT_Drop, null));
         Account tBob = World.f_GetAccount("bob");
         lock (World.m_Lock)
             tBob.m_aBuild[0] = new sBuild { m_id = tBob.m_aBuild[0].m_id, m_owner_id = tBob.m_iUserId, m_template_id = 2001, m_iMapBuildId = 1, m_build_lv = 1 };   // 魔王城的位置上只有史莱姆巢穴
@@ -275,11 +280,11 @@ public class BattleJobsTests : IDisposable
         lock (World.m_Lock)
             Assert.Equal(1100, World.f_GetAccount("alice").m_iMoney);
 
-        // 天梯的对手表 (客户端没有调用处): 8 个位置, 别的玩家在前
+        // 天梯的对手表 (客户端没有调用处): 8 个位置, 别的玩家在前, 等级近的 (carol; 建公会的 bob 是 20 级) 先
         bool bListed = false;
         GameSocket.GetInstance().f_GetLadderList(o => bListed = true);
         StepUntil(() => bListed);
-        Assert.Equal(new[] { tBob.m_iUserId, World.f_GetAccount("carol").m_iUserId }, StaticValue.m_LadderPool.f_GetALL().ConvertAll(p => ((FriendDT)p).iUserId));
+        Assert.Equal(new[] { World.f_GetAccount("carol").m_iUserId, tBob.m_iUserId }, StaticValue.m_LadderPool.f_GetALL().ConvertAll(p => ((FriendDT)p).iUserId));
     }
 
     [Fact]
@@ -304,8 +309,7 @@ public class BattleJobsTests : IDisposable
     [Fact]
     public void WithoutALadderTicketOrWithTheDaysActivitiesSpentTheClientsMessageIsShown()
     {
-        Others("bob");
-        m_Game.LogIn("alice", "pw", a => World.f_AddRoleExp(a, 100, null));
+        LogInInBobsGuild(a => World.f_AddRoleExp(a, 100, null));
         Challenge(World.f_GetAccount("bob").m_iUserId);
         Assert.Equal("没有天梯券", GameObject.Find("SettingPanelMain/m_ShowResultInfo/m_Label").GetComponent<UILabel>().text);
 
