@@ -27,11 +27,6 @@ public class HomeJobsTests : IDisposable
         a.m_aNpc.Add(new sNpc { m_id = 901, m_owner_id = a.m_iUserId, m_template_id = 30101, m_type = 1, m_owner_build_id = 900 });
     }
 
-    static string Label(string strPath)
-    {
-        return GameObject.Find(strPath).GetComponent<UILabel>().text;
-    }
-
     // 还叫 "魔王新人" 的角色 (第一场战斗已打过: 客户端标记 100) 在主城起名: 先要随机名字, 再用自己打的名字
     [Fact]
     public void ANewRoleNamesItselfOnTheHomeMap()
@@ -61,7 +56,7 @@ public class HomeJobsTests : IDisposable
         Run("click " + RENAME + "/Btn_OK");
         StepUntil(() => SettingPanelMain.instance.m_ShowResultInfo.gameObject.activeSelf);
 
-        Assert.Equal(LanguageManager.GetKey("OR_Error_NameRepetition"), Label("SettingPanelMain/m_ShowResultInfo/m_Label"));
+        Assert.Equal(LanguageManager.GetKey("OR_Error_NameRepetition"), Text("SettingPanelMain/m_ShowResultInfo/m_Label"));
         Assert.Equal("魔王新人1", StaticValue.m_PlayerDT.m_strName);
         Assert.Equal("魔王新人1", Server().m_strRoleName);
         Assert.NotNull(GameObject.Find(RENAME));
@@ -105,7 +100,7 @@ public class HomeJobsTests : IDisposable
         Run("click Map/3");
         Run("click GameMain/m_BuildMenu/3");
         StepUntil(() => SettingPanelMain.instance.m_ShowResultInfo.gameObject.activeSelf);
-        Assert.Equal(LanguageManager.GetKey("OR_Error_BuildLimit"), Label("SettingPanelMain/m_ShowResultInfo/m_Label"));
+        Assert.Equal(LanguageManager.GetKey("OR_Error_BuildLimit"), Text("SettingPanelMain/m_ShowResultInfo/m_Label"));
 
         lock (m_Game.m_Server.m_World.m_Lock)
         {
@@ -114,7 +109,7 @@ public class HomeJobsTests : IDisposable
         }
         Run("click Map/3");
         Run("click GameMain/m_BuildMenu/3");
-        StepUntil(() => Label("SettingPanelMain/m_ShowResultInfo/m_Label") == LanguageManager.GetKey("OR_Error_Money"));
+        StepUntil(() => Text("SettingPanelMain/m_ShowResultInfo/m_Label") == LanguageManager.GetKey("OR_Error_Money"));
         Assert.Equal(EM_BUILD_TYPE.FREEBUILSPOS, StaticValue.m_BuildPool.f_GetBuildInforForMapBuildId(3).m_iBuildType);
         Assert.Equal(2, Server().m_aBuild.Count);
     }
@@ -165,7 +160,7 @@ public class HomeJobsTests : IDisposable
         Run("click Map/2");
         Call("GameMain f_BtnOpenBuildMain");
         Call("BuildMain f_OpenBuildLevelUpPanel SettingPanelMain/m_BuildMain/m_UIOnClick");
-        Assert.Equal("200", Label("SettingPanelMain/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView/m_NeedCoinLabel"));
+        Assert.Equal("200", Text("SettingPanelMain/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView/m_NeedCoinLabel"));
         Call("BuildLevelUp f_SendBuildLevelUpMessage");
         StepUntil(() => StaticValue.m_BuildPool.f_GetBuildInfor(900).m_iBuildLv == 2);
 
@@ -184,7 +179,7 @@ public class HomeJobsTests : IDisposable
         Call("BuildLevelUp f_SendBuildLevelUpMessage");
         Steps(60);
 
-        Assert.Equal("金币不足!", Label("SettingPanelMain/m_ShowResultGo2Panel/m_Label"));
+        Assert.Equal("金币不足!", Text("SettingPanelMain/m_ShowResultGo2Panel/m_Label"));
         Assert.Equal(1, Server().m_aBuild.Find(p => p.m_id == 900).m_build_lv);
     }
 
@@ -218,7 +213,7 @@ public class HomeJobsTests : IDisposable
         Call("BuildDevelop f_SendDevelopBuildMessage");
         StepUntil(() => SettingPanelMain.instance.m_ShowResultInfo.gameObject.activeSelf);
 
-        Assert.Equal(LanguageManager.GetKey("OR_Error_Item"), Label("SettingPanelMain/m_ShowResultInfo/m_Label"));
+        Assert.Equal(LanguageManager.GetKey("OR_Error_Item"), Text("SettingPanelMain/m_ShowResultInfo/m_Label"));
         Assert.Equal(1001, Server().m_aBuild[0].m_template_id);
     }
 
@@ -229,7 +224,7 @@ public class HomeJobsTests : IDisposable
         m_Game.LogIn(tChange: a => { Nest(a); a.m_aBuild[1] = a.m_aBuild[1] with { m_last_time = GameWorld.f_Now() - GloData.glo_fBuildProduceTime }; });
         StaticValue.m_BuildPool.f_GetBuildInfor(900).m_fLastProduceTime = DateTime.Now.AddSeconds(-GloData.glo_fBuildProduceTime);
         StepUntil(() => GameObject.Find("UI Root (2D)/Camera/UI_GetStone2") != null);
-        Assert.Equal("3", Label("UI Root (2D)/Camera/UI_GetStone2/Count_Label"));
+        Assert.Equal("3", Text("UI Root (2D)/Camera/UI_GetStone2/Count_Label"));
 
         Run("click UI Root (2D)/Camera/UI_GetStone2");
         StepUntil(() => GameObject.Find("UI Root (2D)/Camera/UI_GetStone2") == null);

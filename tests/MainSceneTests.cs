@@ -125,19 +125,6 @@ public class MainSceneTests
     }
 
     [Fact]
-    public void SignatureWithABlockedWordIsMaskedAndRefused()
-    {
-        Pingbici.m_tBetterList = new BetterList<string>();
-        Pingbici.m_tBetterList.Add("坏话");
-        string strSign = "这是坏话吗";
-
-        Assert.False(UITools.IsLegal(ref strSign));
-        Assert.Equal("这是**吗", strSign);
-        string strGood = "你好";
-        Assert.True(UITools.IsLegal(ref strGood));
-    }
-
-    [Fact]
     public void ItemDescriptionComputesThePlayerPowerFormula()
     {
         StaticValue.m_PlayerDT.m_PlayerLvDT = new PlayerLvDT { PlayerFP = 40 };

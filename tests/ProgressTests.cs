@@ -33,11 +33,6 @@ public class ProgressTests : IDisposable
         return m_Game.m_Server.m_World.f_GetAccount("alice");
     }
 
-    static string Text(string strPath)
-    {
-        return GameObject.Find(strPath).GetComponent<UILabel>().text;
-    }
-
     // 任务页的日常页签 (首次打开先向服务器要任务表)
     static void OpenDailyTasks()
     {

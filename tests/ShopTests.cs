@@ -32,11 +32,6 @@ public class ShopTests : IDisposable
             tChange(Server());
     }
 
-    static string Text(string strPath)
-    {
-        return GameObject.Find(strPath).GetComponent<UILabel>().text;
-    }
-
     static string ResultInfo()
     {
         return Text("SettingPanelMain/m_ShowResultInfo/m_Label");

@@ -87,11 +87,6 @@ public class SocialTests : IDisposable
 
     Account Alice => m_Game.m_Server.m_World.f_GetAccount("alice");
 
-    static string Text(string strPath)
-    {
-        return GameObject.Find(strPath)?.GetComponent<UILabel>().text;
-    }
-
     static string Result()
     {
         return SettingPanelMain.instance.m_ShowResultInfo.m_Label.text;

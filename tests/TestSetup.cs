@@ -93,9 +93,15 @@ class TestGame : IDisposable
         Host.Step(0.02f);
     }
 
+    // 该物体上的标签文字 (没有该物体时为 null)
+    public static string Text(string strPath)
+    {
+        return GameObject.Find(strPath)?.GetComponent<UILabel>().text;
+    }
+
     public static string ResultText()
     {
-        return GameObject.Find("LoginPanel/m_ResultLabel").GetComponent<UILabel>().text;
+        return Text("LoginPanel/m_ResultLabel");
     }
 
     public static void Type(string strName, string strPwd)
