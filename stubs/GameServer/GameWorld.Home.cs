@@ -135,7 +135,7 @@ namespace StandInServer
             {
                 iResult = (int)eMsgOperateResult.OR_Error_BuildLimit;
             }
-            else if (a.m_iMoney < BuildGold(aBuild, 1))
+            else if (!Pay(a, (int)eMoneyType.emt_Gold, BuildGold(aBuild, 1), aPush))
             {
                 iResult = (int)eMsgOperateResult.OR_Error_Money;
             }
@@ -144,8 +144,6 @@ namespace StandInServer
                 PushResult(aPush, eMsgOperateType.OT_BuildCreate, iResult);
                 return;
             }
-            a.m_iMoney -= BuildGold(aBuild, 1);
-            PushRole(aPush, eChangeRoleDataType.eMoney, a.m_iMoney);
             PushBuild(aPush, 1, NewBuild(a, aBuild, tReq));
         }
 
@@ -205,7 +203,7 @@ namespace StandInServer
             {
                 iResult = (int)eMsgOperateResult.OR_Error_BuildLVLimit;
             }
-            else if (a.m_iMoney < BuildGold(aBuild, iNext))
+            else if (!Pay(a, (int)eMoneyType.emt_Gold, BuildGold(aBuild, iNext), aPush))
             {
                 iResult = (int)eMsgOperateResult.OR_Error_Money;
             }
@@ -214,8 +212,6 @@ namespace StandInServer
                 PushResult(aPush, eMsgOperateType.OT_BuildUpgrade, iResult);
                 return;
             }
-            a.m_iMoney -= BuildGold(aBuild, iNext);
-            PushRole(aPush, eChangeRoleDataType.eMoney, a.m_iMoney);
             sBuild tBuild = a.m_aBuild[iIndex];
             tBuild.m_build_lv = iNext;
             a.m_aBuild[iIndex] = tBuild;
