@@ -211,9 +211,10 @@ static partial class Scenes
         Off(SPM + "/m_SummonMain/m_MonsterLevelUp", typeof(MonsterLevelUp));
         O(SPM + "/m_SummonMain/m_MonsterLevelUp/m_MonsterLevelUpView", typeof(MonsterLevelUpView));
 
-        // 建筑: 升级页, 进阶页 (3 个进阶方向以序号命名, 2 个材料格)
+        // 建筑: 升级页, 进阶页 (进阶按钮打开; 3 个进阶方向以序号命名, 2 个材料格)
         string strDev = SPM + "/m_BuildMain/m_BuildDevelop";
         Off(SPM + "/m_BuildMain", typeof(BuildMain));
+        F(O(SPM + "/m_BuildMain/m_BtnDevolop", typeof(UISprite), typeof(BoxCollider), typeof(UIButton)), "onClick=BuildMain f_OpenBuildDevlopPanel " + SPM + "/m_BuildMain/m_BtnDevolop");
         O(SPM + "/m_BuildMain/m_BuildLevelUp", typeof(BuildLevelUp));
         O(SPM + "/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView", typeof(BuildLevelUpView));
         O(SPM + "/m_BuildMain/m_BuildLevelUp/m_BuildLevelUpView/m_BtnEvent", BUTTON);

@@ -237,6 +237,10 @@ public class GameMain : MonoBehaviour
 
     public void f_BtnOpenSummonMain()
     {
+        if (StaticValue.m_CurHitBuild.f_GetBuildInfor().m_BuildDT.NpcID.Length < 3)
+        {
+            return;     //没有怪的建筑 (同 BuildPool.CreateFristMonster) 不能召唤
+        }
         CloseBuildCmd();
         SettingPanelMain.instance.m_SummonMain.f_OpenSummonMain();
     }

@@ -192,7 +192,7 @@ public class HomeJobsTests : IDisposable
         int iStones = StaticValue.m_GoodsPool.f_GetHaveNum(1050);
         Run("click Map/1");
         Call("GameMain f_BtnOpenBuildMain");
-        Call("BuildMain f_OpenBuildDevlopPanel SettingPanelMain/m_BuildMain/m_BtnDevolop");
+        Run("click SettingPanelMain/m_BuildMain/m_BtnDevolop");
         Call("BuildDevelop f_SelectDevelopBuild SettingPanelMain/m_BuildMain/m_BuildDevelop/m_BuildDevelopView/Build/0");
         Call("BuildDevelop f_SendDevelopBuildMessage");
         StepUntil(() => !SettingPanelMain.instance.m_BuildMain.gameObject.activeSelf);
@@ -262,5 +262,21 @@ public class HomeJobsTests : IDisposable
         Assert.Equal(Vector3.zero, tNest.m_MonsterDefendPos);
         Call("GameMain HitMap 9,0,5");
         Assert.Equal(new Vector3(9, 0, 5), tNest.m_MonsterDefendPos);
+    }
+
+    // 不能进阶的建筑 (进阶后的魔王城, 巢穴, 箭塔) 的进阶按钮锁住, 点不动; 没有怪的箭塔不开召唤
+    [Fact]
+    public void ABuildingWithoutEvolutionOrMonstersOffersNeither()
+    {
+        m_Game.LogIn(tChange: a => { a.m_aBuild[0] = a.m_aBuild[0] with { m_template_id = 1002 }; a.m_aBuild.Add(new sBuild { m_id = 900, m_owner_id = a.m_iUserId, m_template_id = 3001, m_iMapBuildId = 2, m_build_lv = 1 }); });
+        foreach (string strPlot in new[] { "Map/1", "Map/2" })
+        {
+            Run("click " + strPlot);
+            Call("GameMain f_BtnOpenBuildMain");
+            Assert.StartsWith("not pressed", Host.Command("click SettingPanelMain/m_BuildMain/m_BtnDevolop"));
+            Call("BuildMain f_CloseBuildMain");
+        }
+        Call("GameMain f_BtnOpenSummonMain");
+        Assert.False(SettingPanelMain.instance.m_SummonMain.gameObject.activeSelf);
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for NGUI (Tasharen's UI library): events. UIEventListener, UIButton and UIEventTrigger answer the
-// OnClick / OnPress / OnDrag messages that a tap sends (the host's "click" command); EventDelegate holds a callback;
+// OnClick / OnPress / OnDrag messages that a tap sends (the host's "click" command); EventDelegate holds a callback (or a call bound in the scene);
 // UICamera keeps the static state the scripts read.
 using System.Collections.Generic;
 using UnityEngine;
@@ -35,6 +35,16 @@ public class EventDelegate
     public EventDelegate(Callback call)
     {
         mCallback = call;
+    }
+
+    // a call the scene binds in the inspector (target, method, parameters), written as the console's "<Component> <method> [args]"
+    public EventDelegate(string call)
+    {
+        mCallback = () =>
+        {
+            string result = Host.Command("call " + call);
+            if (result != "ok") Debug.Log(result);
+        };
     }
 
     public void Execute()

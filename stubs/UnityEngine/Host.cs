@@ -52,11 +52,12 @@ namespace UnityEngine
             }
         }
 
-        // what NGUI's camera does on a tap: OnPress(true), OnPress(false), its onClick delegate, OnClick
+        // what NGUI's camera does on a tap (a widget whose collider is off is not hit): OnPress(true), OnPress(false), its onClick delegate, OnClick
         static string Click(string path)
         {
             GameObject go = Engine.FindPath(path);
             if ((object)go == null) return "no active object " + path;
+            if (go.GetComponent<Collider>() is Collider col && !col.enabled) return "not pressed (collider off): " + path;
             global::UICamera.selectedObject = go;   // NGUI's camera selects what is pressed
             go.SendMessage("OnPress", true);
             go.SendMessage("OnPress", false);
@@ -252,7 +253,8 @@ namespace UnityEngine
         public bool active = true;
         // values the scene holds for the scripts on this object: "field=value"; for an object reference the value is
         // the path of an object of the scene (it, or its component of the field's type), for an array or List the
-        // paths joined by ',', for an asset (a TextAsset...) its path under Resources
+        // paths joined by ',', for an asset (a TextAsset...) its path under Resources, for NGUI's onClick list the call bound
+        // (as the console's call: "<Component> <method> [args]")
         public string[] fields;
     }
 }

@@ -113,7 +113,14 @@ namespace UnityEngine
                     {
                         if (f.Name != field) continue;
                         Type t = f.FieldType;
-                        if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
+                        if (t.IsGenericType && t.GetGenericArguments()[0].GetConstructor(new[] { typeof(string) }) is ConstructorInfo make)
+                        {
+                            // a call bound in the inspector (NGUI's EventDelegate), given as its text
+                            IList l = (IList)Activator.CreateInstance(t);
+                            l.Add(make.Invoke(new object[] { text }));
+                            f.SetValue(c, l);
+                        }
+                        else if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
                         {
                             // an array or List of references: the paths joined by ','
                             string[] paths = text.Split(',');
