@@ -178,6 +178,17 @@ public class GameMain : MonoBehaviour
         SceneTools.f_SetCurHitBuild(tBuildInfor.m_hBuild);
     }
 
+    //点地图 (同 BattleMain.RayTestHit): 不在界面上, 射线打到地面
+    void Update()
+    {
+        RaycastHit hit;
+        if (Input.GetMouseButtonUp(0) && UICamera.selectedObject == null
+            && Physics.Raycast(m_MainCamera.ScreenPointToRay(Input.mousePosition), out hit, 20f) && hit.collider.tag == "TagMap")
+        {
+            HitMap(hit.point);
+        }
+    }
+
     /// <summary>
     /// 点地图: 选中的建筑的守卫改守这一点 (同 BattleMain.HitMap), 在射程内时记进建筑池
     /// </summary>

@@ -255,13 +255,17 @@ public class HomeJobsTests : IDisposable
         BuildInfor tNest = StaticValue.m_BuildPool.f_GetBuildInfor(900);
         Assert.Equal(tNew.m_iId, tNest.iCurSelAttackNpcId);
 
-        // 巢穴的射程 3: 远处的点不算, 近处的点守卫走过去守着
+        // 巢穴的射程 3: 地图上远处的点不算, 近处的点守卫走过去守着
         Call("SummonMain f_CloseSummonMain");
+        RoleControl tGuard = null;
+        StepUntil(() => (tGuard = RoleTools.f_GetRoleControl(StaticValue.m_NpcMonsterPool.f_GetAll().Find(p => p.m_iNpcIndexId == 501))) != null);
         Run("click Map/2");
-        Call("GameMain HitMap 20,0,20");
+        Run("tap 20 20");
         Assert.Equal(Vector3.zero, tNest.m_MonsterDefendPos);
-        Call("GameMain HitMap 9,0,5");
-        Assert.Equal(new Vector3(9, 0, 5), tNest.m_MonsterDefendPos);
+        Run("tap 10 6");
+        Assert.Equal(new Vector3(10, 0, 6), tNest.m_MonsterDefendPos);
+        Steps(40, 0.1f);
+        Assert.InRange(Vector3.Distance(tGuard.transform.position, new Vector3(10, tGuard.transform.position.y, 6)), 0, 1f);
     }
 
     // 不能进阶的建筑 (进阶后的魔王城, 巢穴, 箭塔) 的进阶按钮锁住, 点不动; 没有怪的箭塔不开召唤

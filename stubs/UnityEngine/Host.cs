@@ -189,11 +189,6 @@ namespace UnityEngine
                 return go;
             }
             if (t == typeof(bool)) return text == "1" ? true : text == "0" ? false : bool.Parse(text);
-            if (t == typeof(Vector3))   // a point of the map (a tap on it): "x,y,z"
-            {
-                float[] v = Array.ConvertAll(text.Split(','), s => float.Parse(s, CultureInfo.InvariantCulture));
-                return new Vector3(v[0], v[1], v[2]);
-            }
             if (t.IsEnum) return Enum.Parse(t, text, true);
             return System.Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
         }
