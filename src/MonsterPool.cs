@@ -743,6 +743,7 @@ public class MonsterPool : BasePool
 					return 0;
 				}
 			} else if(iSorType == 2) {
+				if (p.m_GameNpcDT.basicLV == t.m_GameNpcDT.basicLV) return t.m_iId.CompareTo(p.m_iId);	// 同等级的英雄按 Id (同英雄列表), 每次排序次序不变
 				if (p.m_GameNpcDT.iProperty > t.m_GameNpcDT.iProperty) {
 					if (p.m_GameNpcDT.basicLV < t.m_GameNpcDT.basicLV) {
 						return 1;

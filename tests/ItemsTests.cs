@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using StandInServer;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,29 @@ public class ItemsTests : IDisposable
             Assert.Equal(1003, Server().m_aNpc.Find(p => p.m_id == tHero.m_iId).m_Skill_3);
             Assert.DoesNotContain(Server().m_aItem, p => p.m_template_id == 6001);
         }
+    }
+
+    // 四个同属性同等级的英雄: 详情里按 "下一个" 四次, 每个英雄各到一次, 回到第一个
+    [Fact]
+    public void NextHeroReachesEachOfFourEqualHeroesOnce()
+    {
+        m_Game.LogIn(tChange: a =>
+        {
+            sNpc tHero = a.m_aNpc.Find(p => p.m_type == 2);
+            for (int i = 1; i <= 3; i++)
+                a.m_aNpc.Add(tHero with { m_id = tHero.m_id + 1000 * i });
+        });
+        OpenFirstHero();
+        int iFirst = SettingPanelMain.instance.infoPanel.MonsterPoolDT.m_iId;
+        HashSet<int> aSeen = new HashSet<int>();
+        for (int i = 0; i < 4; i++)
+        {
+            Call("InfomationPanel f_NextHeroInfo");
+            aSeen.Add(SettingPanelMain.instance.infoPanel.MonsterPoolDT.m_iId);
+        }
+
+        Assert.Equal(4, aSeen.Count);
+        Assert.Equal(iFirst, SettingPanelMain.instance.infoPanel.MonsterPoolDT.m_iId);
     }
 
     // 服务器记下每次改动的队伍和关闭出战界面时选的队伍 (下次登陆的数据)
