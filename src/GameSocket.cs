@@ -1526,6 +1526,10 @@ public class GameSocket
         { 
             RoleTools.f_RoleStudyMagic(m_StudyMonsterPoolDT, m_iStudyMagicIndex, m_iStudyMagicId);
         }
+        // 详情界面学的是英雄的副本: 英雄池里的英雄也照服务器记下的技能
+        MonsterPoolDT tHero = StaticValue.m_HeroPool.f_GetMonster(m_npc.m_id);
+        if (tHero != null && tHero != m_StudyMonsterPoolDT)
+            RoleTools.f_RoleStudyMagic(tHero, m_iStudyMagicIndex, new int[] { 0, m_npc.m_Skill_1, m_npc.m_Skill_2, m_npc.m_Skill_3, m_npc.m_Skill_4 }[m_iStudyMagicIndex]);
 
         if (CallBack_RoleStudyMagic != null)
         {

@@ -255,6 +255,7 @@ public class InfomationPanel : FLEventDispatcherMono
 			SettingPanelMain.instance.f_ShowResult("学习技能成功！", null, "确定", false);
 			
 			f_Update_View();
+			SettingPanelMain.instance.m_HeroMain.m_HeroManager.f_GetHero(false);	// 英雄列表的副本也换成学会技能的
 		}
 		else
 		{

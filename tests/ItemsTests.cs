@@ -79,6 +79,23 @@ public class ItemsTests : IDisposable
         }
     }
 
+    // 学会的技能在英雄池的英雄上: 关了详情再打开还在
+    [Fact]
+    public void ALearnedSkillStaysAfterTheDetailsCloseAndOpenAgain()
+    {
+        m_Game.LogIn();
+        OpenFirstHero();
+        Run("click SettingPanelMain/infoPanel/m_InfomationPanelView/Skill/3");
+        Pick(6001);
+        Run("click SettingPanelMain/m_ConfirmClass/m_BtnConfirm");
+        StepUntil(() => SettingPanelMain.instance.m_ShowResultInfo.m_Label.text == "学习技能成功！");
+        Call("ShowResultInfo f_Close");
+        Call("InfomationPanel f_CloseInfomation");
+
+        OpenFirstHero();
+        Assert.Equal(1003, SettingPanelMain.instance.infoPanel.MagicIdList[2]);
+    }
+
     // 四个同属性同等级的英雄: 详情里按 "下一个" 四次, 每个英雄各到一次, 回到第一个
     [Fact]
     public void NextHeroReachesEachOfFourEqualHeroesOnce()
