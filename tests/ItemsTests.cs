@@ -239,6 +239,26 @@ public class ItemsTests : IDisposable
         }
     }
 
+    // 魔王之剑每堆 1 个 (GoodsSC PileQuantity): 合成的第二把剑另成一堆
+    [Fact]
+    public void ASecondSwordIsASecondStack()
+    {
+        m_Game.LogIn(tChange: a =>
+        {
+            int i = a.m_aItem.FindIndex(p => p.m_template_id == 1050);
+            a.m_aItem[i] = a.m_aItem[i] with { m_num = 5 };
+        });
+        Call("SynthesisMain f_Open");
+        Call("SynthesisPanel f_GetEquip " + RECIPES);
+        Run("click " + RECIPES + "/2#1");
+        Call("SynthesisDetail f_Synthetic");
+        StepUntil(() => StaticValue.m_GoodsPool.f_GetList(2001).Count == 2);
+
+        Assert.All(StaticValue.m_GoodsPool.f_GetList(2001), p => Assert.Equal(1, p.m_iHaveNum));
+        lock (m_Game.m_Server.m_World.m_Lock)
+            Assert.Equal(new[] { 1, 1 }, Server().m_aItem.FindAll(p => p.m_template_id == 2001).ConvertAll(p => p.m_num));
+    }
+
     // 登陆时英雄已穿着剑; 拖下装备, 关闭详情: 服务器上的英雄和剑都空出来
     [Fact]
     public void AnEquipmentDraggedOffIsFreedOnTheServer()

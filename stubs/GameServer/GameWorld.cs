@@ -268,7 +268,7 @@ namespace StandInServer
             return aDrop;
         }
 
-        // 物品进背包 (同种叠在第一堆上); 英雄卡 (GoodsSC.iType 4, UseEffect "x;NpcSC Id") 变成英雄
+        // 物品进背包 (同种叠在未满的一堆上, 每堆至多 GoodsSC.PileQuantity 个, 余下的另起一堆); 英雄卡 (GoodsSC.iType 4, UseEffect "x;NpcSC Id") 变成英雄
         public void f_GiveGoods(Account a, int iGoodsId, int iNum, eMsgOperateType tOperate, List<Packet> aPush)
         {
             ScTable tGoods = m_Sc["GoodsSC"];
@@ -282,22 +282,26 @@ namespace StandInServer
                 }
                 return;
             }
-            int iIndex = a.m_aItem.FindIndex(p => p.m_template_id == iGoodsId && p.m_used == 0);
+            int iPile = tGoods.f_Int(aGoods, "PileQuantity");
+            int iIndex = a.m_aItem.FindIndex(p => p.m_template_id == iGoodsId && p.m_used == 0 && p.m_num < iPile);
             if (iIndex >= 0)
             {
                 sItem tItem = a.m_aItem[iIndex];
-                tItem.m_num += iNum;
+                int iAdd = Math.Min(iNum, iPile - tItem.m_num);
+                tItem.m_num += iAdd;
                 a.m_aItem[iIndex] = tItem;
                 PushItem(aPush, 2, tItem, tOperate);
+                if (iAdd < iNum) f_GiveGoods(a, iGoodsId, iNum - iAdd, tOperate, aPush);
                 return;
             }
             sItem tNew = new sItem();
             tNew.m_id = m_iNextKey++;
             tNew.m_owner_id = a.m_iUserId;
             tNew.m_template_id = iGoodsId;
-            tNew.m_num = iNum;
+            tNew.m_num = Math.Min(iNum, iPile);
             a.m_aItem.Add(tNew);
             PushItem(aPush, 1, tNew, tOperate);
+            if (iPile < iNum) f_GiveGoods(a, iGoodsId, iNum - iPile, tOperate, aPush);
         }
 
         // 角色经验: 按 PlayerLvSC 的 UpLvExp/UpLvID 升级, 升级后开放新等级的关卡
