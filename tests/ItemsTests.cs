@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using StandInServer;
 using UnityEngine;
 using Xunit;
@@ -76,6 +77,46 @@ public class ItemsTests : IDisposable
             Assert.Equal(1003, Server().m_aNpc.Find(p => p.m_id == tHero.m_iId).m_Skill_3);
             Assert.DoesNotContain(Server().m_aItem, p => p.m_template_id == 6001);
         }
+    }
+
+    // 学会的技能在英雄池的英雄上: 关了详情再打开还在
+    [Fact]
+    public void ALearnedSkillStaysAfterTheDetailsCloseAndOpenAgain()
+    {
+        m_Game.LogIn();
+        OpenFirstHero();
+        Run("click SettingPanelMain/infoPanel/m_InfomationPanelView/Skill/3");
+        Pick(6001);
+        Run("click SettingPanelMain/m_ConfirmClass/m_BtnConfirm");
+        StepUntil(() => SettingPanelMain.instance.m_ShowResultInfo.m_Label.text == "学习技能成功！");
+        Call("ShowResultInfo f_Close");
+        Call("InfomationPanel f_CloseInfomation");
+
+        OpenFirstHero();
+        Assert.Equal(1003, SettingPanelMain.instance.infoPanel.MagicIdList[2]);
+    }
+
+    // 四个同属性同等级的英雄: 详情里按 "下一个" 四次, 每个英雄各到一次, 回到第一个
+    [Fact]
+    public void NextHeroReachesEachOfFourEqualHeroesOnce()
+    {
+        m_Game.LogIn(tChange: a =>
+        {
+            sNpc tHero = a.m_aNpc.Find(p => p.m_type == 2);
+            for (int i = 1; i <= 3; i++)
+                a.m_aNpc.Add(tHero with { m_id = tHero.m_id + 1000 * i });
+        });
+        OpenFirstHero();
+        int iFirst = SettingPanelMain.instance.infoPanel.MonsterPoolDT.m_iId;
+        HashSet<int> aSeen = new HashSet<int>();
+        for (int i = 0; i < 4; i++)
+        {
+            Call("InfomationPanel f_NextHeroInfo");
+            aSeen.Add(SettingPanelMain.instance.infoPanel.MonsterPoolDT.m_iId);
+        }
+
+        Assert.Equal(4, aSeen.Count);
+        Assert.Equal(iFirst, SettingPanelMain.instance.infoPanel.MonsterPoolDT.m_iId);
     }
 
     // 服务器记下每次改动的队伍和关闭出战界面时选的队伍 (下次登陆的数据)
@@ -196,6 +237,26 @@ public class ItemsTests : IDisposable
             Assert.Equal(2, Server().m_aItem.Find(p => p.m_template_id == 1050).m_num);
             Assert.Equal(100, Server().m_iDiamond);
         }
+    }
+
+    // 魔王之剑每堆 1 个 (GoodsSC PileQuantity): 合成的第二把剑另成一堆
+    [Fact]
+    public void ASecondSwordIsASecondStack()
+    {
+        m_Game.LogIn(tChange: a =>
+        {
+            int i = a.m_aItem.FindIndex(p => p.m_template_id == 1050);
+            a.m_aItem[i] = a.m_aItem[i] with { m_num = 5 };
+        });
+        Call("SynthesisMain f_Open");
+        Call("SynthesisPanel f_GetEquip " + RECIPES);
+        Run("click " + RECIPES + "/2#1");
+        Call("SynthesisDetail f_Synthetic");
+        StepUntil(() => StaticValue.m_GoodsPool.f_GetList(2001).Count == 2);
+
+        Assert.All(StaticValue.m_GoodsPool.f_GetList(2001), p => Assert.Equal(1, p.m_iHaveNum));
+        lock (m_Game.m_Server.m_World.m_Lock)
+            Assert.Equal(new[] { 1, 1 }, Server().m_aItem.FindAll(p => p.m_template_id == 2001).ConvertAll(p => p.m_num));
     }
 
     // 登陆时英雄已穿着剑; 拖下装备, 关闭详情: 服务器上的英雄和剑都空出来
