@@ -88,7 +88,7 @@ public class HelpMonsterPool
 		{
 			if (CallBack_HelpMonster != null)
 			{
-				f_Get(CallBack_HelpMonster);
+				f_Get(CallBack_HelpMonster, null, true);
 				CallBack_HelpMonster = null;
 			}
 		}
@@ -152,7 +152,7 @@ public class HelpMonsterPool
 		return true;
 	}
 
-	public void f_Get(ccCallback handler, UnityEngine.Object pParent = null)
+	public void f_Get(ccCallback handler, UnityEngine.Object pParent = null, bool bFresh = false)
 	{
 		int iTotal = 0;
 		List<MonsterPoolDT> ResultList = new List<MonsterPoolDT> ();
@@ -162,7 +162,7 @@ public class HelpMonsterPool
 		iTotal = m_FriendList.Count;
 		iTotal += m_OtherList.Count;
 		MessageBox.DEBUG("可用协助好友 " + m_FriendList.Count + " >> " + m_OtherList.Count);
-		if (m_OtherList.Count > 2 && iTotal >= 2)
+		if (bFresh || m_OtherList.Count > 2 && iTotal >= 2) //刚收到的回复: 有几个用几个
 		{
 			m_OtherList.Sort(delegate(MonsterPoolDT a, MonsterPoolDT b) {
 				return  ccMath.f_GetRand(-1,1);

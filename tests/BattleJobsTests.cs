@@ -74,10 +74,10 @@ public class BattleJobsTests : IDisposable
         Run("click " + HUODONG + "/Difficul/List/200001");
     }
 
-    // 3 级开放协助好友; 服务器上另有 3 个玩家: 进第一关时选一个陌生人的英雄协助, 返回它的玩家 Id
+    // 3 级开放协助好友; 服务器上另有 1 个玩家: 进第一关时选这个陌生人的英雄协助, 返回它的玩家 Id
     int EnterWithAHelper()
     {
-        Others("bob", "carol", "dave");
+        Others("bob");
         m_Game.LogIn("alice", "pw", a => World.f_AddRoleExp(a, 300, null));
         StartStage();
         StepUntil(() => GameObject.Find(PASS + "/m_HelpFriend") != null);
@@ -105,6 +105,15 @@ public class BattleJobsTests : IDisposable
             return GameObject.Find(RESULT + "/Win_Panel") != null;
         }, 0.1f);
         Assert.True(bFought);
+    }
+
+    [Fact]
+    public void FromLevel3AStageIsEnteredWithoutAHelperWhenNoOtherPlayerIsOnTheServer()
+    {
+        m_Game.LogIn("alice", "pw", a => World.f_AddRoleExp(a, 300, null));
+        StartStage();
+        StepToTheFight();
+        Assert.True(ServerGot(SocketCommand.GTC_RequestFriendHeroData));   // 问过协助英雄, 空表也回到关卡
     }
 
     [Fact]
