@@ -92,23 +92,20 @@ public class SocialTests : IDisposable
         return SettingPanelMain.instance.m_ShowResultInfo.m_Label.text;
     }
 
-    // bob 建的公会 "Knights" (bob 等级与钻石够)
+    // 老玩家 (--veteran) bob 建的公会 "Knights"
     void BobsGuild()
     {
-        m_Bob = new OtherPlayer(m_Game.m_Server, "bob", b => { b.m_iLv = GameWorld.GUILD_LV; b.m_iDiamond = GameWorld.GUILD_DIAMOND; });
+        m_Game.m_Server.m_World.m_strVeteran = "bob";
+        m_Bob = new OtherPlayer(m_Game.m_Server, "bob");
         m_Bob.Send(SocketCommand.CTG_RequestCreateGuild, new stCreateGuild { m_name = "Knights" });
         StepUntil(() => m_Bob.m_Account.m_iGuildId == 1);
     }
 
-    // alice 登陆时已是公会 "Knights" 的会长; bob 申请加入, 成为会员
+    // 老玩家 alice 登陆时已是公会 "Knights" 的会长; bob 申请加入, 成为会员
     void GuildWithBob()
     {
-        m_Game.LogIn(tChange: a =>
-        {
-            a.m_iLv = GameWorld.GUILD_LV;
-            a.m_iDiamond = GameWorld.GUILD_DIAMOND;
-            m_Game.m_Server.m_World.f_CreateGuild(a, GameWorld.f_One(new stCreateGuild { m_name = "Knights" }), new List<Packet>());
-        });
+        m_Game.m_Server.m_World.m_strVeteran = "alice";
+        m_Game.LogIn(tChange: a => m_Game.m_Server.m_World.f_CreateGuild(a, GameWorld.f_One(new stCreateGuild { m_name = "Knights" }), new List<Packet>()));
         m_Bob = new OtherPlayer(m_Game.m_Server, "bob");
         m_Bob.Send(SocketCommand.CTG_RequestChangeGuild, OtherPlayer.Ints(m_Bob.m_iUserId, 1, (int)eMsgOperateType.OT_GuildApply, 0, 0, 0));
         StepUntil(() => m_Bob.m_Account.m_iGuildId == 1);
@@ -258,16 +255,17 @@ public class SocialTests : IDisposable
         Assert.Equal(1, Alice.m_iGuildId);
     }
 
-    // J41: 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶)
+    // J41: 老玩家 (--veteran) 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶)
     [Fact]
-    public void ACreatedGuildCostsItsDiamondsAndMakesTheCreatorItsLeader()
+    public void AVeteransGuildCostsItsDiamondsAndMakesItTheLeader()
     {
-        m_Game.LogIn(tChange: a => { a.m_iLv = GameWorld.GUILD_LV; a.m_iDiamond = GameWorld.GUILD_DIAMOND + 5; });
+        m_Game.m_Server.m_World.m_strVeteran = "alice";
+        m_Game.LogIn();
         OpenGonghui("f_OpenCreate");
         CreateGuild("Knights");
         StepUntil(() => Result() == "创建公会成功!");
 
-        Assert.Equal(5, StaticValue.m_PlayerDT.m_iMoneyDiamond);
+        Assert.Equal(0, StaticValue.m_PlayerDT.m_iMoneyDiamond);
         Assert.Equal("Knights", Text(GONGHUI + "2]/m_GonghuiName"));
         Assert.Equal(Alice.m_iGuildId, StaticValue.m_PlayerDT.m_nGuildId);
         Assert.Equal((int)eUnionMemberType.eCreate, StaticValue.m_PlayerDT.m_nGuildType);

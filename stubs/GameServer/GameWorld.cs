@@ -44,6 +44,7 @@ namespace StandInServer
         public readonly object m_Lock = new object();
         readonly Dictionary<string, Account> m_aAccount = new Dictionary<string, Account>();
         int m_iNextUserId = 10001;
+        public string m_strVeteran;         // --veteran: 这个帐号注册时是老玩家 (能建公会的等级与钻石)
         int m_iNextKey = 1;
         readonly Random m_Random = new Random();
 
@@ -100,6 +101,11 @@ namespace StandInServer
             tAccount.m_strPwd = strPwd;
             tAccount.m_iUserId = m_iNextUserId++;
             NewRole(tAccount);
+            if (strName == m_strVeteran)
+            {
+                tAccount.m_iLv = GUILD_LV;
+                tAccount.m_iDiamond = GUILD_DIAMOND;
+            }
             m_aAccount.Add(strName, tAccount);
             return (int)eMsgOperateResult.OR_Succeed;
         }

@@ -1,5 +1,5 @@
 // 替身: 游戏服务器的命令行入口 (不是重写的服务器).
-// dotnet run --project stubs/GameServer -- [--port 38001] [--chat-port 38002] [--http-port 38080] [--host 127.0.0.1] [--data data/sc] [--log]
+// dotnet run --project stubs/GameServer -- [--port 38001] [--chat-port 38002] [--http-port 38080] [--host 127.0.0.1] [--data data/sc] [--veteran <account>] [--log]
 using System;
 using System.Threading;
 
@@ -14,6 +14,7 @@ namespace StandInServer
             int iHttpPort = 38080;
             string strHost = "127.0.0.1";
             string strData = null;
+            string strVeteran = null;
             bool bLog = false;
             for (int i = 0; i < args.Length; i++)
             {
@@ -36,6 +37,7 @@ namespace StandInServer
                     case "--http-port": iHttpPort = int.Parse(strValue); break;
                     case "--host": strHost = strValue; break;
                     case "--data": strData = strValue; break;
+                    case "--veteran": strVeteran = strValue; break;
                     default:
                         Console.Error.WriteLine("unknown option " + strArg);
                         return 2;
@@ -43,6 +45,7 @@ namespace StandInServer
             }
             GameServer tServer = new GameServer(strData);
             tServer.m_strHost = strHost;
+            tServer.m_World.m_strVeteran = strVeteran;
             if (bLog)
             {
                 tServer.m_Log = Console.WriteLine;
