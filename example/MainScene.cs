@@ -241,7 +241,9 @@ static partial class Scenes
         NeedSlots(strSynDetail);
         string strGonghui = SPM + "/gonghuiMain/m_gonghuiPanelAll[";
         F(Off(SPM + "/gonghuiMain", typeof(GonghuiMain)), "tUIScrollView=" + SPM + "/gonghuiMain/List",
-            "m_gonghuiItems=" + Paths(SPM + "/gonghuiMain/List/", 10, "", 0), "m_gonghuiPanelAll=" + Paths(strGonghui, 6, "]", 0));
+            "m_gonghuiItems=" + Paths(SPM + "/gonghuiMain/List/", 10, "", 0), "m_gonghuiPanelAll=" + Paths(strGonghui, 6, "]", 0),
+            "m_BtnPlayerControl=" + SPM + "/gonghuiMain/m_BtnGRP[1]/m_BtnPlayerControl");
+        O(SPM + "/gonghuiMain/m_BtnGRP[1]/m_BtnPlayerControl");   // 管理按钮在成员的按钮组里
         O(SPM + "/gonghuiMain/List", typeof(UIPanel), typeof(UIScrollView));
         for (int i = 0; i < 10; i++)
             Off(SPM + "/gonghuiMain/List/" + i, typeof(GonghuiPrefCache));

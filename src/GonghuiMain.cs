@@ -111,6 +111,9 @@ public class GonghuiMain : AllPanelMain {
 
 	public override void f_OpenPanel(){
 		isOpen = true;
+		//按我的公会显示按钮 (没有公会: 列表与创建; 成员: 公会的页面; 会长/管理: 管理)
+		ResetUI ();
+		Callback_GetMyUnion (UnionPool.GetInstance ().m_MyUnionDT);
 		this.gameObject.SetActive (true);
 		UITools.f_CheckButtonLock(190014,null,true);
 	}

@@ -37,8 +37,12 @@ public class UnionPool
     public void CallBack_SaveMyUnion(UnionDT pUnionDT)
     {
         pUnionDT.m_GuildLvDT = glo_Main.GetInstance().m_SC_Pool.m_GuildLvSC.f_Get(pUnionDT.iLv);
+        //进出公会 (加入, 被踢出, 解散): 开着的公会页面换成这时的按钮
+        bool bChange = (m_MyUnionDT == null) != (pUnionDT.iId == 0);
         m_MyUnionDT = pUnionDT.iId == 0 ? null : pUnionDT;
         UIValueCache.myUnionDT = m_MyUnionDT;
+        if (bChange && SettingPanelMain.instance && SettingPanelMain.instance.gonghuiMain.isOpen)
+            SettingPanelMain.instance.gonghuiMain.f_OpenPanel();
     }
 
     public void On_CallBack_CreateUnion(UnionDT tUnionDT)

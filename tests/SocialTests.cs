@@ -67,6 +67,7 @@ class OtherPlayer : IDisposable
 public class SocialTests : IDisposable
 {
     const string GONGHUI = "SettingPanelMain/gonghuiMain/m_gonghuiPanelAll[";
+    const string BUTTONS = "SettingPanelMain/gonghuiMain/m_BtnGRP[";
     readonly TestGame m_Game = new TestGame();
     OtherPlayer m_Bob;
 
@@ -255,16 +256,18 @@ public class SocialTests : IDisposable
         Assert.Equal(1, Alice.m_iGuildId);
     }
 
-    // J41: 老玩家 (--veteran) 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶)
+    // J41: 老玩家 (--veteran) 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶); 公会页面先只有没有公会的按钮, 之后有管理
     [Fact]
     public void AVeteransGuildCostsItsDiamondsAndMakesItTheLeader()
     {
         m_Game.m_Server.m_World.m_strVeteran = "alice";
         m_Game.LogIn();
         OpenGonghui("f_OpenCreate");
+        Assert.Null(GameObject.Find(BUTTONS + "1]"));
         CreateGuild("Knights");
         StepUntil(() => Result() == "创建公会成功!");
 
+        Assert.NotNull(GameObject.Find(BUTTONS + "1]/m_BtnPlayerControl"));
         Assert.Equal(0, StaticValue.m_PlayerDT.m_iMoneyDiamond);
         Assert.Equal("Knights", Text(GONGHUI + "2]/m_GonghuiName"));
         Assert.Equal(Alice.m_iGuildId, StaticValue.m_PlayerDT.m_nGuildId);
@@ -322,6 +325,7 @@ public class SocialTests : IDisposable
         StepUntil(() => UnionPool.GetInstance().m_MyUnionDT == null);
         Assert.Equal(0, StaticValue.m_PlayerDT.m_nGuildId);
         Assert.Equal(0, Alice.m_iGuildId);
+        Assert.Null(GameObject.Find(BUTTONS + "1]"));       // 开着的公会页面换成没有公会的按钮
     }
 
     // 让位: 两人会阶对调; 之后 alice 是会员, 踢人被拒 (没有权限)
