@@ -67,6 +67,7 @@ class OtherPlayer : IDisposable
 public class SocialTests : IDisposable
 {
     const string GONGHUI = "SettingPanelMain/gonghuiMain/m_gonghuiPanelAll[";
+    const string BUTTONS = "SettingPanelMain/gonghuiMain/m_BtnGRP[";
     readonly TestGame m_Game = new TestGame();
     OtherPlayer m_Bob;
 
@@ -92,23 +93,20 @@ public class SocialTests : IDisposable
         return SettingPanelMain.instance.m_ShowResultInfo.m_Label.text;
     }
 
-    // bob 建的公会 "Knights" (bob 等级与钻石够)
+    // 老玩家 (--veteran) bob 建的公会 "Knights"
     void BobsGuild()
     {
-        m_Bob = new OtherPlayer(m_Game.m_Server, "bob", b => { b.m_iLv = GameWorld.GUILD_LV; b.m_iDiamond = GameWorld.GUILD_DIAMOND; });
+        m_Game.m_Server.m_World.m_strVeteran = "bob";
+        m_Bob = new OtherPlayer(m_Game.m_Server, "bob");
         m_Bob.Send(SocketCommand.CTG_RequestCreateGuild, new stCreateGuild { m_name = "Knights" });
         StepUntil(() => m_Bob.m_Account.m_iGuildId == 1);
     }
 
-    // alice 登陆时已是公会 "Knights" 的会长; bob 申请加入, 成为会员
+    // 老玩家 alice 登陆时已是公会 "Knights" 的会长; bob 申请加入, 成为会员
     void GuildWithBob()
     {
-        m_Game.LogIn(tChange: a =>
-        {
-            a.m_iLv = GameWorld.GUILD_LV;
-            a.m_iDiamond = GameWorld.GUILD_DIAMOND;
-            m_Game.m_Server.m_World.f_CreateGuild(a, GameWorld.f_One(new stCreateGuild { m_name = "Knights" }), new List<Packet>());
-        });
+        m_Game.m_Server.m_World.m_strVeteran = "alice";
+        m_Game.LogIn(tChange: a => m_Game.m_Server.m_World.f_CreateGuild(a, GameWorld.f_One(new stCreateGuild { m_name = "Knights" }), new List<Packet>()));
         m_Bob = new OtherPlayer(m_Game.m_Server, "bob");
         m_Bob.Send(SocketCommand.CTG_RequestChangeGuild, OtherPlayer.Ints(m_Bob.m_iUserId, 1, (int)eMsgOperateType.OT_GuildApply, 0, 0, 0));
         StepUntil(() => m_Bob.m_Account.m_iGuildId == 1);
@@ -258,16 +256,19 @@ public class SocialTests : IDisposable
         Assert.Equal(1, Alice.m_iGuildId);
     }
 
-    // J41: 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶)
+    // J41: 老玩家 (--veteran) 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶); 公会页面先只有没有公会的按钮, 之后有管理
     [Fact]
-    public void ACreatedGuildCostsItsDiamondsAndMakesTheCreatorItsLeader()
+    public void AVeteransGuildCostsItsDiamondsAndMakesItTheLeader()
     {
-        m_Game.LogIn(tChange: a => { a.m_iLv = GameWorld.GUILD_LV; a.m_iDiamond = GameWorld.GUILD_DIAMOND + 5; });
+        m_Game.m_Server.m_World.m_strVeteran = "alice";
+        m_Game.LogIn();
         OpenGonghui("f_OpenCreate");
+        Assert.Null(GameObject.Find(BUTTONS + "1]"));
         CreateGuild("Knights");
         StepUntil(() => Result() == "创建公会成功!");
 
-        Assert.Equal(5, StaticValue.m_PlayerDT.m_iMoneyDiamond);
+        Assert.NotNull(GameObject.Find(BUTTONS + "1]/m_BtnPlayerControl"));
+        Assert.Equal(0, StaticValue.m_PlayerDT.m_iMoneyDiamond);
         Assert.Equal("Knights", Text(GONGHUI + "2]/m_GonghuiName"));
         Assert.Equal(Alice.m_iGuildId, StaticValue.m_PlayerDT.m_nGuildId);
         Assert.Equal((int)eUnionMemberType.eCreate, StaticValue.m_PlayerDT.m_nGuildType);
@@ -324,6 +325,7 @@ public class SocialTests : IDisposable
         StepUntil(() => UnionPool.GetInstance().m_MyUnionDT == null);
         Assert.Equal(0, StaticValue.m_PlayerDT.m_nGuildId);
         Assert.Equal(0, Alice.m_iGuildId);
+        Assert.Null(GameObject.Find(BUTTONS + "1]"));       // 开着的公会页面换成没有公会的按钮
     }
 
     // 让位: 两人会阶对调; 之后 alice 是会员, 踢人被拒 (没有权限)
