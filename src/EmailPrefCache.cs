@@ -16,7 +16,7 @@ public class EmailPrefCache : PrefCacheBase
 		this._MsgDT = (MsgDT)temp;
 		this.gameObject.name = this._MsgDT.Id.ToString();
         DateTime dt = 
-            new DateTime(1970, 1, 1, 8, 0, 0, DateTimeKind.Local).AddSeconds((double)_MsgDT.iSendTime);
+            new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds((double)_MsgDT.iSendTime).ToLocalTime();
         TimeSpan ts = DateTime.Now - dt;
         string time = string.Empty;
         if (ts.Days == 0)
