@@ -57,6 +57,12 @@ static partial class Scenes
         return a;
     }
 
+    // 点了向 strTarget 发消息 strFunc 的按钮 (UIButtonMessage)
+    static void BtnMsg(string strPath, string strTarget, string strFunc)
+    {
+        F(O(strPath, typeof(UISprite), typeof(BoxCollider), typeof(UIButtonMessage)), "target=" + strTarget, "functionName=" + strFunc);
+    }
+
     // 两个材料格 Need1, Need2: 按钮, 图标, 图标上的数量
     static void NeedSlots(string strView)
     {
@@ -92,6 +98,7 @@ static partial class Scenes
         };
         for (int i = 0; i < aTab.GetLength(0); i++)
             F(O(SPM + "/m_MainPage/" + aTab[i, 0], typeof(UISprite), typeof(BoxCollider), typeof(WorldUIButton)), "m_Panel=" + aTab[i, 1]);
+        BtnMsg(SPM + "/m_MainPage/Btn_Email", SPM + "/m_EmailPanel", "f_Open");     // 邮件
         F(O(SPM + "/WorldMain", typeof(UIPanel), typeof(WorldMain)), "m_UIPanel=" + SPM + "/WorldMain");
         F(O(SPM + "/WorldMain/Coin", typeof(UILabel), typeof(CoinMsgListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Coin");
         F(O(SPM + "/WorldMain/Diamond", typeof(UILabel), typeof(DiamondListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Diamond");
@@ -286,6 +293,18 @@ static partial class Scenes
         Off(strFriend + "/m_SearchPanel");
         O(strFriend + "/m_SearchPanel/m_Input", typeof(UIInput));
         Off(SPM + "/m_FriendMain", typeof(FriendMain));
+        BtnMsg(SPM + "/m_FriendMain/m_BtnSend", SPM + "/m_FriendMain", "f_SendMsg");   // 写信 (m_Input 里的字)
+        // 邮件: 6 行 (以消息 Id 命名), 内容组 (发信人, 内容, 领附件与删除按钮)
+        string strEmail = SPM + "/m_EmailPanel";
+        F(O(strEmail, typeof(EmailPanel)), "m_PrefCaches=" + Paths(strEmail + "/", 6, "", 0), "m_NameLabel=" + strEmail + "/m_MsgGRP/m_NameLabel",
+            "m_MsgLabel=" + strEmail + "/m_MsgGRP/m_MsgLabel", "m_BtnAward=" + strEmail + "/m_MsgGRP/m_BtnAward");
+        for (int i = 0; i < 6; i++)
+            Off(strEmail + "/" + i, typeof(EmailPrefCache), typeof(BoxCollider));
+        Off(strEmail + "/m_MsgGRP");
+        O(strEmail + "/m_MsgGRP/m_NameLabel", typeof(UILabel));
+        O(strEmail + "/m_MsgGRP/m_MsgLabel", typeof(UILabel));
+        BtnMsg(strEmail + "/m_MsgGRP/m_BtnAward", strEmail, "f_GetAward");
+        BtnMsg(strEmail + "/m_MsgGRP/m_BtnDel", strEmail, "f_DelMsg");
 
         // 指定界面: 充值 (VIP 说明翻页在 BG 上拖), 炼金, 活力壶, 关卡页 (世界地图, 种族的关卡图: 每个种族一张, 关卡旗以关卡序号命名; 活动关卡按钮
         // 与它的 3 个活动分类, 选难度的列表), 协助英雄 (2 个陌生人 + 8 个好友, 以玩家 Id 命名), 抽奖, 活动关卡

@@ -11,6 +11,7 @@ public class FriendMain : MonoBehaviour
     public UILabel m_SignLabel;
     public GameObject m_BtnAdd;
     public GameObject m_BtnDel;
+    public UIInput m_Input;         //写给该玩家的信
 
     FriendDT m_FriendDT;
 
@@ -50,6 +51,23 @@ public class FriendMain : MonoBehaviour
             SettingPanelMain.instance.f_ShowResult("添加好友请求已发送!", null, "确定", false);
         }
         f_Close();
+    }
+
+    /// <summary>
+    /// 写信: 聊天服转到对方的邮件
+    /// </summary>
+    public void f_SendMsg()
+    {
+        if (string.IsNullOrEmpty(m_Input.value))
+        {
+            return;
+        }
+        MsgDT tMsgDT = new MsgDT();
+        tMsgDT.strName = StaticValue.m_PlayerDT.m_strName;
+        tMsgDT.strMsg = m_Input.value;
+        GameSocket.GetInstance().f_SendChatMsg(m_FriendDT.iUserId, tMsgDT, null, this);
+        m_Input.value = string.Empty;
+        SettingPanelMain.instance.ShowTextAnim_ResultInfo("邮件已发送", 35);
     }
 
     public void f_DelFriend()

@@ -1,0 +1,75 @@
+using System;
+using System.Linq;
+using System.Text;
+using StandInServer;
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+// 邮件与聊天的界面 (EmailPanel): alice 经登陆界面登陆, bob 是 OtherPlayer
+public class MailTests : IDisposable
+{
+    const string MAIL = "SettingPanelMain/m_EmailPanel";
+    readonly TestGame m_Game = new TestGame();
+    OtherPlayer m_Bob;
+
+    Account Alice => m_Game.m_Server.m_World.f_GetAccount("alice");
+
+    public void Dispose()
+    {
+        m_Bob?.Dispose();
+        m_Game.Dispose();
+    }
+
+    // alice 登陆后 bob 写来 strText ("名字#标题#内容[#99#附件]"); 返回它在邮件列表里那一行的路径
+    string BobWrites(string strText)
+    {
+        m_Game.LogIn();
+        m_Bob = new OtherPlayer(m_Game.m_Server, "bob");
+        m_Bob.Send(SocketCommand.CHAT_Notice, OtherPlayer.Ints(0, m_Bob.m_iUserId, 0, (int)eNoticeType.ep_Private, 1, StaticValue.m_PlayerDT.m_iUserId, 0,
+            strText.Contains("#99#") ? 2 : 1, 1).Concat(Encoding.UTF8.GetBytes(strText)).ToArray(), true);
+        StepUntil(() => StaticValue.m_MailPool.f_GetAll().Count == 1);
+        return MAIL + "/" + StaticValue.m_MailPool.f_GetAll()[0].Id;
+    }
+
+    // J38: 邮件按钮打开列表, 点一行看内容 (未读标记消失); 附件领一次, 再领被拒; 删除
+    [Fact]
+    public void AMailIsReadItsAttachmentClaimedOnceAndDeleted()
+    {
+        string strRow = BobWrites("bob#礼物#给你#99#1;0;100");
+        int iMoney = StaticValue.m_PlayerDT.m_iMoneyGame;
+        Run("click SettingPanelMain/m_MainPage/Btn_Email");
+        Assert.Equal("来自bob的邮件", Text(strRow + "/m_EmailName"));
+        Assert.NotNull(GameObject.Find(strRow + "/m_ReadMark"));
+        Run("click " + strRow);
+        Assert.Null(GameObject.Find(strRow + "/m_ReadMark"));
+        Assert.Equal("给你", Text(MAIL + "/m_MsgGRP/m_MsgLabel"));
+
+        Run("click " + MAIL + "/m_MsgGRP/m_BtnAward");
+        StepUntil(() => Text("SettingPanelMain/m_ShowResultInfo/m_Label") == "操作成功");
+        Run("click " + MAIL + "/m_MsgGRP/m_BtnAward");
+        StepUntil(() => Text("SettingPanelMain/m_ShowResultInfo/m_Label") == "领取失败");
+        Assert.Equal(iMoney + 100, StaticValue.m_PlayerDT.m_iMoneyGame);
+
+        Run("click " + MAIL + "/m_MsgGRP/m_BtnDel");
+        Assert.Null(GameObject.Find(strRow));
+        StepUntil(() => Alice.m_aNotice.Count == 0);
+    }
+
+    // J39: 好友详情里写的信经聊天服到了对方
+    [Fact]
+    public void AMailWrittenInAFriendsDetailsReachesTheFriend()
+    {
+        m_Bob = new OtherPlayer(m_Game.m_Server, "bob");
+        m_Game.LogIn(tChange: a => { a.m_aFriend.Add(m_Bob.m_iUserId); m_Bob.m_Account.m_aFriend.Add(a.m_iUserId); });
+        StepUntil(() => Alice.m_ChatSession != null);
+        Call("FriendPanel f_Open");
+        Run("click SettingPanelMain/m_FriendPanel/" + m_Bob.m_iUserId);
+        Run("input SettingPanelMain/m_FriendMain/m_Input 一起玩吧");
+        Run("click SettingPanelMain/m_FriendMain/m_BtnSend");
+
+        StepUntil(() => m_Bob.Got(SocketCommand.CHAT_Notice) != null);
+        byte[] aBody = m_Bob.Got(SocketCommand.CHAT_Notice);
+        Assert.Equal("alice##一起玩吧", Encoding.UTF8.GetString(aBody, 40, aBody.Length - 40));
+    }
+}
