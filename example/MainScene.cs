@@ -79,7 +79,8 @@ static partial class Scenes
         s_aScene = new List<SceneObject>();
 
         // 界面总控, 界面根与界面摄像机, 血条的面板
-        F(O(SPM, typeof(SettingPanelMain)), "m_UICamera=UI Root (2D)/Camera");
+        F(O(SPM, typeof(SettingPanelMain)), "m_UICamera=UI Root (2D)/Camera",
+            "m_BtnEmail=" + SPM + "/m_MainPage/Btn_Email", "m_BtnTask=" + SPM + "/m_MainPage/Btn_Task", "m_BtnQiandao=" + SPM + "/m_MainPage/Btn_Qiandao");
         O("UI Root (2D)");
         O("UI Root (2D)/Camera", typeof(Camera), typeof(UICamera), typeof(UIPanel)).tag = "UICamera";
         O("CustomPanel", typeof(UIPanel));
@@ -98,7 +99,11 @@ static partial class Scenes
         };
         for (int i = 0; i < aTab.GetLength(0); i++)
             F(O(SPM + "/m_MainPage/" + aTab[i, 0], typeof(UISprite), typeof(BoxCollider), typeof(WorldUIButton)), "m_Panel=" + aTab[i, 1]);
-        BtnMsg(SPM + "/m_MainPage/Btn_Email", SPM + "/m_EmailPanel", "f_Open");     // 邮件
+        // 邮件, 任务, 签到按钮 (红点挂在上面, 红点的模板 m_HintSp); 任务页在场景里隐藏, 按钮消息到不了它
+        BtnMsg(SPM + "/m_MainPage/Btn_Email", SPM + "/m_EmailPanel", "f_Open");
+        O(SPM + "/m_MainPage/Btn_Task", BUTTON);
+        BtnMsg(SPM + "/m_MainPage/Btn_Qiandao", SPM + "/m_QiandaoPanel", "f_Open");
+        Off(SPM + "/m_HintSp", typeof(UISprite));
         F(O(SPM + "/WorldMain", typeof(UIPanel), typeof(WorldMain)), "m_UIPanel=" + SPM + "/WorldMain");
         F(O(SPM + "/WorldMain/Coin", typeof(UILabel), typeof(CoinMsgListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Coin");
         F(O(SPM + "/WorldMain/Diamond", typeof(UILabel), typeof(DiamondListenerUpdate)), "m_ShowLabel=" + SPM + "/WorldMain/Diamond");

@@ -36,6 +36,10 @@ public class SettingPanelMain : FLEventDispatcherMono
     public UILabel m_PageCount;         //页数
     public UIAtlas m_MainUIAtlas;
     public Camera m_UICamera;
+    public UISprite m_BtnEmail;         //主界面的邮件, 任务, 签到按钮 (没指明按钮的红点挂在这里)
+    public UISprite m_BtnTask;
+    public UISprite m_BtnQiandao;
+    public UISprite m_HintSp;           //红点的模板
     #endregion
 
     #region 对话框
@@ -51,6 +55,38 @@ public class SettingPanelMain : FLEventDispatcherMono
     {
         instance = this;
         glo_Main.GetInstance().m_UIMessagePool.f_AddListener(UIMessageDef.GLO_UI_GETNEWNPC, OnGetNewNpc, this);
+        glo_Main.GetInstance().m_UIMessagePool.f_AddListener(UIMessageDef.GLO_UI_MSGHINT_OPEN, o => ShowHint((GameGloHintDT)o, true), this);
+        glo_Main.GetInstance().m_UIMessagePool.f_AddListener(UIMessageDef.GLO_UI_MSGHINT_CLOSE, o => ShowHint((GameGloHintDT)o, false), this);
+        glo_Main.GetInstance().m_UIMessagePool.f_AddListener(UIMessageDef.LOCK_BUTTON_STATE, UITools.f_UpdateButtonLock, this);
+    }
+
+    /// <summary>
+    /// 红点提示: 显示或隐藏在提示指明的按钮上, 没指明时在主界面它那类的按钮上
+    /// </summary>
+    void ShowHint(GameGloHintDT tDT, bool bShow)
+    {
+        UISprite tBtn = tDT.m_BtnSprite;
+        if (tBtn == null)
+        {
+            switch (tDT.m_eHintType)
+            {
+                case UIHintMsgType.HintEmail: tBtn = m_BtnEmail; break;
+                case UIHintMsgType.HintTask: tBtn = m_BtnTask; break;
+                case UIHintMsgType.HintSignUp: tBtn = m_BtnQiandao; break;
+                default: return;
+            }
+        }
+        Transform tHint = tBtn.transform.Find("Hint");
+        if (tHint == null && bShow)
+        {
+            tHint = NGUITools.AddChild(tBtn.gameObject, m_HintSp.gameObject).transform;
+            tHint.name = "Hint";
+            tHint.localPosition = tDT.m_Pos;
+        }
+        if (tHint != null)
+        {
+            tHint.gameObject.SetActive(bShow);
+        }
     }
 
     /// <summary>

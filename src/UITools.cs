@@ -17,6 +17,8 @@ public class UITools
     //按钮描边色: 1 金色 2 白色 3 红色
     static Color[] m_aBtnColor = { new Color(197f / 255f, 176f / 255f, 117f / 255f), Color.white, new Color(1f, 100f / 255f, 100f / 255f) };
     static Color m_LockColor = new Color(117f / 255f, 106f / 255f, 80f / 255f);
+    //f_CheckButtonLock 变灰过的按钮与它的功能Id
+    static Dictionary<UISprite, int> m_aLockBtn = new Dictionary<UISprite, int>();
     //属性光环色: 1 火 2 水 3 木 4 光 5 暗
     static Color[] m_aPropertyColor = { Color.white, new Color(1f, 0.3f, 0.2f), new Color(0.2f, 0.5f, 1f), new Color(0.3f, 0.9f, 0.3f), new Color(1f, 0.9f, 0.3f), new Color(0.6f, 0.2f, 0.8f) };
     //Buff 改变精灵的颜色
@@ -68,12 +70,27 @@ public class UITools
         if (sp != null)
         {
             sp.color = Color.gray;
+            m_aLockBtn[sp] = iButtonId;
         }
         if (bShowHint)
         {
             SettingPanelMain.instance.ShowTextAnim_ResultInfo("该功能尚未开放", 35);
         }
         return false;
+    }
+
+    /// <summary>
+    /// 功能的锁定状态变了 (LOCK_BUTTON_STATE): 变灰过的按钮照它的状态显示
+    /// </summary>
+    public static void f_UpdateButtonLock(object data)
+    {
+        foreach (KeyValuePair<UISprite, int> tBtn in m_aLockBtn)
+        {
+            if (tBtn.Key != null)
+            {
+                tBtn.Key.color = f_CheckButtonLock(tBtn.Value) ? Color.white : Color.gray;
+            }
+        }
     }
 
     /// <summary>

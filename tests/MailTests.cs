@@ -6,10 +6,11 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// 邮件与聊天的界面 (EmailPanel): alice 经登陆界面登陆, bob 是 OtherPlayer
+// 邮件与聊天的界面 (EmailPanel), 红点提示, 功能按钮解锁后的样子: alice 经登陆界面登陆, bob 是 OtherPlayer
 public class MailTests : IDisposable
 {
     const string MAIL = "SettingPanelMain/m_EmailPanel";
+    const string DOT = "SettingPanelMain/m_MainPage/Btn_Email/Hint";
     readonly TestGame m_Game = new TestGame();
     OtherPlayer m_Bob;
 
@@ -71,5 +72,36 @@ public class MailTests : IDisposable
         StepUntil(() => m_Bob.Got(SocketCommand.CHAT_Notice) != null);
         byte[] aBody = m_Bob.Got(SocketCommand.CHAT_Notice);
         Assert.Equal("alice##一起玩吧", Encoding.UTF8.GetString(aBody, 40, aBody.Length - 40));
+    }
+
+    // J52: 新邮件的红点在主界面的邮件按钮上, 读过后消失
+    [Fact]
+    public void TheMailButtonsRedDotShowsForANewMailAndGoesWhenItIsRead()
+    {
+        string strRow = BobWrites("bob#你好#在吗");
+        Assert.NotNull(GameObject.Find(DOT));
+        Run("click SettingPanelMain/m_MainPage/Btn_Email");
+        Assert.NotNull(GameObject.Find(DOT));
+        Run("click " + strRow);
+        Assert.Null(GameObject.Find(DOT));
+    }
+
+    // 1 级时点过而变灰的活动关卡按钮: 领任务奖励升到 2 级, 它解锁 (LOCK_BUTTON_STATE) 时恢复
+    [Fact]
+    public void AGrayedFeatureButtonTurnsBackWhenALevelUpUnlocksIt()
+    {
+        UIValueCache.m_bFirstTimeTask = true;
+        sCheck tCheck = new sCheck { m_enCheckPoint = 4, m_nID = 111001, m_nValue = 1, m_nState = eTaskState.sot_COMPLETE };
+        m_Game.LogIn(tChange: a => { a.m_iExp = 90; a.m_aTask.Add(new sTask { m_id = 1, m_template_id = 1, m_state = 5, m_check_num = 1, m_check1 = tCheck }); });
+        UISprite tBtn = SettingPanelMain.instance.m_UIOpenAppoinUI.m_PassHuodong.GetComponent<UISprite>();
+        Call("PassHuodong f_OpenPassHuodong");
+        Assert.Equal(Color.gray, tBtn.color);
+
+        Call("MinglunMain f_Open");
+        StepUntil(() => !UIValueCache.m_bFirstTimeTask);
+        Call("MinglunMain f_OpenRichang SettingPanelMain/minglunMain/m_Richang");
+        Run("click SettingPanelMain/minglunMain/m_UIScrollView/0/m_BtnEvent");
+        StepUntil(() => StaticValue.m_PlayerDT.m_iLv == 2);
+        Assert.Equal(Color.white, tBtn.color);
     }
 }
