@@ -251,7 +251,7 @@ public class ProgressTests : IDisposable
         StaticValue.m_isPlayMusic = StaticValue.m_isPlaySound = StaticValue.m_isPlayEffect = true;
     }
 
-    // 红点提示: src 里没有监听者, 这里的监听者代替它; 日常页签有可领奖的任务时打开提示, 领完关任务页时关掉任务提示
+    // 红点提示 (SettingPanelMain 听它们画红点): 日常页签有可领奖的任务时打开提示, 领完关任务页时关掉任务提示
     [Fact]
     public void TheTaskHintsAreBroadcastForAClaimableTaskAndClosedWhenNoneIsLeft()
     {

@@ -313,6 +313,8 @@ namespace UnityEngine
             if (Object.IsNull(obj)) return;
             if (obj is GameObject go)
             {
+                go.m_activeSelf = false;   // as Unity: the whole tree is disabled (OnDisable) before any OnDestroy
+                Refresh(go);
                 DestroyTree(go);
                 if (go.transform.m_parent != null) go.transform.m_parent.m_children.Remove(go.transform);
             }
@@ -409,9 +411,14 @@ namespace UnityEngine
         static GameObject Descend(GameObject go, string[] parts, int i, bool inactive)
         {
             if (i == parts.Length) return go;
+            // "name[N]" where no child has that name: the N-th (from 0) of the children of that name (clones of one prefab)
+            string name = parts[i];
+            int n = -1, b = name.LastIndexOf('[');
+            if (b > 0 && name.EndsWith("]") && !go.transform.m_children.Exists(c => c.m_go.name == name) && int.TryParse(name.Substring(b + 1, name.Length - b - 2), out n))
+                name = name.Substring(0, b);
             foreach (Transform c in go.transform.m_children)
             {
-                if (c.m_go.name != parts[i] || !(inactive || c.m_go.activeSelf)) continue;
+                if (c.m_go.name != name || !(inactive || c.m_go.activeSelf) || n-- > 0) continue;
                 GameObject hit = Descend(c.m_go, parts, i + 1, inactive);
                 if ((object)hit != null) return hit;
             }
