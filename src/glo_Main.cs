@@ -125,6 +125,7 @@ public class glo_Main : MonoBehaviour
         StaticValue.m_FriendPool = new FriendPool();
         StaticValue.m_LadderPool = new LadderPool();
         StaticValue.m_MailPool = new MailPool();
+        StaticValue.m_MailPool.f_Load();
         StaticValue.m_AnnalsPool = new AnnalsPool();
         StaticValue.m_HelpMonsterPool = new HelpMonsterPool();
         StaticValue.m_MoviePool = new MoviePool();

@@ -33,7 +33,7 @@ public class MailTests : IDisposable
         return MAIL + "/" + StaticValue.m_MailPool.f_GetAll()[0].Id;
     }
 
-    // J38: 邮件按钮打开列表, 点一行看内容 (未读标记消失); 附件领一次, 再领被拒; 删除
+    // J38: 邮件按钮打开列表, 点一行看内容 (未读标记消失); 附件领一次, 再领被拒; 重新开始后还在; 删除
     [Fact]
     public void AMailIsReadItsAttachmentClaimedOnceAndDeleted()
     {
@@ -52,6 +52,14 @@ public class MailTests : IDisposable
         StepUntil(() => Text("SettingPanelMain/m_ShowResultInfo/m_Label") == "领取失败");
         Assert.Equal(iMoney + 100, StaticValue.m_PlayerDT.m_iMoneyGame);
 
+        // 读过的信留在本机: 重新开始后还在, 仍是已读
+        m_Game.Restart();
+        Enter("alice", "pw");
+        Run("click SettingPanelMain/m_MainPage/Btn_Email");
+        Assert.NotNull(GameObject.Find(strRow));
+        Assert.Null(GameObject.Find(strRow + "/m_ReadMark"));
+        Run("click " + strRow);
+        Assert.Equal("给你", Text(MAIL + "/m_MsgGRP/m_MsgLabel"));
         Run("click " + MAIL + "/m_MsgGRP/m_BtnDel");
         Assert.Null(GameObject.Find(strRow));
         StepUntil(() => Alice.m_aNotice.Count == 0);
