@@ -452,7 +452,7 @@ public class AIConditionPool
             MonsterPoolDT oRP = RoleTools.f_GetNearRoleForDis(m_hRoleControl.f_Get_MonsterPoolDT(), GloData.glo_fTestDisperseDis);
             if (oRP != null)
             {
-                if (RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Sleep || RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Wait)
+                if (RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Sleep && RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Wait)
                 {
                     f_PushActive(EM_AICondition.DisperseSleep, EM_ConditionLv.Run, null, null, null, null);
                     return true;
@@ -466,7 +466,7 @@ public class AIConditionPool
             MonsterPoolDT oRP = RoleTools.f_GetNearRoleForDis(m_hRoleControl.f_Get_MonsterPoolDT(), GloData.glo_fTestDisperseDis);
             if (oRP != null)
             {
-                if (RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Sleep || RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Wait)
+                if (RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Sleep && RoleTools.f_GetRoleControl(oRP).f_GetBaseAI().f_GetRoleStatic() != EM_AIStatic.Wait)
                 {
 
                     f_PushActive(EM_AICondition.Disperse, EM_ConditionLv.Run, null, null, null, null);
