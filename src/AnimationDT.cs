@@ -372,7 +372,7 @@ public class AnimationDT
 
     public bool f_SaveMagic(Texture2D _spriteTexture, int cols, int rows, int[] aAnimFrame, int iLoop)
     {
-        for (int i = 1; i <= (rows - 1); i++)
+        for (int i = 1; i <= (rows - 2); i++)
         {
             if (SaveMagic(_spriteTexture, cols, rows, i, aAnimFrame, iLoop) == false)
             {
