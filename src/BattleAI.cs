@@ -39,8 +39,7 @@ public class BattleAI {
             if (tArr.Length == 2) {
                 this.m_iLostData = tArr[1];
             } else if (tArr.Length == 3) {
-                this.m_iWinData = tArr[1];
-                this.m_iWinData2 = tArr[2];
+                this.m_iLostData = tArr[1];
             }
         }
 
@@ -82,6 +81,9 @@ public class BattleAI {
         }
 
         this.CheckIsWin();
+        if (this.m_bGameIsEnd){
+            return;
+        }
         this.CheckIsLost();
     }
 
@@ -217,13 +219,8 @@ public class BattleAI {
         // 生存指定时间
         else if (this.m_iWinConditions == 6){
             if (StaticValue.m_fPlayingTime > this.m_iWinData){
-                if (StaticValue.m_BattleDT.m_AttackHeroPool.f_CheckNpcIsDie(this.m_iWinData)){
-                    this.PostGameOverMsg(false);
-                } else{
-                    this.PostGameOverMsg(true);
-                }
-
-                if (StaticValue.m_BattleDT.m_DefendHeroPool.f_CheckNpcIsDie(this.m_iWinData)){
+                if (StaticValue.m_BattleDT.m_AttackHeroPool.f_CheckNpcIsDie(this.m_iWinData)
+                    || StaticValue.m_BattleDT.m_DefendHeroPool.f_CheckNpcIsDie(this.m_iWinData)){
                     this.PostGameOverMsg(false);
                 } else{
                     this.PostGameOverMsg(true);
@@ -252,6 +249,7 @@ public class BattleAI {
             if (RoleTools.f_CheckBuildIsDie(tBuildInfor)){
                 // 在规定时间后死亡  就是失败
                 this.PostGameOverMsg(false);
+                return;
             }
 
             if (StaticValue.m_fPlayingTime > this.m_iWinData2){
@@ -357,6 +355,9 @@ public class BattleAI {
     }
 
     private void PostGameOverMsg(bool bSuc){
+        if (this.m_bGameIsEnd){
+            return;
+        }
         this.m_bGameIsEnd = true;
 
         glo_Main.GetInstance().m_GameMessagePool.f_Broadcast(MessageDef.READYDESTORYROLE, null);

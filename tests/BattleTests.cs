@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using SimpleAI.Navigation;
 using UnityEngine;
@@ -198,6 +199,32 @@ public class BattleTests
             tBattleAI.f_Update();
             Assert.Equal(i < 4 ? null : (object)false, oResult);
         }
+    }
+
+    [Fact]
+    public void BattleIsWonOnceWhenTheLastHeroAndTheLastEnemyDieInTheSameFrame()
+    {
+        NewBattle();
+        StateDT tStateDT = new StateDT();
+        tStateDT.WinConditions = "1";
+        tStateDT.LoseConditions = "1";
+        tStateDT.TimeLimit = "60";
+        StaticValue.m_BattleDT.m_StateDT = tStateDT;
+        MonsterPoolDT tHero = Hero(Vector3.zero);
+        MonsterPoolDT tEnemy = Enemy(10, new Vector3(1, 0, 0));
+
+        List<object> aResult = new List<object>();
+        glo_Main.GetInstance().m_GameMessagePool.f_AddListener(MessageDef.BATTLEOVER, o => aResult.Add(o));
+        BattleAI tBattleAI = new BattleAI();
+        tBattleAI.f_Start();
+        tBattleAI.f_DispData();
+
+        // 同一帧里双方最后一人都死: 只判一次, 胜
+        RoleTools.f_KillMonster(tHero);
+        RoleTools.f_KillMonster(tEnemy);
+        Host.Step(0.1f);
+        tBattleAI.f_Update();
+        Assert.Equal(new object[] { true }, aResult);
     }
 
     [Fact]
