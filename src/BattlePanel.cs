@@ -316,7 +316,7 @@ public class BattlePanel : FLEventDispatcherMono {
 		case 1:
 			if (BattleTeamDT.m_MonsterPoolDT1!=null && heroItemInfo.MonsterPoolDT.m_iId==BattleTeamDT.m_MonsterPoolDT1.m_iId){
 				isFight = true;
-				m_BattleTeamDT.m_MonsterPoolDT2 = null;
+				RemoveHeroFromBattle();
 			}else{
 				isFight = false;
 				m_BattleTeamDT.m_MonsterPoolDT1 = heroItemInfo.MonsterPoolDT.Clone();
@@ -330,6 +330,16 @@ public class BattlePanel : FLEventDispatcherMono {
 			}else{
 				isFight = false;
 				m_BattleTeamDT.m_MonsterPoolDT2 = heroItemInfo.MonsterPoolDT.Clone();
+			}
+
+			break;
+		case 3:
+			if (BattleTeamDT.m_MonsterPoolDT3!=null && heroItemInfo.MonsterPoolDT.m_iId==BattleTeamDT.m_MonsterPoolDT3.m_iId){
+				isFight = true;
+				m_BattleTeamDT.m_MonsterPoolDT3 = null;
+			}else{
+				isFight = false;
+				m_BattleTeamDT.m_MonsterPoolDT3 = heroItemInfo.MonsterPoolDT.Clone();
 			}
 
 			break;
@@ -427,16 +437,16 @@ public class BattlePanel : FLEventDispatcherMono {
 	/// <returns><c>true</c>, if team change was checked, <c>false</c> otherwise.</returns>
 	bool CheckBattleTeamChange(){
 		//检测英雄是否发生改变
-		if ((m_BattleTeamDT.m_MonsterPoolDT1!=null && iNPC_1 != m_BattleTeamDT.m_MonsterPoolDT1.m_iId) || 
-		    (m_BattleTeamDT.m_MonsterPoolDT2!=null && iNPC_2 != m_BattleTeamDT.m_MonsterPoolDT2.m_iId) ||
-		    (m_BattleTeamDT.m_MonsterPoolDT3!=null && iNPC_3 != m_BattleTeamDT.m_MonsterPoolDT3.m_iId)) {
+		if (iNPC_1 != (m_BattleTeamDT.m_MonsterPoolDT1!=null ? m_BattleTeamDT.m_MonsterPoolDT1.m_iId : 0) || 
+		    iNPC_2 != (m_BattleTeamDT.m_MonsterPoolDT2!=null ? m_BattleTeamDT.m_MonsterPoolDT2.m_iId : 0) ||
+		    iNPC_3 != (m_BattleTeamDT.m_MonsterPoolDT3!=null ? m_BattleTeamDT.m_MonsterPoolDT3.m_iId : 0)) {
 			return true;
 		}
 		
 		//检测道具怪物是否发生改变
-		if ((m_BattleTeamDT.tGoodsPoolDT1 != null && iItem_1 != m_BattleTeamDT.tGoodsPoolDT1.m_iId)||
-		    (m_BattleTeamDT.tGoodsPoolDT2 != null && iItem_2 != m_BattleTeamDT.tGoodsPoolDT2.m_iId) ||
-		    (m_BattleTeamDT.tGoodsPoolDT3 != null && iItem_3 != m_BattleTeamDT.tGoodsPoolDT3.m_iId))
+		if (iItem_1 != (m_BattleTeamDT.tGoodsPoolDT1 != null ? m_BattleTeamDT.tGoodsPoolDT1.m_iId : 0) ||
+		    iItem_2 != (m_BattleTeamDT.tGoodsPoolDT2 != null ? m_BattleTeamDT.tGoodsPoolDT2.m_iId : 0) ||
+		    iItem_3 != (m_BattleTeamDT.tGoodsPoolDT3 != null ? m_BattleTeamDT.tGoodsPoolDT3.m_iId : 0))
         {
 			return true;
 		}
@@ -445,6 +455,9 @@ public class BattlePanel : FLEventDispatcherMono {
         {
 			MonsterPoolDT monsterPoolDT = (MonsterPoolDT)m_BattleTeamDT.m_aMonsterList[i];
 			if (monsterPoolDT ==null){
+				if (iMonsters[i] != 0){
+					return true;
+				}
 				continue;
 			}
             if (iMonsters[i] != monsterPoolDT.m_iId)

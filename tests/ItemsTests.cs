@@ -142,6 +142,38 @@ public class ItemsTests : IDisposable
         }
     }
 
+    // 两个英雄: 第 2 位放另一个英雄, 再点第 1 位已出战的英雄把它移出 (后面的上移), 然后它进第 3 位
+    [Fact]
+    public void AHeroGoesIntoTheThirdSlotAndReselectingTheFirstTakesItOut()
+    {
+        m_Game.LogIn(tChange: a =>
+        {
+            sNpc tHero = a.m_aNpc.Find(p => p.m_type == 2);
+            a.m_aNpc.Add(tHero with { m_id = tHero.m_id + 1000 });     // 同等级按 Id 倒序: 列表第 0 个
+        });
+        MonsterPoolDT tFirst = StaticValue.m_HeroPool.f_GetAll()[0];
+        int iOther = tFirst.m_iId + 1000;
+        const string VIEW = "SettingPanelMain/m_ChuzhanMain/m_BattlePanel/m_BattlePanelView/";
+        Run("click SettingPanelMain/m_MainPage/Btn_Chuzhan");
+        Call("BattlePanel RemoveMonsterFromBattle 0");
+        Run("click " + VIEW + "Hero2");
+        Call("HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/0:HeroItemInfo");
+        Run("click " + VIEW + "Hero1");
+        Call("HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/1:HeroItemInfo");
+        Run("click " + VIEW + "Hero3");
+        Call("HeroManager f_Callback SettingPanelMain/HeroList/m_HeroManager/1:HeroItemInfo");
+        Steps(30);
+
+        BattleTeamDT tTeam = StaticValue.m_BattleTeamPool.f_Get(StaticValue.m_PlayerDT.m_iBattleTeamId);
+        Assert.Equal(iOther, tTeam.m_MonsterPoolDT1?.m_iId);
+        Assert.Null(tTeam.m_MonsterPoolDT2);
+        Assert.Equal(tFirst.m_iId, tTeam.m_MonsterPoolDT3?.m_iId);
+        Assert.Equal((2 * tFirst.m_GameNpcDT.HP).ToString(), Text(VIEW + "m_HealthLabel"));
+        StepUntil(() => { lock (m_Game.m_Server.m_World.m_Lock) return Server().m_aFormation[0].m_hero_list3 == tFirst.m_iId; });
+        lock (m_Game.m_Server.m_World.m_Lock)
+            Assert.Equal(iOther, Server().m_aFormation[0].m_hero_list1);
+    }
+
     // 背包的消耗品页只列消耗品; 用掉一个钱袋 (GoodsSC UseEffect "1;500") 得 500 金币
     [Fact]
     public void UsingAMoneyBagFromTheConsumablesTabGivesItsGold()
