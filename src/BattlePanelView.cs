@@ -217,6 +217,11 @@ public class BattlePanelView: MonoBehaviour {
 			fp+=m_BattlePanel.BattleTeamDT.m_MonsterPoolDT2.m_GameNpcDT._FP;
 			hps+=m_BattlePanel.BattleTeamDT.m_MonsterPoolDT2.m_GameNpcDT.HPS;
 		}
+		if (m_BattlePanel.BattleTeamDT.m_MonsterPoolDT3 != null){
+			hp+=m_BattlePanel.BattleTeamDT.m_MonsterPoolDT3.m_GameNpcDT.HP;
+			fp+=m_BattlePanel.BattleTeamDT.m_MonsterPoolDT3.m_GameNpcDT._FP;
+			hps+=m_BattlePanel.BattleTeamDT.m_MonsterPoolDT3.m_GameNpcDT.HPS;
+		}
 		
         if (m_BattlePanel.BattleTeamDT.m_aMonsterList != null)
         {
