@@ -42,17 +42,17 @@ public class BattleTeamDT {
 
         BattleTeamDT t = new BattleTeamDT(this.m_iId);
      
-        t.m_MonsterPoolDT1 = this.m_MonsterPoolDT1.Clone();
+        t.m_MonsterPoolDT1 = this.m_MonsterPoolDT1 != null ? this.m_MonsterPoolDT1.Clone() : null;
 
-        t.m_MonsterPoolDT2 = this.m_MonsterPoolDT2.Clone();
+        t.m_MonsterPoolDT2 = this.m_MonsterPoolDT2 != null ? this.m_MonsterPoolDT2.Clone() : null;
 
-        t.m_MonsterPoolDT3 = this.m_MonsterPoolDT3.Clone();
+        t.m_MonsterPoolDT3 = this.m_MonsterPoolDT3 != null ? this.m_MonsterPoolDT3.Clone() : null;
 
         t.m_aMonsterList = (ArrayList)this.m_aMonsterList.Clone();
 
-        t.tGoodsPoolDT1 = this.tGoodsPoolDT1.Clone();
-        t.tGoodsPoolDT2 = this.tGoodsPoolDT2.Clone();
-        t.tGoodsPoolDT3 = this.tGoodsPoolDT3.Clone();
+        t.tGoodsPoolDT1 = this.tGoodsPoolDT1 != null ? this.tGoodsPoolDT1.Clone() : null;
+        t.tGoodsPoolDT2 = this.tGoodsPoolDT2 != null ? this.tGoodsPoolDT2.Clone() : null;
+        t.tGoodsPoolDT3 = this.tGoodsPoolDT3 != null ? this.tGoodsPoolDT3.Clone() : null;
 
         return t;
 
