@@ -88,7 +88,7 @@ public class BuffSC
 				}
 				tBuffDT.iEffectShowType = ccMath.atoi(tDT[j++]);
 				tBuffDT.iDieHaveRun = ccMath.atoi(tDT[j++]);
-				tBuffDT.DelayTime = ccMath.atoi(tDT[j++]);
+				tBuffDT.DelayTime = ccMath.atof(tDT[j++]);
                 m_aData.Add(tBuffDT.Id, tBuffDT);
 			}
             catch
