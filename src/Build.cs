@@ -205,6 +205,9 @@ public partial class Build : MonoPauseRun{
 			m_RoleccSprite = null;
 			}else{
 
+			if(m_RoleccSprite == null){
+				m_RoleccSprite = m_Build.GetComponent<ccSprite>();
+			}
 			m_RoleccSprite.f_LoadBuild((m_BuildInfor.m_BuildDT.strPngFile), m_BuildInfor.m_BuildDT.iCol, m_BuildInfor.m_BuildDT.iRow, m_BuildInfor.m_BuildDT.DeathEffect,false,false);
 			if(m_Build2Obj != null){
 				GameObject.Destroy(m_Build2Obj);
@@ -959,7 +962,7 @@ public partial class Build : MonoPauseRun{
 		//支援自己的护卫怪支援
 		for(int i = 0; i < m_aAttackMonster.Count; i++)
 		{
-			tRoleControl.f_HelpBuild(tRoleControl);
+			((GameObject)m_aAttackMonster[i]).GetComponent<RoleControl>().f_HelpBuild(tRoleControl);
 		}
 	}
 
