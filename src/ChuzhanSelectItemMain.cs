@@ -25,7 +25,7 @@ public class ChuzhanSelectItemMain : MonoBehaviour
             }
             else
             {
-                return -1;
+                return p.m_iId < t.m_iId ? -1 : 0;
             }
         });
         #endregion 
