@@ -47,7 +47,7 @@ public class DieSC
         if (tex2D == null)
         {
             MessageBox.ASSERT("LoadPng 加载死亡动画失败 " + _strPngPath);
-            return null;
+            return _Sprites;
         }
         int _Wi = tex2D.width / _iSprite;
         int _He = tex2D.height / _iSpriteRow;
