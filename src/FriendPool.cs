@@ -71,6 +71,8 @@ public class FriendPool
     public void f_UpdateFriend(FriendDT tFriendDT)
     {
         FriendDT aFriendDT = f_Get(tFriendDT.iUserId);
+        int iPos = m_List.IndexOf(aFriendDT);
+        if (iPos >= 0) m_List[iPos] = tFriendDT;
         aFriendDT = tFriendDT;
         aFriendDT.iUpdateTime = Time.time;
     }

@@ -172,6 +172,8 @@ public class SocialTests : IDisposable
         Run("click SettingPanelMain/m_FriendPanel/" + m_Bob.m_iUserId);
         StepUntil(() => GameObject.Find("SettingPanelMain/m_FriendMain") != null);
         Assert.Equal("等级:3", Text("SettingPanelMain/m_FriendMain/m_LvLabel"));
+        Call("FriendPanel f_Open");   // 重开好友列表: 行里是新的等级
+        Assert.Equal("等级：3", Text("SettingPanelMain/m_FriendPanel/" + m_Bob.m_iUserId + "/m_FriendLevel"));
         m_Bob.m_aRecv.Clear();
         Call("FriendMain f_DelFriend");
         Run("click SettingPanelMain/m_ConfirmClass/m_BtnConfirm");
