@@ -325,7 +325,7 @@ public class GameSocket
             if (m_CallBackReLogin != null)
             {
                 m_CallBackReLogin(mastData.m_result);
-                m_LoginCallbackFunc = null;
+                m_CallBackReLogin = null;
             }
             f_Ping();
         }
