@@ -446,7 +446,7 @@ public class GoodsPool
             if (m_List[i].m_iId == iGoodsId && m_List[i].m_GoodDT.PileQuantity > m_List[i].m_iHaveNum)
             {
                 iEat = m_List[i].m_iHaveNum;
-                if (m_List[i].m_GoodDT.PileQuantity > iHaveNum + m_List[i].m_iHaveNum)
+                if (m_List[i].m_GoodDT.PileQuantity >= iHaveNum + m_List[i].m_iHaveNum)
                 {
                     m_List[i].m_iHaveNum = iHaveNum + m_List[i].m_iHaveNum;
                     ccSQLTools.GetInstance().f_EatGoods(iGoodsId, iEat, m_List[i].m_iHaveNum);
@@ -460,6 +460,7 @@ public class GoodsPool
 
                     GoodsPoolDT tAdd = new GoodsPoolDT();
                     tAdd.m_iId = iGoodsId;
+                    tAdd.m_iKeyId = iGoodsId;
                     tAdd.m_iHaveNum = iHaveNum;
                     tAdd.m_iIsSet = 0;
                     tAdd.m_GoodDT = tGoodDT;
@@ -473,6 +474,7 @@ public class GoodsPool
         
         GoodsPoolDT tGoodPoolDT = new GoodsPoolDT();
         tGoodPoolDT.m_iId = iGoodsId;
+        tGoodPoolDT.m_iKeyId = iGoodsId;
         tGoodPoolDT.m_iHaveNum = iHaveNum;
         tGoodPoolDT.m_iIsSet = 0;
         tGoodPoolDT.m_GoodDT = tGoodDT;
