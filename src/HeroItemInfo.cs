@@ -61,11 +61,16 @@ public class HeroItemInfo : MonoBehaviour
             m_LvLabel.text = "LV " + m_MonsterPoolDT.m_GameNpcDT.basicLV + "/" + m_MonsterPoolDT.m_GameNpcDT.maxLV;
             m_CarryPointLabel.text = "携带值" + m_MonsterPoolDT.m_GameNpcDT.CarryPoint.ToString();
             BattleTeamDT mBattleTeamDT = StaticValue.m_BattleTeamPool.f_Get(UIValueCache.battleTeamNum);//数字表示第几队
+            m_BG.collider.enabled = true;
             if (SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.iSlot == 1 && SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.BattleTeamDT.m_MonsterPoolDT1 != null && m_MonsterPoolDT.m_iId == SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.BattleTeamDT.m_MonsterPoolDT1.m_iId)
             {
                 m_SelSprite.gameObject.SetActive(true);
             }
             else if (SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.iSlot == 2 && SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.BattleTeamDT.m_MonsterPoolDT2 != null && m_MonsterPoolDT.m_iId == SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.BattleTeamDT.m_MonsterPoolDT2.m_iId)
+            {
+                m_SelSprite.gameObject.SetActive(true);
+            }
+            else if (SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.iSlot == 3 && SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.BattleTeamDT.m_MonsterPoolDT3 != null && m_MonsterPoolDT.m_iId == SettingPanelMain.instance.m_ChuzhanMain.m_BattlePanel.BattleTeamDT.m_MonsterPoolDT3.m_iId)
             {
                 m_SelSprite.gameObject.SetActive(true);
             }
