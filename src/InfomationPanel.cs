@@ -130,6 +130,12 @@ public class InfomationPanel : FLEventDispatcherMono
 	{
 		MessageBox.DEBUG(m_MonsterPoolDT.m_iId + " UpdateHero " + m_MonsterPoolDT.m_HeroExtendDataDT.m_iEquipmentKeyId + " " + m_MonsterPoolDT.m_HeroExtendDataDT.m_iEquipmentId );
 
+		if(m_GoodsPoolDT != null)
+		{
+			StaticValue.m_GoodsPool.f_TmpUseGood(m_GoodsPoolDT.m_iKeyId, 1);
+			m_GoodsPoolDT = null;
+		}
+
 		iEquipID = 0;
 		
 		if(m_MonsterPoolDT.m_HeroExtendDataDT.m_iEquipmentId > 0)
@@ -526,10 +532,11 @@ public class InfomationPanel : FLEventDispatcherMono
 			
 			int[] id = ccMath.f_String2ArrayInt(m_MonsterPoolDT.m_GameNpcDT.sUIVoice, ";");
 			int n = -1;
+			int start = Random.Range(0, id.Length);
 			
-			while(true)
+			for(int k = 0; k < id.Length; k++)
 			{
-				int newn = Random.Range(0, id.Length);
+				int newn = (start + k) % id.Length;
 				if(n == newn)
 				{
 					//短时间内两次负荷不播放声音
