@@ -165,6 +165,7 @@ public class ItemManager : UIDragMain {
         m_GoodsPoolDTList.Clear();
         m_GoodsPoolDTList = StaticValue.m_GoodsPool.f_GetListForClass(6);
         iPageMax = m_GoodsPoolDTList.Count / iPageNum;
+        if (m_GoodsPoolDTList.Count % iPageNum != 0) iPageMax = iPageMax + 1;
         Update_List();
     }
 
@@ -181,6 +182,7 @@ public class ItemManager : UIDragMain {
         });
 
         iPageMax = m_GoodsPoolDTList.Count / iPageNum;
+        if (m_GoodsPoolDTList.Count % iPageNum != 0) iPageMax = iPageMax + 1;
         Update_List();
     }
 
