@@ -87,7 +87,7 @@ public class LoopScrollView : MonoBehaviour {
 		{
 			if ( isDouble )
 			{
-				if ( _iIndex <= _Widgets.Length-1 )
+				if ( _iIndex <= _Widgets.Length )
 				{
 					return;
 				}
