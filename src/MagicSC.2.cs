@@ -249,6 +249,7 @@ public class MagicSC
         if (!m_aData.TryGetValue(iId, out tMagicDT))
         {
             MessageBox.ASSERT("无此技能信息" + iId);
+            return null;
         }
         return tMagicDT.Clone();
     }
