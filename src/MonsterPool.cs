@@ -591,8 +591,11 @@ public class MonsterPool : BasePool
 
 	public IEnumerator f_SleepBirth ()
 	{
-		foreach (MonsterPoolDT tMonsterPoolDT in m_List) {
+		foreach (MonsterPoolDT tMonsterPoolDT in new List<MonsterPoolDT> (m_List)) {
 			yield return new WaitForSeconds (2);
+			if (!m_List.Contains (tMonsterPoolDT)) {
+				continue;
+			}
 			tMonsterPoolDT.m_AI_Type = EM_AI_TYPE.ATTACK;
 			tMonsterPoolDT.m_Role_Type = EM_ROLE_TYPE.MONSTER;
             GameObject oRole = RoleTools.f_CreateRole(StaticValue.m_CurMapMain.f_GetStartPos(), StaticValue.m_CurMapMain.f_GetStartPos(), false, tMonsterPoolDT, null);
