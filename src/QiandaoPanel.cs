@@ -112,7 +112,6 @@ public class QiandaoPanel : MonoBehaviour
     public void f_Close()
     {
         StaticValue.m_isOpenUIPanel = false;
-        aaa = null;
         UITools.SetOrCancleHighlight(UIValueCache.spCache, false);
         m_GRP.SetActive(false);
         m_QiandaoUIPanel.gameObject.SetActive(false);

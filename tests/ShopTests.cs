@@ -292,6 +292,19 @@ public class ShopTests : IDisposable
         Assert.Equal((55, GameWorld.SIGNED + 1), (Server().m_aItem.Find(p => p.m_template_id == 1049).m_num, Server().m_iSignIndex));
     }
 
+    // 签到后同一帧就关了签到界面: 回复到达时奖励照样弹出
+    [Fact]
+    public void ClosingTheSignInPanelBeforeTheReplyStillShowsTheReward()
+    {
+        m_Game.LogIn();
+        Call("QiandaoPanel f_Open");
+        Assert.Equal("clicked " + SIGN + "1049", Host.Command("click " + SIGN + "1049"));
+        Call("QiandaoPanel f_Close");
+        string strCount = "SettingPanelMain/m_ShowResultItemInfo/m_ObjsParentSV/m_GetItemIconPref(Clone)/Count_Label";
+        StepUntil(() => Text(strCount) != null);
+        Assert.Equal("x5", Text(strCount));
+    }
+
     // 新的一天登陆: 昨天签过的序号进到下一条, 购买次数清零; 今天已在别处签过时服务器拒绝
     [Fact]
     public void ANewDayMovesTheSignInOnAndASecondSignInTheSameDayIsRefused()
