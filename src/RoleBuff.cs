@@ -428,7 +428,10 @@ public class RoleBuff
         }
         else if (tBuffDT.iEffectShowType == 301)
         {
-            m_BufEffectMain301 = m_ParentRoleControl.f_CreateBufEffect301(null, tBuffDT);
+            if (m_BufEffectMain301 == null)
+            {
+                m_BufEffectMain301 = m_ParentRoleControl.f_CreateBufEffect301(null, tBuffDT);
+            }
         }
         else if (tBuffDT.iEffectShowType >= 201 && tBuffDT.iEffectShowType <= 205)
         {
@@ -471,6 +474,7 @@ public class RoleBuff
             if (m_BufEffectMain301 != null)
             {
                 m_BufEffectMain301.f_Remove();
+                m_BufEffectMain301 = null;
             }
             else
             {
@@ -488,7 +492,7 @@ public class RoleBuff
             {
                 return;
             }
-            else if (tBuffDT.m_RoleControl.f_Get_MonsterPoolDT().m_iId == m_ParentRoleControl.f_Get_MonsterPoolDT().m_iId)
+            else if (m_AureoleMain != null && tBuffDT.m_RoleControl.f_Get_MonsterPoolDT().m_iId == m_ParentRoleControl.f_Get_MonsterPoolDT().m_iId)
             {
                 m_AureoleMain.f_Remove();
             }
@@ -558,7 +562,7 @@ public class RoleBuff
                 {
                     tBuffData.m_fDelayTime -= Time.deltaTime;
                 }
-                return;
+                continue;
             }
             m_List[i].m_iSleepTime += Time.deltaTime;
 
@@ -615,7 +619,7 @@ public class RoleBuff
                 {
                     m_List[i].m_iSleepTime = 0;
                 }
-                if (m_List[i].m_iLiveTime < 0)
+                if (m_List[i].m_iLiveTime != -99 && m_List[i].m_iLiveTime < 0)
                 {
                     BuffDT DieBuffDT = m_List[i];
                     RemoveEffect(DieBuffDT);
