@@ -40,6 +40,7 @@ public class RoleMagic
         {
             return false;
         }
+        tMagicDT.iIndex = iIndex;
         tMagicDT.fTimeMagicFrame = tMagicDT.iTimeMagic;
         m_DataList.Add(tMagicDT);
         return true;
@@ -659,6 +660,10 @@ public class RoleMagic
         }
         iCheckType = ccMath.atoi(aSpellDamage[0]);
         iOpType = ccMath.atoi(aSpellDamage[1]);
+        if (iOpType != 0)
+        {
+            iMagicAttackNum = RolePropertyTools.f_GetFPAttack(tRoleControl, aSpellDamage[2]);
+        }
         //检测非怪物初始方式
         if (iCheckType == (int)EM_Effect_Check.EFFECT_CHECK_TYPE_BY_RANGE
          || iCheckType == (int)EM_Effect_Check.EFFECT_CHECK_TYPE_BY_RANG
