@@ -1108,7 +1108,7 @@ public class RoleTools : MonoBehaviour
             int iLevel = tBeAttackMonsterPoolDT.m_RoleBuff.f_GetAttackRebound(iFinalAttackNum);
             if (iLevel > 0)
             {
-                RoleTools.f_RoleLostBlood(tRoleControl, tBeAttackRoleControl, iFinalAttackNum, 0);
+                RoleTools.f_RoleLostBlood(tBeAttackRoleControl, tRoleControl, iLevel, 0);
             }
 
         }
@@ -1198,7 +1198,7 @@ public class RoleTools : MonoBehaviour
 
         if (BeAttackRoleControl.f_LostBlood(iFinalAttackNum, iAttackType, tRoleControl.f_Get_MonsterPoolDT().m_iId))
         {
-            iHp += tRoleControl.f_Get_MonsterPoolDT().m_RoleBuff.f_GetKillRoleAwardHP_38(RolePropertyTools.f_GetMaxHP(tRoleControl.f_Get_MonsterPoolDT()));
+            iHp = tRoleControl.f_Get_MonsterPoolDT().m_RoleBuff.f_GetKillRoleAwardHP_38(RolePropertyTools.f_GetMaxHP(tRoleControl.f_Get_MonsterPoolDT()));
             if (bAwardHP && iHp > 0)
             {
                 tRoleControl.f_AddBlood(iHp, true);
@@ -1699,7 +1699,7 @@ public class RoleTools : MonoBehaviour
             case BuffHarmDT.const_HarmType_XX_MoveSpeedPoint: //移动速度数值
                 {
                     
-                    int Temp1 = ccMath.atoi(tBuffHarmDT.strData2);
+                    int Temp1 = ccMath.atoi(tBuffHarmDT.strData1);
 
                     RolePropertyTools.f_ChangeExtendMoveSpeed(tRoleControl.f_Get_MonsterPoolDT(), Temp1 * -1);
 
@@ -1722,6 +1722,24 @@ public class RoleTools : MonoBehaviour
             case BuffHarmDT.const_HarmType_NoMagic: //禁止施放技能
                 {
                     RolePropertyTools.f_SetUnLock(tRoleControl.f_Get_MonsterPoolDT());
+                }
+                break;
+
+            case BuffHarmDT.const_HarmType_XX_BrithTime_1:   // 原始时间的XX%
+                {
+                    float fValue = ccMath.atof(tBuffHarmDT.strData1);
+                    int Temp1 = 0;
+
+                    if (fValue < 1)
+                    {
+                        Temp1 = (int)(-1 * RolePropertyTools.f_GetBaseReBirthTime(tRoleControl.f_Get_MonsterPoolDT()) * fValue);
+                    }
+                    else
+                    {
+                        Temp1 = (int)(RolePropertyTools.f_GetBaseReBirthTime(tRoleControl.f_Get_MonsterPoolDT()) * fValue);
+                    }
+
+                    RolePropertyTools.f_ChangeReBirthTime(tRoleControl.f_Get_MonsterPoolDT(), Temp1 * -1);
                 }
                 break;
 
@@ -1781,7 +1799,7 @@ public class RoleTools : MonoBehaviour
 
             case BuffHarmDT.const_HarmType_Hp_InRang_First:  //HP低于xx时，自动施放XX技能
                 {
-                    int iHpNum = (int)ccMath.atof(tBuffHarmDT.strData1) * RolePropertyTools.f_GetMaxHP(tRoleControl.f_Get_MonsterPoolDT());
+                    int iHpNum = (int)(ccMath.atof(tBuffHarmDT.strData1) * RolePropertyTools.f_GetMaxHP(tRoleControl.f_Get_MonsterPoolDT()));
                     float fRand = ccMath.atof(tBuffHarmDT.strData2);
                     RolePropertyTools.f_RemoveHPListen(tRoleControl.f_Get_MonsterPoolDT(), tBuffHarmDT.Id, iHpNum);
 
@@ -1800,7 +1818,7 @@ public class RoleTools : MonoBehaviour
 
             case BuffHarmDT.const_HarmType_Hp_InRang_Only:  //HP低于XX%时，自动施放XX技能
                 {
-                    int iHpNum = (int)ccMath.atof(tBuffHarmDT.strData1) * RolePropertyTools.f_GetMaxHP(tRoleControl.f_Get_MonsterPoolDT());
+                    int iHpNum = (int)(ccMath.atof(tBuffHarmDT.strData1) * RolePropertyTools.f_GetMaxHP(tRoleControl.f_Get_MonsterPoolDT()));
                     float fRand = ccMath.atof(tBuffHarmDT.strData2);
                     RolePropertyTools.f_RemoveHPListen(tRoleControl.f_Get_MonsterPoolDT(), tBuffHarmDT.Id, iHpNum);
 
