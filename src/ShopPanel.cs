@@ -81,7 +81,7 @@ public class ShopPanel : UIDragMainV2
                 {
                     return -1;
                 }
-                else if (p.Id > t.Id)
+                else if (p.iSortId > t.iSortId)
                 {
                     return 1;
                 }
