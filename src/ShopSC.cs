@@ -53,8 +53,8 @@ public class ShopSC
                 ShopDT shopDT = f_Get(iId);
                 shopDT.Discount = iRate;
             }
-            m_CallBackHandler(f_GetALL());
         }
+        m_CallBackHandler(f_GetALL());
     }
 
     //================================================
