@@ -70,6 +70,7 @@ public class SoundPool : MonoBehaviour
             }
             m_aSoundPoolDT[i].m_AudioSource.clip = m_DieAudioClip;
             m_aSoundPoolDT[i].m_AudioSource.Play();
+            break;
         }
     }
 
