@@ -120,6 +120,7 @@ public class SoundSC
 			}
 		);
 		
+		if (listDT.Count == 0) { return null; }
 		int iRand = ccMath.f_GetRand( 0, listDT.Count ) ;
 		pDT = (SoundDT)listDT[iRand]; 
 
