@@ -491,7 +491,7 @@ public class ccSprite : FLEventDispatcherMono
     {
         if (!isNGUI)
         {
-            _spriteRender.sortingOrder = 0;
+            _spriteRender.sortingOrder = depth;
         }
         else
         {
