@@ -143,10 +143,13 @@ namespace ccU3DEngine
                 // 连接被关掉或读错: 下面报告
             }
             // 对方断开或读错: 告诉路由
-            if (tLink.m_bOpen)
+            lock (tLink)
             {
-                tLink.m_bOpen = false;
-                tLink.m_aRecv.Enqueue(new Recv { m_iResult = -1, m_Body = new byte[0] });
+                if (tLink.m_bOpen)
+                {
+                    tLink.m_bOpen = false;
+                    tLink.m_aRecv.Enqueue(new Recv { m_iResult = -1, m_Body = new byte[0] });
+                }
             }
         }
 
@@ -164,7 +167,14 @@ namespace ccU3DEngine
             }
             catch (Exception)
             {
-                tLink.m_bOpen = false;
+                lock (tLink)
+                {
+                    if (tLink.m_bOpen)
+                    {
+                        tLink.m_bOpen = false;
+                        tLink.m_aRecv.Enqueue(new Recv { m_iResult = -1, m_Body = new byte[0] });
+                    }
+                }
                 return -1;
             }
             return bytes.Length;
