@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using ccU3DEngine;
 
 public class GameSocket
 {
@@ -249,7 +250,7 @@ public class GameSocket
 
     void SendLogin(int iReLogin = 0)
     {
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)SocketCommand.CTG_AccountEnter;
@@ -400,7 +401,7 @@ public class GameSocket
         m_GMSocketMessagePool.f_RemoveListener(tSocketCommand.ToString(), handler, pParent);
     }
 
-    public void f_Router(int iResult, aaa12334 stHead, byte[] bytes, aaaa343 NetMsgHead, ushort wTemp)
+    public void f_Router(int iResult, PackHead stHead, byte[] bytes, NetMsgHead NetMsgHead, ushort wTemp)
     {
         if (iResult < 0)
         {
@@ -528,7 +529,7 @@ public class GameSocket
                 return;
             }
 
-            aaa12334 tmp = (aaa12334)m_aTTTTT.Dequeue();
+            PackHead tmp = (PackHead)m_aTTTTT.Dequeue();
             byte[] pData = (byte[])m_aRRRRR.Dequeue();
             iRecvNum += 18;
             iRecvNum += pData.Length;
@@ -550,7 +551,7 @@ public class GameSocket
         m_MessagePool.f_Update();
     }
 
-    int DoRouter(aaa12334 stHead, byte[] bytes, int iPos)
+    int DoRouter(PackHead stHead, byte[] bytes, int iPos)
     {
         return m_GMSocketMessagePool.f_Router(stHead, bytes, iPos);
     }
@@ -558,7 +559,7 @@ public class GameSocket
 
     public int f_SendBuf(int wAssistantCmd, byte[] bBodyBuf)
     {
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)wAssistantCmd;
@@ -575,7 +576,7 @@ public class GameSocket
     // 强行发送数据
     public int f_SendBuf2Force(int wAssistantCmd, byte[] bBodyBuf)
     {
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)wAssistantCmd;
@@ -587,13 +588,13 @@ public class GameSocket
     }
 
     // 强行发送数据
-    public int f_SendBuf2Force(ref aaaa4456 stHead, object obj)
+    public int f_SendBuf2Force(ref NetMsgHead stHead, object obj)
     {
         int iPackageSize = StaticValue.m_GMSocket.f_SendBuf(ref stHead, obj);
         return iPackageSize;
     }
 
-    public int f_SendBuf(ref aaaa4456 stHead, byte[] bBodyBuf)
+    public int f_SendBuf(ref NetMsgHead stHead, byte[] bBodyBuf)
     {
         byte[] pPackBuf = StaticValue.m_GMSocket.f_CreateSocketPack(ref stHead, bBodyBuf);
         CatchBuf pCatchBuf = new CatchBuf();
@@ -602,7 +603,7 @@ public class GameSocket
         return pPackBuf.Length;
     }
 
-    public int f_SendBuf(ref aaaa4456 stHead, object obj)
+    public int f_SendBuf(ref NetMsgHead stHead, object obj)
     {
         byte[] pPackBuf = StaticValue.m_GMSocket.f_CreateSocketPack(ref stHead, obj);
         CatchBuf pCatchBuf = new CatchBuf();
@@ -1570,7 +1571,7 @@ public class GameSocket
         }
         else
         {
-            aaaa4456 maa = new aaaa4456();
+            NetMsgHead maa = new NetMsgHead();
             maa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa.byVar = 8;
             maa.wAssistantCmd = (ushort)SocketCommand.CTG_SaleItem;
@@ -1616,7 +1617,7 @@ public class GameSocket
         }
         else
         {
-            aaaa4456 maa = new aaaa4456();
+            NetMsgHead maa = new NetMsgHead();
             maa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa.byVar = 8;
             maa.wAssistantCmd = (ushort)SocketCommand.CTG_BuyItem;
@@ -1675,7 +1676,7 @@ public class GameSocket
             return true;
         }
 
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestLottery;
@@ -1757,7 +1758,7 @@ public class GameSocket
         }
         else
         {
-            aaaa4456 maa = new aaaa4456();
+            NetMsgHead maa = new NetMsgHead();
             maa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa.byVar = 8;
             maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestCreateBuild;
@@ -1802,7 +1803,7 @@ public class GameSocket
         }
         else
         {
-            aaaa4456 maa = new aaaa4456();
+            NetMsgHead maa = new NetMsgHead();
             maa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa.byVar = 8;
             maa.wAssistantCmd = (ushort)SocketCommand.GTC_RequestDeleteBuild;
@@ -1840,7 +1841,7 @@ public class GameSocket
         }
         else
         {
-            aaaa4456 maa = new aaaa4456();
+            NetMsgHead maa = new NetMsgHead();
             maa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa.byVar = 8;
             maa.wAssistantCmd = (ushort)SocketCommand.GTC_RequestMoveBuild;
@@ -1870,7 +1871,7 @@ public class GameSocket
         }
         else
         {
-            aaaa4456 maa = new aaaa4456();
+            NetMsgHead maa = new NetMsgHead();
             maa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa.byVar = 8;
             maa.wAssistantCmd = (ushort)SocketCommand.GTC_RequestMoveBuild;
@@ -2789,7 +2790,7 @@ public class GameSocket
             return true;
         }
 
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)SocketCommand.CTG_ChangeRoleSignature;
@@ -2864,7 +2865,7 @@ public class GameSocket
             m_bRunThread = true;
             InitMessage();
 
-            aaaa4456 maa_aa = new aaaa4456();
+            NetMsgHead maa_aa = new NetMsgHead();
             maa_aa.byHostCmd = SocketCommand.MSG_CGameMsg;
             maa_aa.byVar = 8;
             maa_aa.wAssistantCmd = (ushort)SocketCommand.CTG_AccountCreate;
@@ -2905,7 +2906,7 @@ public class GameSocket
     public void f_ChangeRoleName(string strRoleName, ccU3DEngine.ccCallback handler, UnityEngine.Object pParent = null)
     {
         CallBack_ChangeRoleName = handler;
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)SocketCommand.CTG_ChangeRoleName;
@@ -3104,7 +3105,7 @@ public class GameSocket
 
     public void f_RequestCreateGuild(string strName, int iLogoID, ccU3DEngine.ccCallback handler, UnityEngine.Object pParent = null)
     {
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestCreateGuild;
@@ -3231,7 +3232,7 @@ public class GameSocket
     public void f_NoticeUnion(int iUnionId, string ppSQL, ccU3DEngine.ccCallback handler, UnityEngine.Object pParent = null)
     {
         CallBack_NoticeUnion = handler;
-        aaaa4456 maa = new aaaa4456();
+        NetMsgHead maa = new NetMsgHead();
         maa.byHostCmd = SocketCommand.MSG_CGameMsg;
         maa.byVar = 8;
         maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestChangeGuildAnnouncement;
