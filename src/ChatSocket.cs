@@ -12,8 +12,8 @@ public class ChatSocket
     public int iStatic;
     private int m_iId;
 
-    Queue m_aTTTTT = new Queue();
-    Queue m_aRRRRR = new Queue();
+    Queue m_aRecvHead = new Queue();
+    Queue m_aRecvBody = new Queue();
 
     private bool m_bRunThread;//登陆中 控制线程 用于防止多次连接.
 
@@ -110,8 +110,8 @@ public class ChatSocket
         Array.Copy(bytes, B, stHead.iBodyLen);
         string strHead = "聊天接收 - 类型:" + stHead.iPackType + " 长度:" + stHead.iBodyLen + "-" + stHead.iRecvUserID + "-" + stHead.iTemp + "-" + stHead.iTemp1 + "-" + stHead.iTemp2;
         f_Printf(strHead, B);
-        m_aTTTTT.Enqueue(stHead);
-        m_aRRRRR.Enqueue(B);
+        m_aRecvHead.Enqueue(stHead);
+        m_aRecvBody.Enqueue(B);
     }
 
     public void f_Printf(string strHead, byte[] bytes)
@@ -136,12 +136,12 @@ public class ChatSocket
         if(m_bRunThread)
         {
             //解包线程只在这里调用
-            if (m_aTTTTT.Count == 0)
+            if (m_aRecvHead.Count == 0)
             {
                 return;
             }
-            PackHead stHead = (PackHead)m_aTTTTT.Dequeue();
-            byte[] bytes = (byte[])m_aRRRRR.Dequeue();
+            PackHead stHead = (PackHead)m_aRecvHead.Dequeue();
+            byte[] bytes = (byte[])m_aRecvBody.Dequeue();
             string strShow = "聊天2接收 - 类型:" + stHead.iPackType + " 长度:" + stHead.iBodyLen + "-" + stHead.iRecvUserID + "-" + stHead.iTemp + "-" + stHead.iTemp1 + "-" + stHead.iTemp2;
             MessageBox.DEBUG(strShow);
 

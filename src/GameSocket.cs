@@ -31,8 +31,8 @@ public class GameSocket
 
     List<CatchBuf> m_aOutCatchBuf = new List<CatchBuf>();
 
-    Queue m_aTTTTT = new Queue();
-    Queue m_aRRRRR = new Queue();
+    Queue m_aRecvHead = new Queue();
+    Queue m_aRecvBody = new Queue();
 
 
     float m_fPingTime = 60f;
@@ -372,10 +372,10 @@ public class GameSocket
     {
         m_bRunThread = false;
         f_Close();
-        m_aTTTTT.Clear();
-        m_aRRRRR.Clear();
-        m_aTTTTT = null;
-        m_aRRRRR = null;
+        m_aRecvHead.Clear();
+        m_aRecvBody.Clear();
+        m_aRecvHead = null;
+        m_aRecvBody = null;
         m_aOutCatchBuf.Clear();
         m_aOutCatchBuf = null;
         _Instance = null;
@@ -414,8 +414,8 @@ public class GameSocket
         string strName = wTemp + " 接收(" + iResult + ") - 类型:" + stHead.iPackType + " 长度:" + stHead.iBodyLen + "-" + stHead.iRecvUserID + "-" + stHead.iTemp + "-" + stHead.iTemp1 + "-" + stHead.iTemp2;
         Debug.Log(strName);
 
-        m_aTTTTT.Enqueue(stHead);
-        m_aRRRRR.Enqueue(aBuf);
+        m_aRecvHead.Enqueue(stHead);
+        m_aRecvBody.Enqueue(aBuf);
     }
 
     bool TestSocket()
@@ -524,13 +524,13 @@ public class GameSocket
                 m_fPingTime = GloData.glo_iPingTime;
             }
 
-            if (m_aTTTTT.Count == 0)
+            if (m_aRecvHead.Count == 0)
             {
                 return;
             }
 
-            PackHead tmp = (PackHead)m_aTTTTT.Dequeue();
-            byte[] pData = (byte[])m_aRRRRR.Dequeue();
+            PackHead tmp = (PackHead)m_aRecvHead.Dequeue();
+            byte[] pData = (byte[])m_aRecvBody.Dequeue();
             iRecvNum += 18;
             iRecvNum += pData.Length;
             string strddd = "2接收 - 类型:" + tmp.iPackType + " 长度:" + tmp.iBodyLen + "-" + tmp.iRecvUserID + "-" + tmp.iTemp + "-" + tmp.iTemp1 + "-" + tmp.iTemp2;
