@@ -250,21 +250,21 @@ public class GameSocket
 
     void SendLogin(int iReLogin = 0)
     {
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)SocketCommand.CTG_AccountEnter;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_AccountEnter;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
 
-        CMsg_CTG_AccountEnter ma = new CMsg_CTG_AccountEnter();
-        ma.m_state = iReLogin;
-        ma.m_dwServerID = 1;
-        ma.m_GamePlayerPoint = 0;
-        ma.m_strAccount = StaticValue.m_LoginName;
-        ma.m_strPassword = StaticValue.m_LoginPwd;
+        CMsg_CTG_AccountEnter stAccountEnter = new CMsg_CTG_AccountEnter();
+        stAccountEnter.m_state = iReLogin;
+        stAccountEnter.m_dwServerID = 1;
+        stAccountEnter.m_GamePlayerPoint = 0;
+        stAccountEnter.m_strAccount = StaticValue.m_LoginName;
+        stAccountEnter.m_strPassword = StaticValue.m_LoginPwd;
 
-        int iPackageSize = f_SendBuf2Force(ref maa, ma);
+        int iPackageSize = f_SendBuf2Force(ref stNetMsgHead, stAccountEnter);
 
         _EM_SocketStatic = EM_SocketStatic.Logining;
         m_fReLoginSleepTime = GloData.glo_fAutoReLoginSleepTime;
@@ -533,8 +533,8 @@ public class GameSocket
             byte[] pData = (byte[])m_aRecvBody.Dequeue();
             iRecvNum += 18;
             iRecvNum += pData.Length;
-            string strddd = "2接收 - 类型:" + tmp.iPackType + " 长度:" + tmp.iBodyLen + "-" + tmp.iRecvUserID + "-" + tmp.iTemp + "-" + tmp.iTemp1 + "-" + tmp.iTemp2;
-            MessageBox.DEBUG(strddd);
+            string strShow = "2接收 - 类型:" + tmp.iPackType + " 长度:" + tmp.iBodyLen + "-" + tmp.iRecvUserID + "-" + tmp.iTemp + "-" + tmp.iTemp1 + "-" + tmp.iTemp2;
+            MessageBox.DEBUG(strShow);
             DoRouter(tmp, pData, 0);
             if (tmp.iPackType <= 0)
             {
@@ -559,14 +559,14 @@ public class GameSocket
 
     public int f_SendBuf(int wAssistantCmd, byte[] bBodyBuf)
     {
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)wAssistantCmd;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)wAssistantCmd;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
 
-        byte[] pPackBuf = StaticValue.m_GMSocket.f_CreateSocketPack(ref maa, bBodyBuf);
+        byte[] pPackBuf = StaticValue.m_GMSocket.f_CreateSocketPack(ref stNetMsgHead, bBodyBuf);
         CatchBuf pCatchBuf = new CatchBuf();
         pCatchBuf.bytes = pPackBuf;
         m_aOutCatchBuf.Add(pCatchBuf);
@@ -576,14 +576,14 @@ public class GameSocket
     // 强行发送数据
     public int f_SendBuf2Force(int wAssistantCmd, byte[] bBodyBuf)
     {
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)wAssistantCmd;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)wAssistantCmd;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
 
-        int iPackageSize = StaticValue.m_GMSocket.f_SendBuf(ref maa, bBodyBuf);
+        int iPackageSize = StaticValue.m_GMSocket.f_SendBuf(ref stNetMsgHead, bBodyBuf);
         return iPackageSize;
     }
 
@@ -615,15 +615,15 @@ public class GameSocket
 
     public void f_Printf(string strHead, byte[] bytes)
     {
-        string strdd = strHead + " >>>>> ";
+        string strRe = strHead + " >>>>> ";
         int iNum = bytes.Length / 4;
         for (int i = 0; i < iNum; i++)
         {
             int id = BitConverter.ToInt32(bytes, i * 4);
-            strdd += string.Format(" {0} ", id);
+            strRe += string.Format(" {0} ", id);
         }
-        strdd += " >>> ";
-        MessageBox.DEBUG(strdd);
+        strRe += " >>> ";
+        MessageBox.DEBUG(strRe);
     }
 
     private void InitMessage()
@@ -1571,18 +1571,18 @@ public class GameSocket
         }
         else
         {
-            NetMsgHead maa = new NetMsgHead();
-            maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa.byVar = 8;
-            maa.wAssistantCmd = (ushort)SocketCommand.CTG_SaleItem;
-            maa.wLen = 0;
-            maa.wTemp = 0;
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_SaleItem;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
 
             basicNode stResult = new basicNode();
             stResult.value1 = iTypeId;
             stResult.value2 = iNum;
 
-            int iSendNum = f_SendBuf(ref maa, stResult);
+            int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
         }
         return true;
     }
@@ -1617,18 +1617,18 @@ public class GameSocket
         }
         else
         {
-            NetMsgHead maa = new NetMsgHead();
-            maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa.byVar = 8;
-            maa.wAssistantCmd = (ushort)SocketCommand.CTG_BuyItem;
-            maa.wLen = 0;
-            maa.wTemp = 0;
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_BuyItem;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
 
             basicNode2 stResult = new basicNode2();
             stResult.value1 = tShopDT.Id;
             stResult.value2 = 1;
             stResult.value3 = tShopDT.BuyType;   // 交易类型
-            int iSendNum = f_SendBuf(ref maa, stResult);
+            int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
         }
         return true;
     }
@@ -1676,17 +1676,17 @@ public class GameSocket
             return true;
         }
 
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestLottery;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_RequestLottery;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
 
         basicNode stResult = new basicNode();
         stResult.value1 = type;
 
-        int iSendNum = f_SendBuf(ref maa, stResult);
+        int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
 
         return true;
     }
@@ -1758,14 +1758,14 @@ public class GameSocket
         }
         else
         {
-            NetMsgHead maa = new NetMsgHead();
-            maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa.byVar = 8;
-            maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestCreateBuild;
-            maa.wLen = 0;
-            maa.wTemp = 0;
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_RequestCreateBuild;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
 
-            int iSendNum = f_SendBuf(ref maa, pData);
+            int iSendNum = f_SendBuf(ref stNetMsgHead, pData);
         }
 
         return true;
@@ -1803,13 +1803,13 @@ public class GameSocket
         }
         else
         {
-            NetMsgHead maa = new NetMsgHead();
-            maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa.byVar = 8;
-            maa.wAssistantCmd = (ushort)SocketCommand.GTC_RequestDeleteBuild;
-            maa.wLen = 0;
-            maa.wTemp = 0;
-            int iSendNum = f_SendBuf(ref maa, tBuildInfor.m_iBuildId);
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.GTC_RequestDeleteBuild;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
+            int iSendNum = f_SendBuf(ref stNetMsgHead, tBuildInfor.m_iBuildId);
         }
     }
     void On_CallBack_UnBuildingBuild(int iBuildId)
@@ -1841,16 +1841,16 @@ public class GameSocket
         }
         else
         {
-            NetMsgHead maa = new NetMsgHead();
-            maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa.byVar = 8;
-            maa.wAssistantCmd = (ushort)SocketCommand.GTC_RequestMoveBuild;
-            maa.wLen = 0;
-            maa.wTemp = 0;
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.GTC_RequestMoveBuild;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
             sBuild scData = BuildTools.f_CreateBuf_sBuild(tScrBuildInfor);
             sBuild desData = BuildTools.f_CreateBuf_sBuild(tDestBuildInfor);
-            int iSendNum = f_SendBuf(ref maa, scData);
-            iSendNum = f_SendBuf(ref maa, desData);
+            int iSendNum = f_SendBuf(ref stNetMsgHead, scData);
+            iSendNum = f_SendBuf(ref stNetMsgHead, desData);
         }
         return true;
     }
@@ -1871,14 +1871,14 @@ public class GameSocket
         }
         else
         {
-            NetMsgHead maa = new NetMsgHead();
-            maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa.byVar = 8;
-            maa.wAssistantCmd = (ushort)SocketCommand.GTC_RequestMoveBuild;
-            maa.wLen = 0;
-            maa.wTemp = 0;
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.GTC_RequestMoveBuild;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
             sBuild scData = BuildTools.f_CreateBuf_sBuild(tScrBuildInfor);
-            int iSendNum = f_SendBuf(ref maa, scData);
+            int iSendNum = f_SendBuf(ref stNetMsgHead, scData);
         }
         return true;
     }
@@ -2790,18 +2790,18 @@ public class GameSocket
             return true;
         }
 
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)SocketCommand.CTG_ChangeRoleSignature;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_ChangeRoleSignature;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
 
         sChangeSign stResult = new sChangeSign();
         stResult.m_iUserId = StaticValue.m_PlayerDT.m_iUserId;
         stResult.m_strSign = str;
 
-        int iSendNum = f_SendBuf(ref maa, stResult);
+        int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
         return true;
     }
     void On_CallBack_PlayerSign(int iData)
@@ -2865,20 +2865,20 @@ public class GameSocket
             m_bRunThread = true;
             InitMessage();
 
-            NetMsgHead maa_aa = new NetMsgHead();
-            maa_aa.byHostCmd = SocketCommand.MSG_CGameMsg;
-            maa_aa.byVar = 8;
-            maa_aa.wAssistantCmd = (ushort)SocketCommand.CTG_AccountCreate;
-            maa_aa.wLen = 0;
-            maa_aa.wTemp = 0;
+            NetMsgHead stNetMsgHead = new NetMsgHead();
+            stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+            stNetMsgHead.byVar = 8;
+            stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_AccountCreate;
+            stNetMsgHead.wLen = 0;
+            stNetMsgHead.wTemp = 0;
 
             PlayerTools.f_SetFirstReg();
 
-            CMsg_CTG_AccountCreate m_aasdf = new CMsg_CTG_AccountCreate();
-            m_aasdf.m_strAccount = _strRegName;
-            m_aasdf.m_strPassword = _strRegPwd;
+            CMsg_CTG_AccountCreate stAccountCreate = new CMsg_CTG_AccountCreate();
+            stAccountCreate.m_strAccount = _strRegName;
+            stAccountCreate.m_strPassword = _strRegPwd;
 
-            int iPackageSize = f_SendBuf2Force(ref maa_aa, m_aasdf);
+            int iPackageSize = f_SendBuf2Force(ref stNetMsgHead, stAccountCreate);
         }
         else
         {
@@ -2906,12 +2906,12 @@ public class GameSocket
     public void f_ChangeRoleName(string strRoleName, ccU3DEngine.ccCallback handler, UnityEngine.Object pParent = null)
     {
         CallBack_ChangeRoleName = handler;
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)SocketCommand.CTG_ChangeRoleName;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_ChangeRoleName;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
 
         StaticValue.m_PlayerDT.m_strName = strRoleName;
 
@@ -2919,7 +2919,7 @@ public class GameSocket
         stResult.m_strAccount = strRoleName;
         stResult.m_result = StaticValue.m_PlayerDT.m_iUserId;
 
-        int iSendNum = f_SendBuf(ref maa, stResult);
+        int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
     }
 
     void On_CallBack_ChangeRoleName(int iRet)
@@ -3105,18 +3105,18 @@ public class GameSocket
 
     public void f_RequestCreateGuild(string strName, int iLogoID, ccU3DEngine.ccCallback handler, UnityEngine.Object pParent = null)
     {
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestCreateGuild;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_RequestCreateGuild;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
         stCreateGuild stResult = new stCreateGuild();
         stResult.m_iUserid = StaticValue.m_PlayerDT.m_iUserId;
         stResult.m_iLogoId = iLogoID;
         stResult.m_name = strName;
 
-        int iSendNum = f_SendBuf(ref maa, stResult);
+        int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
     }
 
     void On_CallBack_CTG_RequestCreateGuild(System.Object Obj)
@@ -3232,17 +3232,17 @@ public class GameSocket
     public void f_NoticeUnion(int iUnionId, string ppSQL, ccU3DEngine.ccCallback handler, UnityEngine.Object pParent = null)
     {
         CallBack_NoticeUnion = handler;
-        NetMsgHead maa = new NetMsgHead();
-        maa.byHostCmd = SocketCommand.MSG_CGameMsg;
-        maa.byVar = 8;
-        maa.wAssistantCmd = (ushort)SocketCommand.CTG_RequestChangeGuildAnnouncement;
-        maa.wLen = 0;
-        maa.wTemp = 0;
+        NetMsgHead stNetMsgHead = new NetMsgHead();
+        stNetMsgHead.byHostCmd = SocketCommand.MSG_CGameMsg;
+        stNetMsgHead.byVar = 8;
+        stNetMsgHead.wAssistantCmd = (ushort)SocketCommand.CTG_RequestChangeGuildAnnouncement;
+        stNetMsgHead.wLen = 0;
+        stNetMsgHead.wTemp = 0;
         stChangeNotice stResult = new stChangeNotice();
         stResult.m_iUserid = StaticValue.m_PlayerDT.m_iUserId;
         stResult.m_iUnionId = iUnionId;
         stResult.strNotice = ppSQL;
-        int iSendNum = f_SendBuf(ref maa, stResult);
+        int iSendNum = f_SendBuf(ref stNetMsgHead, stResult);
     }
     void On_CallBack_CTG_NoticeUnion(System.Object Obj)
     {
