@@ -89,7 +89,7 @@ public class ChoujiangMain : AllPanelMain
     }
     void Update_Money()
     {
-        iHaveChoujiangquan = StaticValue.m_GoodsPool.f_GetHaveNum(5111);   
+        iHaveChoujiangquan = StaticValue.m_GoodsPool.f_GetHaveNum(GloData.glo_LotteryId);   
         m_choujiangquan.text = "" + iHaveChoujiangquan;
         m_diamond.text = StaticValue.m_PlayerDT.m_iMoneyDiamond.ToString();
     }

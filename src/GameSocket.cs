@@ -35,7 +35,7 @@ public class GameSocket
     Queue m_aRecvBody = new Queue();
 
 
-    float m_fPingTime = 60f;
+    float m_fPingTime = GloData.glo_iPingTime;
     DateTime m_fLastTime;
     ccU3DEngine.ccCallback m_CallBackReLogin;
     float m_fReLoginSleepTime = 3f;

@@ -777,7 +777,7 @@ public class GoodsPool
     //获得总共拥有物品数量
     public int f_GetAllGoodsNum()
     {
-        List<GoodsPoolDT> list = m_List.FindAll(p=>p.m_GoodDT.Id ==1049|| p.m_iIsSet > 0);        
+        List<GoodsPoolDT> list = m_List.FindAll(p=>p.m_GoodDT.Id ==GloData.glo_ExpItemId|| p.m_iIsSet > 0);        
         int count = 0;
         if (list != null)
         {
