@@ -33,7 +33,7 @@ public class MailTests : IDisposable
         return MAIL + "/" + StaticValue.m_MailPool.f_GetAll()[0].Id;
     }
 
-    // J38: 邮件按钮打开列表, 点一行看内容 (未读标记消失); 附件领一次, 再领被拒; 重新开始后还在; 删除
+    // 邮件按钮打开列表, 点一行看内容 (未读标记消失); 附件领一次, 再领被拒; 重新开始后还在; 删除
     [Fact]
     public void AMailIsReadItsAttachmentClaimedOnceAndDeleted()
     {
@@ -65,7 +65,7 @@ public class MailTests : IDisposable
         StepUntil(() => Alice.m_aNotice.Count == 0);
     }
 
-    // J39: 好友详情里写的信经聊天服到了对方
+    // 好友详情里写的信经聊天服到了对方
     [Fact]
     public void AMailWrittenInAFriendsDetailsReachesTheFriend()
     {
@@ -82,7 +82,7 @@ public class MailTests : IDisposable
         Assert.Equal("alice##一起玩吧", Encoding.UTF8.GetString(aBody, 40, aBody.Length - 40));
     }
 
-    // J52: 新邮件的红点在主界面的邮件按钮上, 读过后消失
+    // 新邮件的红点在主界面的邮件按钮上, 读过后消失
     [Fact]
     public void TheMailButtonsRedDotShowsForANewMailAndGoesWhenItIsRead()
     {

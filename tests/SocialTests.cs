@@ -132,7 +132,7 @@ public class SocialTests : IDisposable
         Host.Step(0.02f);
     }
 
-    // J37: 找到的玩家的详情 (签名来自服务器); 它发来过请求时 "加好友" 即接受, 两边都成为好友
+    // 找到的玩家的详情 (签名来自服务器); 它发来过请求时 "加好友" 即接受, 两边都成为好友
     [Fact]
     public void AFoundPlayersRequestIsAcceptedFromItsDetailsAndBothGetTheFriend()
     {
@@ -186,7 +186,7 @@ public class SocialTests : IDisposable
         Assert.Empty(m_Bob.m_Account.m_aFriend);
     }
 
-    // J38: 不在线时收到的消息在登陆聊天服时到达, 进邮件并有提示; 附件只领一次; 删除后服务器也不再留着
+    // 不在线时收到的消息在登陆聊天服时到达, 进邮件并有提示; 附件只领一次; 删除后服务器也不再留着
     [Fact]
     public void ANoticeKeptForAnOfflinePlayerArrivesWithAHintAndItsAttachmentIsGivenOnce()
     {
@@ -218,7 +218,7 @@ public class SocialTests : IDisposable
         Assert.Empty(StaticValue.m_MailPool.f_GetAll());
     }
 
-    // J39: 发给在线玩家的聊天消息由聊天服转到它的聊天连接
+    // 发给在线玩家的聊天消息由聊天服转到它的聊天连接
     [Fact]
     public void AChatMessageIsRelayedToTheReceiversChatConnection()
     {
@@ -234,7 +234,7 @@ public class SocialTests : IDisposable
         Assert.Equal("alice#你好#一起玩吧", Encoding.UTF8.GetString(aBody, 40, aBody.Length - 40));
     }
 
-    // J40: 公会列表, 按 Id 查找, 申请加入 (替身服务器当即收为会员)
+    // 公会列表, 按 Id 查找, 申请加入 (替身服务器当即收为会员)
     [Fact]
     public void AGuildIsListedFoundAndJoined()
     {
@@ -258,7 +258,7 @@ public class SocialTests : IDisposable
         Assert.Equal(1, Alice.m_iGuildId);
     }
 
-    // J41: 老玩家 (--veteran) 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶); 公会页面先只有没有公会的按钮, 之后有管理
+    // 老玩家 (--veteran) 建公会扣钻石, 建的人是会长 (角色数据里的公会与会阶); 公会页面先只有没有公会的按钮, 之后有管理
     [Fact]
     public void AVeteransGuildCostsItsDiamondsAndMakesItTheLeader()
     {
@@ -277,7 +277,7 @@ public class SocialTests : IDisposable
         Assert.True(UnionPool.GetInstance().f_CheckIsCreate(StaticValue.m_PlayerDT.m_iUserId));
     }
 
-    // J42: 会长改公告, 公会的其他成员收到新的公会数据
+    // 会长改公告, 公会的其他成员收到新的公会数据
     [Fact]
     public void ANewNoticeIsShownAndSentToTheOtherMembers()
     {
@@ -291,7 +291,7 @@ public class SocialTests : IDisposable
         StepUntil(() => GameWorld.f_Read<sGuild>(m_Bob.Got(SocketCommand.GTC_GuildData)).m_announcement == "Welcome");
     }
 
-    // J43: 成员列表与会阶; 从列表加成员为好友, 对方收到好友请求
+    // 成员列表与会阶; 从列表加成员为好友, 对方收到好友请求
     [Fact]
     public void TheMemberListShowsRanksAndAddsAMemberAsAFriend()
     {
@@ -308,7 +308,7 @@ public class SocialTests : IDisposable
         Assert.Equal((int)eNoticeType.ep_RequestFriend, GameWorld.f_Read<sMSG_CChatMsg>(m_Bob.Got(SocketCommand.CHAT_Notice)).type);
     }
 
-    // J44: 会长把成员设为管理, 踢出它, 再解散公会
+    // 会长把成员设为管理, 踢出它, 再解散公会
     [Fact]
     public void TheLeaderSetsARankKicksAMemberAndDissolvesTheGuild()
     {
@@ -386,7 +386,7 @@ public class SocialTests : IDisposable
         Call("GonghuiCreate f_ConfirmCreateUnion");
     }
 
-    // J45: 公会战的画面播放当前队伍的第一个英雄, 它走进场
+    // 公会战的画面播放当前队伍的第一个英雄, 它走进场
     [Fact]
     public void TheGuildBattleScreenShowsTheTeamsFirstHero()
     {
