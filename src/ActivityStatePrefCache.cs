@@ -35,10 +35,10 @@ public class ActivityStatePrefCache : PrefCacheBase
         this.gameObject.SetActive(true);
         //这是List<StateDT>
         this._StateDTList = (List<StateDT>)temp;
-        string[] classs = ccMath.f_String2ArrayString(_StateDTList[0].sBattleClass, ";");
+        string[] aBattleClass = ccMath.f_String2ArrayString(_StateDTList[0].sBattleClass, ";");
 
-        this._battleClass = int.Parse( classs[0]);
-        m_IconTexture.mainTexture = Resources.Load("Shilian/" + classs[1]) as Texture2D;
+        this._battleClass = int.Parse( aBattleClass[0]);
+        m_IconTexture.mainTexture = Resources.Load("Shilian/" + aBattleClass[1]) as Texture2D;
         m_IconTexture.MakePixelPerfect();
         m_IconTexture.color = Color.white;
         m_ClassNameLabel.text = _StateDTList[0].MapName;

@@ -5,10 +5,10 @@ public class BaseAI
 {
     float m_fWalkFindTime = 0f;
     bool m_bWalkFind = false;
-    public void f_SetWalkFind(bool bbb)
+    public void f_SetWalkFind(bool bWalkFind)
     {
-        m_bWalkFind = bbb;
-        if (bbb)
+        m_bWalkFind = bWalkFind;
+        if (bWalkFind)
         {
             m_fWalkFindTime = 0.5f;
         }

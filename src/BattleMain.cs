@@ -10,7 +10,7 @@ public class BattleMain : FLEventDispatcherMono
     Vector3 m_CameraStartPos = Vector3.zero;
 
     float m_fBeginMessage = 0.5f;
-    float m_fTTTTS = 0.5f;
+    float m_fCheckStartTime = 0.5f;
     float distance = 4f;
 
     bool m_bStarting;
@@ -517,11 +517,11 @@ public class BattleMain : FLEventDispatcherMono
         //建筑物初始化成功的判断
         if (!m_bStarting)
         {
-            m_fTTTTS -= Time.deltaTime;
-            if (m_fTTTTS > 0f)
+            m_fCheckStartTime -= Time.deltaTime;
+            if (m_fCheckStartTime > 0f)
                 return false;
 
-            m_fTTTTS = 0.5f;
+            m_fCheckStartTime = 0.5f;
 
             tList = StaticValue.m_BattleDT.m_DefendBuildPool.f_GetAll();  //添加建筑
 
@@ -939,11 +939,11 @@ public class BattleMain : FLEventDispatcherMono
     public float R_T_P_X = 3.3f;
     public float R_T_P_Y = 1.8f;
 
-    Vector3 m_tttPos;
+    Vector3 m_CameraPos;
 
     public void UpdateCameraLimit()
     {
-        m_tttPos = m_MainCamera.transform.position;
+        m_CameraPos = m_MainCamera.transform.position;
 
         float ttx = (2 - m_MainCamera.orthographicSize) * 1.775f;
         float tty = (2 - m_MainCamera.orthographicSize) * 0.8875f;
@@ -951,25 +951,25 @@ public class BattleMain : FLEventDispatcherMono
         //左下角
         if (m_MainCamera.transform.position.x < L_B_P.position.x + L_B_P_X - ttx)
         {
-            m_tttPos.x = L_B_P.position.x + L_B_P_X - ttx;
+            m_CameraPos.x = L_B_P.position.x + L_B_P_X - ttx;
         }
         //右上角
         if (m_MainCamera.transform.position.x > R_T_P.position.x - R_T_P_X + ttx)
         {
-            m_tttPos.x = R_T_P.position.x - R_T_P_X + ttx;
+            m_CameraPos.x = R_T_P.position.x - R_T_P_X + ttx;
         }
         //左上角
         if (m_MainCamera.transform.position.z > R_T_P.position.z - R_T_P_Y + tty)
         {
-            m_tttPos.z = R_T_P.position.z - R_T_P_Y + tty;
+            m_CameraPos.z = R_T_P.position.z - R_T_P_Y + tty;
         }
         //右下角
         if (m_MainCamera.transform.position.z < L_B_P.position.z + L_B_P_Y - tty)
         {
-            m_tttPos.z = L_B_P.position.z + L_B_P_Y - tty;
+            m_CameraPos.z = L_B_P.position.z + L_B_P_Y - tty;
         }
 
-        m_MainCamera.transform.position = m_tttPos;
+        m_MainCamera.transform.position = m_CameraPos;
     }
 
     bool m_bCameraDepth;

@@ -67,6 +67,6 @@ public class CameraTools{
 	}
 
 	static Vector3 PreMouseMPos;
-	static Vector3 m_tttPos;
+	static Vector3 m_CameraPos;
 
 }

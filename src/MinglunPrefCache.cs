@@ -155,8 +155,8 @@ public class MinglunPrefCache : PrefCacheBase
 
             case eTaskState.sot_UNCOMPLETE:
                 tempString = "前往";
-                int[] test2 = ccMath.f_String2ArrayInt(this._TaskPoolDT.m_Task.sShortcut, ";");
-                if (test2[0] == 0)
+                int[] aShortcut = ccMath.f_String2ArrayInt(this._TaskPoolDT.m_Task.sShortcut, ";");
+                if (aShortcut[0] == 0)
                 {
                     this.m_BtnEvent.gameObject.SetActive(false);
                     UIEventListener.Get(this.m_BtnEvent.gameObject).onClick = null;
@@ -210,12 +210,12 @@ public class MinglunPrefCache : PrefCacheBase
     private void Goto_TaskTarget(GameObject obj)
     {
         SettingPanelMain.instance.minglunMain.f_Close();
-        int[] test2 = ccMath.f_String2ArrayInt(this._TaskPoolDT.m_Task.sShortcut, ";");
-        Debug.Log(test2[0]);
-        switch (test2[0])
+        int[] aShortcut = ccMath.f_String2ArrayInt(this._TaskPoolDT.m_Task.sShortcut, ";");
+        Debug.Log(aShortcut[0]);
+        switch (aShortcut[0])
         {
             case 1:
-                SettingPanelMain.instance.m_UIOpenAppoinUI.f_MinglunGo2Pass(test2[1]);
+                SettingPanelMain.instance.m_UIOpenAppoinUI.f_MinglunGo2Pass(aShortcut[1]);
                 break;
             case 2:
                 SettingPanelMain.instance.m_UIOpenAppoinUI.f_MinglunGo2Huodong();

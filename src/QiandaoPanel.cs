@@ -13,7 +13,7 @@ public class QiandaoPanel : MonoBehaviour
     /// <summary>
     /// 奖励
     /// </summary>
-    private int []aaa;
+    private int []m_aReward;
     private void Create_List()
     {
         ResetPrefCache();
@@ -58,13 +58,13 @@ public class QiandaoPanel : MonoBehaviour
         {
             MessageBox.ASSERT("获取不到SignInDT");
         }
-        aaa = pref.SignInDT.Rewards.f_String2ArrayInt(";");
+        m_aReward = pref.SignInDT.Rewards.f_String2ArrayInt(";");
         if (pref.SignInDT.Id == StaticValue.m_PlayerDT.m_iSignIndex)
         {
             GameSocket.GetInstance().f_RequestSignAward(Callback_RequestSignAward);
             return;
         }
-        GoodDT item = glo_Main.GetInstance().m_SC_Pool.m_GoodsSC.f_Get(aaa[0]);
+        GoodDT item = glo_Main.GetInstance().m_SC_Pool.m_GoodsSC.f_Get(m_aReward[0]);
         if (UIValueCache.spCache != null)
             UITools.SetOrCancleHighlight(UIValueCache.spCache, false);
         UIValueCache.spCache = obj.GetComponent<UISprite>();
@@ -80,8 +80,8 @@ public class QiandaoPanel : MonoBehaviour
             ArrayList reward = new ArrayList();
             basicNode2 bn = new basicNode2();
             bn.value1 = 3;
-            bn.value2 = aaa[0];
-            bn.value3 = aaa[1];
+            bn.value2 = m_aReward[0];
+            bn.value3 = m_aReward[1];
             reward.Add(bn);
             SettingPanelMain.instance.f_ShowResultGetItem(reward);
             Update_List();

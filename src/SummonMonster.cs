@@ -91,14 +91,14 @@ public class SummonMonster : FLEventDispatcherMono
                 isHasList.Add(true);
                 iOffset += 1;
         }
-        string[] ttt = ccMath.f_String2ArrayString(m_BuildInfor.m_BuildDT.NpcID, "#");
+        string[] aNpcIds = ccMath.f_String2ArrayString(m_BuildInfor.m_BuildDT.NpcID, "#");
         if (sNpcIDs == null)
         {
             sNpcIDs = new List<string>();
         }
         sNpcIDs.Clear();
-        int ttii = 0;
-        foreach (string t in ttt)
+        int iNotHaveNum = 0;
+        foreach (string t in aNpcIds)
         {
             int[] npcs = ccMath.f_String2ArrayInt(t, ";");
             if (CheckHaveMonster(npcs[3]))
@@ -110,7 +110,7 @@ public class SummonMonster : FLEventDispatcherMono
             m_GameNpcDTList.Add(gnd);
             isHasList.Add(false);
             sNpcIDs.Add(t);
-            ttii++;
+            iNotHaveNum++;
         }
         
         

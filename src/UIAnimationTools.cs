@@ -5,7 +5,7 @@ public class UIAnimationTools : MonoBehaviour
     private BetterList<Transform> myTrans;
     float dirc = 1;
 
-    private int qqq = 1;
+    private int m_iSide = 1;
 
 	void Start () 
     {
@@ -84,14 +84,14 @@ public class UIAnimationTools : MonoBehaviour
         {
             if ((kk & 1) != 0)
             {
-                qqq = 1;
+                m_iSide = 1;
             }
             else
             {
-                qqq = -1;
+                m_iSide = -1;
             }
 
-            SpringPosition.Begin(myTrans[i].gameObject, new Vector3(qqq * xPos, myTrans[i].localPosition.y, myTrans[i].localPosition.z), 10);
+            SpringPosition.Begin(myTrans[i].gameObject, new Vector3(m_iSide * xPos, myTrans[i].localPosition.y, myTrans[i].localPosition.z), 10);
 
             kk++;
         }
