@@ -67,8 +67,8 @@ public class ActivitySC
 				int[] _Range = ccMath.f_String2ArrayInt(tDT[j++]);
 				if (_Range.Length == 2)
 				{
-					tStateDT.RequiredLV_Start = (int)_Range[0];
-					tStateDT.RequiredLV_End = (int)_Range[1];
+					tStateDT.RequiredLV_Start = _Range[0];
+					tStateDT.RequiredLV_End = _Range[1];
 				}
 				else
 				{

@@ -16,16 +16,16 @@ public class FriendPool
     }
     bool LoadFriendPool(SqliteDataReader sqReader)
     {
-        int iUserId = (int)sqReader.GetInt32(sqReader.GetOrdinal("iUserId"));
-        string strName = (string)sqReader.GetString(sqReader.GetOrdinal("strName"));
-        string Readme = (string)sqReader.GetString(sqReader.GetOrdinal("Readme"));
-        int iLv = (int)sqReader.GetInt32(sqReader.GetOrdinal("iLv"));
-        int iPrestige = (int)sqReader.GetInt32(sqReader.GetOrdinal("iPrestige"));
-        int iExploit = (int)sqReader.GetInt32(sqReader.GetOrdinal("iExploit"));
-        int iTitle = (int)sqReader.GetInt32(sqReader.GetOrdinal("iTitle"));
-        int iBattlePower = (int)sqReader.GetInt32(sqReader.GetOrdinal("iBattlePower"));
-        int iIndex = (int)sqReader.GetInt32(sqReader.GetOrdinal("iIndex"));
-        int iTeamLeaderNpcId = (int)sqReader.GetInt32(sqReader.GetOrdinal("iTeamLeaderNpcId"));
+        int iUserId = sqReader.GetInt32(sqReader.GetOrdinal("iUserId"));
+        string strName = sqReader.GetString(sqReader.GetOrdinal("strName"));
+        string Readme = sqReader.GetString(sqReader.GetOrdinal("Readme"));
+        int iLv = sqReader.GetInt32(sqReader.GetOrdinal("iLv"));
+        int iPrestige = sqReader.GetInt32(sqReader.GetOrdinal("iPrestige"));
+        int iExploit = sqReader.GetInt32(sqReader.GetOrdinal("iExploit"));
+        int iTitle = sqReader.GetInt32(sqReader.GetOrdinal("iTitle"));
+        int iBattlePower = sqReader.GetInt32(sqReader.GetOrdinal("iBattlePower"));
+        int iIndex = sqReader.GetInt32(sqReader.GetOrdinal("iIndex"));
+        int iTeamLeaderNpcId = sqReader.GetInt32(sqReader.GetOrdinal("iTeamLeaderNpcId"));
         Save(iUserId, strName, Readme, iLv, iPrestige, iExploit, iTitle, iBattlePower, iIndex, iTeamLeaderNpcId);
         return true;
     }

@@ -114,9 +114,9 @@ public class GoodsPool
     bool LoadGoodsPool(SqliteDataReader sqReader)
     {
         GoodsPoolDT tInfo = new GoodsPoolDT();
-        tInfo.m_iId = (int)sqReader.GetInt32(sqReader.GetOrdinal("iId"));
-        tInfo.m_iHaveNum = (int)sqReader.GetInt32(sqReader.GetOrdinal("iHaveNum"));
-        tInfo.m_iIsSet = (int)sqReader.GetInt32(sqReader.GetOrdinal("iIsSet"));
+        tInfo.m_iId = sqReader.GetInt32(sqReader.GetOrdinal("iId"));
+        tInfo.m_iHaveNum = sqReader.GetInt32(sqReader.GetOrdinal("iHaveNum"));
+        tInfo.m_iIsSet = sqReader.GetInt32(sqReader.GetOrdinal("iIsSet"));
         tInfo.m_GoodDT = glo_Main.GetInstance().m_SC_Pool.m_GoodsSC.f_Get(tInfo.m_iId);
         tInfo.m_iKeyId = tInfo.m_iId;
         if (tInfo.m_GoodDT == null)

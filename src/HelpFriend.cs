@@ -122,8 +122,7 @@ public class HelpFriend : MonoBehaviour
             {
                 return p.m_iUserId == iSelUserID;
             });
-        object o = (object)pDT;
-        tshStartBattle(o);
+        tshStartBattle(pDT);
         f_CloseHelpMonster();
     }
 

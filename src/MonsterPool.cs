@@ -251,7 +251,7 @@ public class MonsterPool : BasePool
 		// 有一个问题，这个index不能保证一直正确，因为中途有拉出去的
 		int index = 0;
 		for (int i = 0; i < m_List.Count; i++) {
-			MonsterPoolDT tMonsterPoolDT = (MonsterPoolDT)m_List [i];
+			MonsterPoolDT tMonsterPoolDT = m_List [i];
 			
 			if (iBuildId == tMonsterPoolDT.m_iBuildId) {
 				tMonsterPoolDT.m_iIndex = index++;
@@ -268,7 +268,7 @@ public class MonsterPool : BasePool
 		
 		int index = 0;
 		for (int i = 0; i < m_List.Count; i++) {
-			MonsterPoolDT tMonsterPoolDT = (MonsterPoolDT)m_List [i];
+			MonsterPoolDT tMonsterPoolDT = m_List [i];
 			if (iUserId == tMonsterPoolDT.m_iUserId) {
 				tMonsterPoolDT.m_iIndex = index++;
 				aData.Add (tMonsterPoolDT);
@@ -316,7 +316,7 @@ public class MonsterPool : BasePool
 	private void SaveMonsterInfor2List (MonsterPoolDT tMonsterPoolDT)
 	{
 		for (int i = 0; i < m_List.Count; i++) {
-			MonsterPoolDT tMonsterPoolDTTest = (MonsterPoolDT)m_List [i];
+			MonsterPoolDT tMonsterPoolDTTest = m_List [i];
 			if (tMonsterPoolDTTest.m_iId == tMonsterPoolDT.m_iId) {
 				m_List [i] = tMonsterPoolDT;
 				return;

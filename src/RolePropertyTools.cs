@@ -348,7 +348,7 @@ public class RolePropertyTools
 
         if (tMonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId && tMonsterPoolDT.m_Role_Type == EM_ROLE_TYPE.HERO)
         {
-            glo_Main.GetInstance().m_GameMessagePool.f_Broadcast(MessageDef.NOOB_UI_SKILL_LOCK, (int)(-99));
+            glo_Main.GetInstance().m_GameMessagePool.f_Broadcast(MessageDef.NOOB_UI_SKILL_LOCK, -99);
         }
     }
 
@@ -359,7 +359,7 @@ public class RolePropertyTools
 
         if (tMonsterPoolDT.m_iUserId == StaticValue.m_PlayerDT.m_iUserId && tMonsterPoolDT.m_Role_Type == EM_ROLE_TYPE.HERO)
         {
-            glo_Main.GetInstance().m_GameMessagePool.f_Broadcast(MessageDef.NOOB_UI_SKILL_LOCK, (int)(-99));
+            glo_Main.GetInstance().m_GameMessagePool.f_Broadcast(MessageDef.NOOB_UI_SKILL_LOCK, -99);
         }
     }
 

@@ -1528,7 +1528,7 @@ public class RoleTools : MonoBehaviour
                 {
                     tBuffHarmDT.bUse = true;
 
-                    int iHpNum = (int)ccMath.atoi(tBuffHarmDT.strData1);
+                    int iHpNum = ccMath.atoi(tBuffHarmDT.strData1);
                     float fRand = ccMath.atof(tBuffHarmDT.strData2);
                     RolePropertyTools.f_AddHPListen(tRoleControl.f_Get_MonsterPoolDT(), tBuffHarmDT.Id, iHpNum, fRand, tBuffDT);
 
@@ -1809,7 +1809,7 @@ public class RoleTools : MonoBehaviour
             case BuffHarmDT.const_HarmType_Hp_InRang_Every:  //HP每损失XX%时，自动施放X技能
                 {
 
-                    int iHpNum = (int)ccMath.atoi(tBuffHarmDT.strData1);
+                    int iHpNum = ccMath.atoi(tBuffHarmDT.strData1);
                     float fRand = ccMath.atof(tBuffHarmDT.strData2);
                     RolePropertyTools.f_RemoveHPListen(tRoleControl.f_Get_MonsterPoolDT(), tBuffHarmDT.Id, iHpNum);
 

@@ -5,7 +5,7 @@ public class SetRealClickGuiMaskLayer : MonoBehaviour
 {
     private void Awake()
     {
-        GUILayer curr_gui = (GUILayer)GetComponent<GUILayer>();
+        GUILayer curr_gui = GetComponent<GUILayer>();
         if (curr_gui != null)
         {
             RealClickListener.HitTestMaskGUILayer = curr_gui;

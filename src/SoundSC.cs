@@ -122,11 +122,11 @@ public class SoundSC
 		
 		if (listDT.Count == 0) { return null; }
 		int iRand = ccMath.f_GetRand( 0, listDT.Count ) ;
-		pDT = (SoundDT)listDT[iRand]; 
+		pDT = listDT[iRand]; 
 
 		if (pDT == null) 
 		{
-			pDT = (SoundDT)listDT[0]; 
+			pDT = listDT[0]; 
 		}
 		
 		if (pDT == null) { return null; }
