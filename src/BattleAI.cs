@@ -81,9 +81,6 @@ public class BattleAI {
         }
 
         this.CheckIsWin();
-        if (this.m_bGameIsEnd){
-            return;
-        }
         this.CheckIsLost();
     }
 
@@ -249,7 +246,6 @@ public class BattleAI {
             if (RoleTools.f_CheckBuildIsDie(tBuildInfor)){
                 // 在规定时间后死亡  就是失败
                 this.PostGameOverMsg(false);
-                return;
             }
 
             if (StaticValue.m_fPlayingTime > this.m_iWinData2){
