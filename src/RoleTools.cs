@@ -1785,7 +1785,7 @@ public class RoleTools : MonoBehaviour
             case BuffHarmDT.const_HarmType_XX_Magic2CDTime_0: //法术2冷却时间 XX秒
                 {
 
-                    int iTempT = RolePropertyTools.f_GetMagic2CDTime(tRoleControl.f_Get_MonsterPoolDT());
+                    int iTempT = (int)tRoleControl.f_Get_MonsterPoolDT().m_RoleMagic.f_GetMagic2CDTime();
                     int L_Num  = ccMath.atoi(tBuffHarmDT.strData1);
 
                     int L_Num_Rest = L_Num - iTempT ;

@@ -175,6 +175,22 @@ public class BattleTests
     }
 
     [Fact]
+    public void FixedSkill2CooldownBuffSetsTheCooldownAndItsEndRestoresIt()
+    {
+        NewBattle();
+        glo_Main.GetInstance().m_SC_Pool.m_BuffSC.f_LoadSCForData(Table(
+            Row(7001, "迟缓", 0, "", 1, 1, 2, BuffHarmDT.const_HarmType_XX_Magic2CDTime_0 + ";9", 1, 0, 0, "", 0, 0, 0)));
+        MonsterPoolDT tHero = Hero(Vector3.zero);
+        int iBase = RolePropertyTools.f_GetMagic2CDTime(tHero);
+
+        tHero.m_RoleBuff.f_AddBuf(RoleTools.f_GetRoleControl(tHero), 7001);
+        Assert.Equal(9, RolePropertyTools.f_GetMagic2CDTime(tHero));
+        Steps(15);      // 持续 1 秒
+        Assert.False(tHero.m_RoleBuff.f_CheckHaveThisBuf(7001));
+        Assert.Equal(iBase, RolePropertyTools.f_GetMagic2CDTime(tHero));
+    }
+
+    [Fact]
     public void BattleIsLostWhenItsTimeRunsOut()
     {
         NewBattle();
