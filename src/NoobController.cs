@@ -53,7 +53,6 @@ public class NoobController : MonoBehaviour {
     {
         OnStartNoob(tNoobPoolDT);
         m_UIPanel.alpha = 1;
-        _isPause = false;
     }
 
     public void OnEndNoob()
