@@ -93,7 +93,7 @@ public class PlayerTools
     public static int f_GetCurTeamLeadId()
     {
         BattleTeamDT battleTeamDT = StaticValue.m_BattleTeamPool.f_Get(StaticValue.m_PlayerDT.m_iBattleTeamId);
-        return battleTeamDT.m_MonsterPoolDT1.m_GameNpcDT.Id;
+        return battleTeamDT.m_MonsterPoolDT1 != null ? battleTeamDT.m_MonsterPoolDT1.m_GameNpcDT.Id : 0;
     }
     /// <summary>
     /// 玩家当前上阵的队伍
