@@ -71,7 +71,7 @@ public class ShowRang : MonoBehaviour {
             GameObject tOBJ = Instantiate(m_oHeroWarnRang) as GameObject;
             tOBJ.transform.parent = this.transform;
             tOBJ.transform.localPosition = new Vector3(0, -0.1f, 0);
-            tOBJ.transform.localRotation = new Quaternion(-90, 0, 0, 0);
+            tOBJ.transform.localRotation = Quaternion.Euler(-90, 0, 0);
             _BossHeroWarnRangAnimator = tOBJ.transform.GetComponent<Animator>();
         }
         _BossHeroWarnRangAnimator.gameObject.SetActive(true );
@@ -90,7 +90,7 @@ public class ShowRang : MonoBehaviour {
             GameObject tOBJ = Instantiate(m_oHeroAttackRang) as GameObject;
             tOBJ.transform.parent = this.transform;
             tOBJ.transform.localPosition = new Vector3(0, -0.1f, 0);
-            tOBJ.transform.localRotation = new Quaternion(-90, 0, 0, 0);
+            tOBJ.transform.localRotation = Quaternion.Euler(-90, 0, 0);
             _BossHeroAttackRangAnimator = tOBJ.transform.GetComponent<Animator>();
         }
         _BossHeroAttackRangAnimator.gameObject.SetActive(true);
@@ -110,7 +110,7 @@ public class ShowRang : MonoBehaviour {
             GameObject tOBJ = Instantiate(m_oBossAttackRang) as GameObject;
             tOBJ.transform.parent = this.transform;
             tOBJ.transform.localPosition = new Vector3(0, -0.1f, 0);
-            tOBJ.transform.localRotation = new Quaternion(-90, 0, 0, 0);
+            tOBJ.transform.localRotation = Quaternion.Euler(-90, 0, 0);
             _BossAttackRangAnimator = tOBJ.transform.GetComponent<Animator>();
         }
         _BossAttackRangAnimator.gameObject.SetActive(true);
