@@ -44,10 +44,12 @@ public class HttpTools
 
     IEnumerator WaitLoad(Task<byte[]> tTask, string strUrl, HttpCallback callback)
     {
-        while (!tTask.IsCompleted)
+        // 像 WWW: 结果最早在下一帧交出 (在同一帧的各 Start 之后, 登陆界面已在等脚本加载完)
+        do
         {
             yield return null;
         }
+        while (!tTask.IsCompleted);
         if (tTask.Status != TaskStatus.RanToCompletion)
         {
             Debug.LogError("Http加载失败 " + strUrl + " " + tTask.Exception.GetBaseException().Message);
